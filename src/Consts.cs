@@ -1,0 +1,25 @@
+using UnityEngine;
+
+/// <summary>
+/// Values follow declaration order from 0, so reordering changes any stored integer.
+/// </summary>
+public enum BossState
+{
+    Attack,
+    Damage,
+    Other,
+}
+
+public enum DogAIState
+{
+    Idle,   //原地待命
+    MoveToTarget,
+    MoveToPlayer,
+    AttackTarget,
+}
+
+public enum GuideType
+{
+    EnemyGuide,
+    GiftGuide,
+}

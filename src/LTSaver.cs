@@ -1,0 +1,9 @@
+using UnityEngine;
+public class LTSaver
+{
+    public static void SaveTextFile(string path, string content)
+    {
+   
+    }
+
+}

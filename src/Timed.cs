@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class Timed : MonoBehaviour {
+	
+	public Material m_Mat;
+	public float m_fTime = 0;
+	public float m_fDestruktionSpeed = 0.1f;
+	
+	// Use this for initialization
+	void Start () 
+	{
+		m_Mat = renderer.material;
+	}
+	
+	// Update is called once per frame
+	void Update () 
+	{
+		m_fTime += Time.deltaTime * m_fDestruktionSpeed;
+		// Wraps at 1.5. At the default speed of 0.1, one cycle lasts 15 seconds.
+		if(m_fTime >= 1.5)
+			m_fTime = 0;
+		m_Mat.SetFloat("_Amount",m_fTime);
+	}
+}
