@@ -1,0 +1,65 @@
+// Stand-in for the Unity engine: AnimationCurve and Keyframe, Hermite curves through keys.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public struct Keyframe
+    {
+        public float time { get; set; }
+        public float value { get; set; }
+        public float inTangent { get; set; }
+        public float outTangent { get; set; }
+
+        public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
+
+        public Keyframe(float time, float value, float inTangent, float outTangent)
+        {
+            this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent;
+        }
+    }
+
+    [Serializable]
+    public class AnimationCurve
+    {
+        readonly List<Keyframe> m_Keys = new List<Keyframe>();
+
+        public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+
+        // The keys, sorted by time.
+        public Keyframe[] keys
+        {
+            get { return m_Keys.ToArray(); }
+            set
+            {
+                m_Keys.Clear();
+                if (value != null) m_Keys.AddRange(value);
+                m_Keys.Sort((a, b) => a.time.CompareTo(b.time));
+            }
+        }
+
+        public int length { get { return m_Keys.Count; } }
+
+        public Keyframe this[int index] { get { return m_Keys[index]; } }
+
+        // Value at time; clamped to the first and last keys outside them; 0 with no keys.
+        public float Evaluate(float time)
+        {
+            int n = m_Keys.Count;
+            if (n == 0) return 0f;
+            if (time <= m_Keys[0].time) return m_Keys[0].value;
+            if (time >= m_Keys[n - 1].time) return m_Keys[n - 1].value;
+            int i = 1;
+            while (m_Keys[i].time < time) i++;
+            Keyframe k0 = m_Keys[i - 1], k1 = m_Keys[i];
+            float dt = k1.time - k0.time;
+            if (dt <= 0f) return k1.value;
+            float m0 = k0.outTangent * dt, m1 = k1.inTangent * dt;
+            // An infinite tangent makes a step, as in Unity.
+            if (float.IsInfinity(m0) || float.IsInfinity(m1)) return k0.value;
+            float s = (time - k0.time) / dt, s2 = s * s, s3 = s2 * s;
+            return (2f * s3 - 3f * s2 + 1f) * k0.value + (s3 - 2f * s2 + s) * m0
+                + (-2f * s3 + 3f * s2) * k1.value + (s3 - s2) * m1;
+        }
+    }
+}
