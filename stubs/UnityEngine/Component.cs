@@ -1,0 +1,72 @@
+// Stand-in for the Unity engine: Component and Behaviour, what a GameObject carries.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        internal GameObject go;
+
+        public GameObject gameObject { get { return go; } }
+        public Transform transform { get { return go == null ? null : go.transform; } }
+        public override string name { get { return go.name; } set { go.name = value; } }
+        public string tag { get { return go.tag; } set { go.tag = value; } }
+
+        public bool CompareTag(string t) { return go.tag == t; }
+
+        public T GetComponent<T>() { return go.GetComponent<T>(); }
+        public Component GetComponent(Type type) { return go.GetComponent(type); }
+        public Component GetComponent(string type) { return go.GetComponent(type); }
+        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
+        public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
+        public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
+
+        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            go.SendMessage(methodName, value, options);
+        }
+
+        public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, null, options); }
+
+        public Animation animation { get { return go.animation; } }
+        public Renderer renderer { get { return go.renderer; } }
+        public Camera camera { get { return go.camera; } }
+        public Collider collider { get { return go.collider; } }
+        public ParticleSystem particleSystem { get { return go.particleSystem; } }
+        public AudioSource audio { get { return go.audio; } }
+    }
+
+    public class Behaviour : Component
+    {
+        private bool isEnabled = true;
+
+        public bool enabled
+        {
+            get { return isEnabled; }
+            set
+            {
+                if (isEnabled == value) return;
+                isEnabled = value;
+                if (go != null) Engine.Refresh(go, false);
+            }
+        }
+
+        internal void SetEnabledRaw(bool value) { isEnabled = value; }
+
+        public bool isActiveAndEnabled { get { return isEnabled && go != null && go.activeInHierarchy; } }
+    }
+
+    public enum SendMessageOptions
+    {
+        RequireReceiver,
+        DontRequireReceiver,
+    }
+
+    public enum Space
+    {
+        World,
+        Self,
+    }
+}
