@@ -40,7 +40,8 @@ namespace UnityEngine
 
         public AnimationClip clip { get; set; }
 
-        [System.NonSerialized] private List<AnimationState> states;
+        // Readonly: Instantiate leaves it out, so a copy starts with fresh states, as in Unity.
+        private readonly List<AnimationState> states = new List<AnimationState>();
 
         internal static float LengthOf(string clipName)
         {
@@ -48,36 +49,31 @@ namespace UnityEngine
             return clipName != null && ClipLengths.TryGetValue(clipName, out length) && length > 0 ? length : 1f;
         }
 
-        private List<AnimationState> States
-        {
-            get { return states ?? (states = new List<AnimationState>()); }
-        }
-
         public AnimationState this[string name]
         {
             get
             {
-                foreach (AnimationState s in States)
+                foreach (AnimationState s in states)
                 {
                     if (s.name == name) return s;
                 }
                 AnimationState state = new AnimationState();
                 state.name = name;
-                States.Add(state);
+                states.Add(state);
                 return state;
             }
         }
 
         public IEnumerator GetEnumerator()
         {
-            return States.ToArray().GetEnumerator();
+            return states.ToArray().GetEnumerator();
         }
 
         public bool isPlaying
         {
             get
             {
-                foreach (AnimationState s in States)
+                foreach (AnimationState s in states)
                 {
                     if (s.enabled) return true;
                 }
@@ -87,7 +83,7 @@ namespace UnityEngine
 
         public bool IsPlaying(string name)
         {
-            foreach (AnimationState s in States)
+            foreach (AnimationState s in states)
             {
                 if (s.name == name) return s.enabled;
             }
@@ -98,14 +94,14 @@ namespace UnityEngine
         public bool Play()
         {
             if (clip != null) return Play(clip.name);
-            return States.Count > 0 && Play(States[0].name);
+            return states.Count > 0 && Play(states[0].name);
         }
 
         /// <summary>Stops the others; a state already playing goes on from its time, as in Unity.</summary>
         public bool Play(string animation)
         {
             AnimationState state = this[animation];
-            foreach (AnimationState s in States)
+            foreach (AnimationState s in states)
             {
                 if (s != state) StopState(s);
             }
@@ -121,7 +117,7 @@ namespace UnityEngine
 
         public void Stop()
         {
-            foreach (AnimationState s in States) StopState(s);
+            foreach (AnimationState s in states) StopState(s);
         }
 
         public void Stop(string name)
@@ -137,7 +133,7 @@ namespace UnityEngine
 
         void IEngineTick.EngineTick()
         {
-            foreach (AnimationState s in States.ToArray())
+            foreach (AnimationState s in states.ToArray())
             {
                 if (!s.enabled || s.speed == 0f) continue;
                 float length = s.length;

@@ -36,11 +36,13 @@ namespace UnityEngine
         public Vector2 mainTextureOffset;
         public int renderQueue = 2000;
 
+        internal Renderer owner;
+
         private Dictionary<string, float> floats = new Dictionary<string, float>();
         private Dictionary<string, Color> colors = new Dictionary<string, Color>();
         private Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 
-        public Material()
+        internal Material()
         {
         }
 
@@ -102,14 +104,13 @@ namespace UnityEngine
 
     /// <summary>
     /// Holds its materials (one blank by default). material and materials hand out the renderer's own
-    /// copies, made on first use, as in Unity; sharedMaterial is the material itself.
+    /// copies, made on first use of each, as in Unity; sharedMaterial is the material itself.
     /// </summary>
     public class Renderer : Component
     {
         public bool enabled = true;
 
         private Material[] shared;
-        [System.NonSerialized] private bool ownCopies;
 
         private Material[] Shared
         {
@@ -129,17 +130,16 @@ namespace UnityEngine
         {
             get
             {
-                if (!ownCopies)
+                Material[] mats = Shared;
+                for (int i = 0; i < mats.Length; i++)
                 {
-                    Material[] copies = new Material[Shared.Length];
-                    for (int i = 0; i < copies.Length; i++)
+                    if (mats[i] != null && mats[i].owner != this)
                     {
-                        copies[i] = shared[i] != null ? new Material(shared[i]) : null;
+                        mats[i] = new Material(mats[i]);
+                        mats[i].owner = this;
                     }
-                    shared = copies;
-                    ownCopies = true;
                 }
-                return shared;
+                return mats;
             }
         }
 
@@ -157,7 +157,7 @@ namespace UnityEngine
         public Material[] materials
         {
             get { return (Material[])Own.Clone(); }
-            set { shared = (Material[])value.Clone(); ownCopies = true; }
+            set { shared = (Material[])value.Clone(); }
         }
     }
 
