@@ -10,14 +10,6 @@ public enum BossState
     Other,
 }
 
-public enum DogAIState
-{
-    Idle,   //原地待命
-    MoveToTarget,
-    MoveToPlayer,
-    AttackTarget,
-}
-
 public enum GuideType
 {
     EnemyGuide,

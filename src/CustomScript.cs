@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using T;
-using DGTools;
 using AutoGenerator;
 using System;
 

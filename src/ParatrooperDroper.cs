@@ -1,5 +1,3 @@
-using Config;
-using Table;
 using UnityEngine;
 
 

@@ -1,7 +1,5 @@
-using LostFramework;
 using System;
 using UnityEngine;
-using LostStage;
 
 /// <summary>
 /// Daily counters for battle wins and free prime draws. The checks below reset them when the stored

@@ -1,6 +1,5 @@
 using System;
 using AutoGenerator;
-using Norbeto;
 using UnityEngine;
 
 /// <summary>

@@ -1,8 +1,5 @@
-using Stage.GamePlay;
 using AutoGenerator;
 using System;
-using LostFramework;
-using LostStage;
 using UnityEngine;
 
 /// <summary>

@@ -41,6 +41,9 @@ namespace UnityEngine
     public class Behaviour : Component
     {
         private bool isEnabled = true;
+        internal bool awoken;
+        internal bool started;
+        internal bool enabledCalled;
 
         public bool enabled
         {

@@ -22,6 +22,8 @@ namespace UnityEngine
         public static readonly HashSet<string> PrefabFields = new HashSet<string>();
         /// <summary>"Type.field" -> length of an array or list field of objects (0 when not given).</summary>
         public static readonly Dictionary<string, int> ListLengths = new Dictionary<string, int>();
+        /// <summary>Path prefix -> the asset type an untyped Resources.Load gives there (e.g. "Audios/" -> AudioClip).</summary>
+        public static readonly Dictionary<string, string> AssetKinds = new Dictionary<string, string>();
         /// <summary>Scene names by build index.</summary>
         public static readonly List<string> SceneNames = new List<string>();
         /// <summary>Builds the root objects of the scene with that index.</summary>
@@ -141,7 +143,7 @@ namespace UnityEngine
             }
         }
 
-        private static object Message(MonoBehaviour b, string name)
+        private static object Message(Behaviour b, string name)
         {
             var m = FindMethod(b.GetType(), name);
             return m == null || m.GetParameters().Length != 0 ? null : Call(b, m, null);
@@ -198,7 +200,7 @@ namespace UnityEngine
             if (building > 0 || go.isAsset || go.destroyed) return;
             foreach (var c in go.components.ToArray())
             {
-                var b = c as MonoBehaviour;
+                var b = c as Behaviour;
                 if (b == null || b.destroyed) continue;
                 if (go.activeInHierarchy && !b.awoken)
                 {
@@ -245,11 +247,11 @@ namespace UnityEngine
                 var tree = new List<GameObject>();
                 Collect(go, tree);
                 foreach (var g in tree)
-                    foreach (var c in g.components.ToArray()) Disable(c as MonoBehaviour);
+                    foreach (var c in g.components.ToArray()) Disable(c as Behaviour);
                 foreach (var g in tree)
                     foreach (var c in g.components.ToArray())
                     {
-                        var b = c as MonoBehaviour;
+                        var b = c as Behaviour;
                         if (b != null && b.awoken && !b.destroyed) Message(b, "OnDestroy");
                     }
                 foreach (var g in tree)
@@ -262,7 +264,7 @@ namespace UnityEngine
             }
             else if (comp != null && !(comp is Transform))
             {
-                var b = comp as MonoBehaviour;
+                var b = comp as Behaviour;
                 Disable(b);
                 if (b != null && b.awoken) Message(b, "OnDestroy");
                 comp.destroyed = true;
@@ -280,7 +282,7 @@ namespace UnityEngine
             foreach (var child in go.transform.children.ToArray()) Collect(child.gameObject, tree);
         }
 
-        private static void Disable(MonoBehaviour b)
+        private static void Disable(Behaviour b)
         {
             if (b == null || b.destroyed || !b.enabledCalled) return;
             b.enabledCalled = false;
@@ -579,7 +581,7 @@ namespace UnityEngine
         {
             foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
             {
-                var t = asm.GetType(name, false);
+                var t = asm.GetType(name, false) ?? asm.GetType("UnityEngine." + name, false);
                 if (t != null) return t;
             }
             return null;

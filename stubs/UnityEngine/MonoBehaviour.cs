@@ -6,10 +6,6 @@ namespace UnityEngine
 {
     public class MonoBehaviour : Behaviour
     {
-        internal bool awoken;
-        internal bool started;
-        internal bool enabledCalled;
-
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
 
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }

@@ -45,6 +45,9 @@ namespace UnityEngine
         private static Object Create(string path, Type type)
         {
             string name = path.Substring(path.LastIndexOf('/') + 1);
+            if (type == typeof(Object))
+                foreach (var kind in Engine.AssetKinds)
+                    if (path.StartsWith(kind.Key)) type = Engine.FindType(kind.Value) ?? type;
             if (type == typeof(Object) || type == typeof(TextAsset))
             {
                 string dir = Path.GetDirectoryName(Path.Combine(Root, path));
