@@ -177,7 +177,7 @@ public class AudioManager : MonoBehaviour {
     /// <param name="volume">声音大小(0-1)，播放背景音会改变背景音大小</param>
 	/// <param name="force">是否强制播放声音,会压掉其他所有声音</param>
     /// </summary>
-	public bool PlayClip(string clipName, AudioType sourceType, bool bLoop, float volume = 1.0f, bool force = false) {
+	public bool PlayClip(string clipName, AudioType sourceType = AudioType.sfx, bool bLoop = false, float volume = 1.0f, bool force = false) {
         if (!Clips.ContainsKey(clipName)) {                                                             // 没有该声音则创建
             // A failed load is still stored as null, so later calls for that name keep returning
             // false without trying to load again.

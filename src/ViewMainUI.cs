@@ -40,7 +40,7 @@ public class ViewMainUI : ViewBase
     /// menu so the tutorial never points at destroyed objects. showAnimation picks the slide-in
     /// animation over finishing at once.
     /// </summary>
-    public void Show(bool isInit,bool showAnimation)
+    public void Show(bool isInit = false, bool showAnimation = false)
     {
         base.ShowView();
         this.isInit= isInit;
