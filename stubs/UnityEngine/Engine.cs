@@ -579,10 +579,17 @@ namespace UnityEngine
         /// <summary>A type of the game, a plug-in or the engine, by its name.</summary>
         public static Type FindType(string name)
         {
-            foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
+            for (int pass = 0; pass < 2; pass++)
             {
-                var t = asm.GetType(name, false) ?? asm.GetType("UnityEngine." + name, false);
-                if (t != null) return t;
+                foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
+                {
+                    var t = asm.GetType(name, false) ?? asm.GetType("UnityEngine." + name, false);
+                    if (t != null) return t;
+                }
+                // The game's assembly may not be loaded yet: load what the program references.
+                foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
+                    foreach (var reference in asm.GetReferencedAssemblies())
+                        try { Assembly.Load(reference); } catch (Exception) { }
             }
             return null;
         }
@@ -592,7 +599,7 @@ namespace UnityEngine
         /// placeholders as a prefab's references would be. An asset sends no messages (a prefab);
         /// a scene object wakes up once built.
         /// </summary>
-        public static GameObject CreatePlaceholder(string name, IEnumerable<string> componentNames, bool asset)
+        public static GameObject CreatePlaceholder(string name, IEnumerable<string> componentNames, bool asset, bool wake = true)
         {
             if (asset) buildingAsset++;
             building++;
@@ -607,8 +614,14 @@ namespace UnityEngine
                 building--;
                 if (asset) buildingAsset--;
             }
-            Refresh(go, true);
+            if (wake) Refresh(go, true);
             return go;
+        }
+
+        /// <summary>Sends Awake and OnEnable to an object built asleep and to its children.</summary>
+        public static void Wake(GameObject go)
+        {
+            Refresh(go, true);
         }
 
         private static void AddPlaceholderComponents(GameObject go, IEnumerable<string> names, Type fieldType, int depth, List<Type> chain)
