@@ -33,6 +33,7 @@ namespace DatabaseExporter
         public List<RoleData> RoleDataRecords = Load<RoleData>("RoleData");
         public List<SceneCfgData> SceneCfgDataRecords = Load<SceneCfgData>("SceneCfgData");
         public List<TrailerData> TrailerDataRecords = Load<TrailerData>("TrailerData");
+        public List<TutorialData> TutorialDataRecords = Load<TutorialData>("TutorialData");
         public List<WeaponData> WeaponDataRecords = Load<WeaponData>("WeaponData");
 
         private static List<T> Load<T>(string name) where T : RecordBase, new()
