@@ -6,9 +6,9 @@ public class LevelBtnGroup:MonoBehaviour
 
     public void FillData(int chapter,Difficulties difficulty)
     {
-        // Chapter 1 on Simple puts the tutorial level 0 in slot 0 and shifts levels 1–5 into slots
-        // 1–5, so LevelButtons needs six entries there. Everywhere else, five.
-        if (chapter == 1&&difficulty==Difficulties.Simple)
+        // Chapter 1 on Normal (the lowest difficulty) puts the tutorial level 0 in slot 0 and shifts
+        // levels 1–5 into slots 1–5, so LevelButtons needs six entries there. Everywhere else, five.
+        if (chapter == 1&&difficulty==Difficulties.Normal)
         {
             LevelButtons[0].FillData("教学关",chapter,0,0,difficulty);
             for (int i = 0; i < 5; i++)
