@@ -26,6 +26,8 @@ namespace UnityEngine
         public static readonly Dictionary<string, string> AssetKinds = new Dictionary<string, string>();
         /// <summary>Scene names by build index.</summary>
         public static readonly List<string> SceneNames = new List<string>();
+        /// <summary>Told of each prefab placeholder once built (its path or "Type.field" key), to add what the table gives.</summary>
+        public static Action<string, GameObject> PlaceholderBuilt;
         /// <summary>Builds the root objects of the scene with that index.</summary>
         public static Action<int> SceneBuilder;
         /// <summary>Every exception that game code threw into the engine, in order.</summary>
@@ -707,6 +709,7 @@ namespace UnityEngine
                     var g = new GameObject(name);
                     if (!prefab) g.transform.SetParent(owner.transform, false);
                     AddPlaceholderComponents(g, Lookup(keys), compType, depth + 1, chain);
+                    if (prefab && PlaceholderBuilt != null) PlaceholderBuilt(Array.Find(keys, PrefabFields.Contains), g);
                     if (ft == typeof(GameObject)) return g;
                     if (ft == typeof(Transform)) return g.transform;
                     return g.GetComponent(ft);

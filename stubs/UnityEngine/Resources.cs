@@ -61,6 +61,7 @@ namespace UnityEngine
                 string[] components;
                 Engine.PlaceholderComponents.TryGetValue(path, out components);
                 var go = Engine.CreatePlaceholder(name, components ?? new string[0], true);
+                if (Engine.PlaceholderBuilt != null) Engine.PlaceholderBuilt(path, go);
                 return typeof(Component).IsAssignableFrom(type) ? (Object)go.GetComponent(type) : go;
             }
             if (type.IsAbstract) return null;

@@ -11,16 +11,18 @@ namespace UnityPlayer
 {
     public static class AssetTable
     {
-        private class Root
+        private class Line
         {
-            public string Name;
+            public string Path;
             public string Tag;
             public Vector3 Position;
             public string[] Components;
+            public string[] Words;
         }
 
-        private static readonly Dictionary<int, List<Root>> roots = new Dictionary<int, List<Root>>();
-        private static readonly Dictionary<int, List<string[]>> sets = new Dictionary<int, List<string[]>>();
+        private static readonly Dictionary<int, List<Line>> roots = new Dictionary<int, List<Line>>();
+        private static readonly Dictionary<int, List<Line>> sceneLines = new Dictionary<int, List<Line>>();
+        private static readonly List<Line> prefabLines = new List<Line>();
         private static bool loaded;
 
         /// <summary>Fills the engine's tables from the file beside the program (once a process).</summary>
@@ -35,33 +37,36 @@ namespace UnityPlayer
                 if (line.Length == 0 || line.StartsWith("#")) continue;
                 string head = line, tail = null;
                 int colon = line.IndexOf(": ");
-                if (colon > 0) { head = line.Substring(0, colon); tail = line.Substring(colon + 2); }
+                if (colon < 0 && line.EndsWith(":")) colon = line.Length - 1;
+                if (colon > 0) { head = line.Substring(0, colon); tail = line.Substring(colon + 1); }
                 string[] words = head.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                 string[] comps = tail == null ? new string[0] : tail.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                var entry = new Line { Path = words.Length > 1 ? words[1] : null, Components = comps, Words = words };
+                for (int i = 2; i < words.Length; i++)
+                {
+                    if (words[i].StartsWith("tag=")) entry.Tag = words[i].Substring(4);
+                    if (words[i].StartsWith("pos=")) entry.Position = ParseVector(words[i].Substring(4));
+                }
                 switch (words[0])
                 {
                     case "scene":
                         scene = int.Parse(words[1]);
                         while (Engine.SceneNames.Count <= scene) Engine.SceneNames.Add(null);
                         Engine.SceneNames[scene] = words[2];
-                        roots[scene] = new List<Root>();
-                        sets[scene] = new List<string[]>();
+                        roots[scene] = new List<Line>();
+                        sceneLines[scene] = new List<Line>();
                         break;
                     case "root":
-                        var root = new Root { Name = words[1], Components = comps };
-                        for (int i = 2; i < words.Length; i++)
-                        {
-                            if (words[i].StartsWith("tag=")) root.Tag = words[i].Substring(4);
-                            if (words[i].StartsWith("pos=")) root.Position = ParseVector(words[i].Substring(4));
-                        }
-                        roots[scene].Add(root);
+                        roots[scene].Add(entry);
                         break;
+                    case "child":
                     case "set":
-                        sets[scene].Add(words);
+                        (scene >= 0 ? sceneLines[scene] : prefabLines).Add(entry);
                         break;
                     case "prefab":
                     case "field":
                         Engine.PlaceholderComponents[words[1]] = comps;
+                        if (entry.Tag != null) prefabLines.Add(new Line { Path = words[1], Words = new[] { "set", words[1], "tag", entry.Tag } });
                         break;
                     case "prefabfield":
                         Engine.PlaceholderComponents[words[1]] = comps;
@@ -88,41 +93,103 @@ namespace UnityPlayer
                 }
             }
             Engine.SceneBuilder = Build;
+            Engine.PlaceholderBuilt = (key, prefab) => Complete(new List<GameObject> { prefab }, key, prefabLines, true);
         }
 
-        /// <summary>Builds a scene's roots asleep, applies its set lines, then wakes them in order.</summary>
+        /// <summary>Builds a scene's roots asleep, adds their children and set lines, then wakes them in order.</summary>
         private static void Build(int index)
         {
-            List<Root> list;
+            List<Line> list;
             if (!roots.TryGetValue(index, out list)) return;
             var made = new List<GameObject>();
             foreach (var root in list)
             {
-                var go = Engine.CreatePlaceholder(root.Name, root.Components, false, false);
+                var go = Engine.CreatePlaceholder(root.Path, root.Components, false, false);
                 if (root.Tag != null) go.tag = root.Tag;
                 go.transform.position = root.Position;
                 made.Add(go);
             }
-            foreach (var words in sets[index]) Apply(made, words);
+            Complete(made, null, sceneLines[index], false);
             foreach (var go in made) Engine.Wake(go);
         }
 
-        private static void Apply(List<GameObject> made, string[] words)
+        /// <summary>
+        /// The child and set lines under a prefab (key: its path) or under a scene's roots (key null):
+        /// a line's path is the key, or the root's name, then the path of a child below it.
+        /// </summary>
+        private static void Complete(List<GameObject> made, string key, List<Line> lines, bool asset)
         {
-            string[] path = words[1].Split(new[] { '/' }, 2);
-            var go = made.Find(g => g.name == path[0]);
-            var t = go == null ? null : path.Length > 1 ? go.transform.Find(path[1]) : go.transform;
-            if (t == null) throw new FormatException("assets.txt: no object " + words[1]);
-            if (words[2] == "position")
+            foreach (var line in lines)
             {
-                t.position = ParseVector(words[3] + "," + words[4] + "," + words[5]);
-                return;
+                string below;
+                var root = Resolve(made, key, line.Path, out below);
+                if (root == null) continue;
+                if (line.Words[0] == "child")
+                {
+                    Transform parent = root.transform;
+                    string[] parts = below.Split('/');
+                    for (int i = 0; i < parts.Length - 1; i++)
+                    {
+                        var next = parent.Find(parts[i]);
+                        if (next == null)
+                        {
+                            next = Engine.CreatePlaceholder(parts[i], null, asset, false).transform;
+                            next.SetParent(parent, false);
+                        }
+                        parent = next;
+                    }
+                    var child = Engine.CreatePlaceholder(parts[parts.Length - 1], line.Components, asset, false);
+                    child.transform.SetParent(parent, false);
+                    if (line.Tag != null) child.tag = line.Tag;
+                    child.transform.localPosition = line.Position;
+                }
+                else
+                {
+                    var t = below.Length == 0 ? root.transform : root.transform.Find(below);
+                    if (t == null) throw new FormatException("assets.txt: no object " + line.Path);
+                    Apply(t, line.Words);
+                }
+            }
+        }
+
+        private static GameObject Resolve(List<GameObject> made, string key, string path, out string below)
+        {
+            below = null;
+            if (key != null)
+            {
+                if (path != key && !path.StartsWith(key + "/")) return null;
+                below = path.Length > key.Length ? path.Substring(key.Length + 1) : string.Empty;
+                return made[0];
+            }
+            string[] parts = path.Split(new[] { '/' }, 2);
+            below = parts.Length > 1 ? parts[1] : string.Empty;
+            return made.Find(g => g.name == parts[0]);
+        }
+
+        private static void Apply(Transform t, string[] words)
+        {
+            switch (words[2])
+            {
+                case "position":
+                    t.position = ParseVector(words[3] + "," + words[4] + "," + words[5]);
+                    return;
+                case "active":
+                    t.gameObject.SetActive(bool.Parse(words[3]));
+                    return;
+                case "tag":
+                    t.gameObject.tag = words[3];
+                    return;
             }
             string[] member = words[2].Split('.');
             var comp = t.gameObject.GetComponent(member[0]);
             if (comp == null) throw new FormatException("assets.txt: no " + member[0] + " on " + words[1]);
             var field = comp.GetType().GetField(member[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            field.SetValue(comp, Convert(string.Join(" ", words, 3, words.Length - 3), field.FieldType));
+            if (field != null) field.SetValue(comp, Convert(string.Join(" ", words, 3, words.Length - 3), field.FieldType));
+            else
+            {
+                var property = comp.GetType().GetProperty(member[1]);
+                property.SetValue(comp, Convert(string.Join(" ", words, 3, words.Length - 3), property.PropertyType));
+            }
         }
 
         public static float ParseFloat(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
