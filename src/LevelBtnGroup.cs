@@ -8,7 +8,7 @@ public class LevelBtnGroup:MonoBehaviour
     {
         // Chapter 1 on Simple puts the tutorial level 0 in slot 0 and shifts levels 1–5 into slots
         // 1–5, so LevelButtons needs six entries there. Everywhere else, five.
-        if (chapter == 1&&difficulty==Difficulties.Simple)
+        if (chapter == 1&&difficulty==Difficulties.Normal)
         {
             LevelButtons[0].FillData("教学关",chapter,0,0,difficulty);
             for (int i = 0; i < 5; i++)
