@@ -11,6 +11,7 @@ namespace UnityEngine
         public float duration = 1f;
         public bool loop = true;
         public float time;
+        public float startLifetime = 1f;
 
         private bool playing = true;
         private bool paused;
