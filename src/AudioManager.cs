@@ -224,10 +224,6 @@ public class AudioManager : MonoBehaviour {
 	/// 播放声音
 	/// </summary>
 	public bool PlayClip(AudioClip clip, AudioType sourceType, bool bLoop, float volume = 1.0f, bool force = false) {   
-		// Effects and voice are not played at all while sound is switched off in the settings.
-		if ((sourceType == AudioType.sfx || sourceType == AudioType.vfx) && !Setting.SfxOn) {
-			return false;
-		}
         switch (sourceType) { 
 		case AudioType.sfx:
 		{
@@ -293,10 +289,7 @@ public class AudioManager : MonoBehaviour {
 					// Remembered so that turning music back on restores this track's volume.
 					musicVolumeIns = volume;
 					MusicSource.volume = MusicVolume * volume;
-					// With music off the track is only kept, and SetMusicOn(true) starts it.
-					if (Setting.BgmOn) {
-						MusicSource.Play();
-					}
+                    MusicSource.Play();
                 }
                 return true;
             }
@@ -484,15 +477,11 @@ public class AudioManager : MonoBehaviour {
 		if (!on) {
 			musicVolume = 0;
 			MusicSource.volume = 0;
-			MusicSource.Stop();
 		} else {
 			// Turning music on always resets the global factor to 1 and uses the last track's
 			// volume (0.6 stored gives 1 × 0.6 = 0.6).
 			musicVolume = 1.0f;
 			MusicSource.volume = musicVolume * musicVolumeIns;
-			if (MusicSource.clip != null && !MusicSource.isPlaying) {
-				MusicSource.Play();
-			}
 		}
 	}
 
@@ -516,11 +505,6 @@ public class AudioManager : MonoBehaviour {
 
 	public void SetSfxOn(bool on) {
 		if (!on) {
-			// Effects already sounding stop with the switch.
-			StopAllSfx();
-			if (VfxSource.isPlaying) {
-				VfxSource.Stop();
-			}
 			for (int i = 0; i < SfxSources.Length; ++i)
 			{
 				SfxSources[i].volume = 0;
