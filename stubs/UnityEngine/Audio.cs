@@ -24,7 +24,7 @@ namespace UnityEngine
     /// </summary>
     public class AudioSource : Behaviour, IEngineTick
     {
-        /// <summary>The name of every clip played, in order: what sounded.</summary>
+        /// <summary>The name of every clip played at a volume above 0, in order: what sounded.</summary>
         public static List<string> PlayLog = new List<string>();
 
         public AudioClip clip { get; set; }
@@ -42,7 +42,7 @@ namespace UnityEngine
             if (clip == null) return;
             if (!playing && time >= clip.length) time = 0f;
             playing = true;
-            PlayLog.Add(clip.name);
+            if (volume > 0f) PlayLog.Add(clip.name);
         }
 
         public void Pause()
