@@ -64,7 +64,7 @@ public class DynamicSceneObj : HitAble, PauseAbleBase
         }
     }
 
-    public override void OnDemage(float demage, bool isDirect, bool isHeadHit)
+    public override void OnDemage(float demage, bool isDirect, bool isHeadHit = false)
     {
         // Every hit takes exactly one Hp whatever the damage, so 10 hits wear down a fresh object.
         Hp--;

@@ -481,7 +481,7 @@ public class GroundEnemyAIBase : EnemyBase, PauseAbleBase
         }
     }
 
-    public override void OnDemage(float demage,bool isDirect,bool isHeadHit)
+    public override void OnDemage(float demage,bool isDirect,bool isHeadHit = false)
     {
         base.OnDemage(demage,isDirect,isHeadHit);
         Hp -= demage;
@@ -599,6 +599,9 @@ public class GroundEnemyAIBase : EnemyBase, PauseAbleBase
 
         return 1f;
     }
+
+    // 降落伞挂在模型上
+    public Transform GetParaRoot() { return enemyModel ? enemyModel.transform : null; }
 
 	public override Transform AimCenter
 	{

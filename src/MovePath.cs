@@ -8,6 +8,7 @@ public class MovePath : MonoBehaviour
         None = 0,
         TowardsMoveFront = 1,
         TowardsUpMoveFront = 2,
+        useIt = 3,
     }
 
     public Transform Target;
