@@ -644,42 +644,65 @@ namespace UnityEngine
         {
             var ownType = c.GetType();
             if (IsEngineType(ownType)) return;
-            chain = new List<Type>(chain) { ownType };
-            for (var t = ownType; t != null && !IsEngineType(t); t = t.BaseType)
+            FillMembers(c, c, depth, new List<Type>(chain) { ownType });
+        }
+
+        /// <summary>Fills the serialized fields of a component, or of a plain [Serializable] object it holds.</summary>
+        private static void FillMembers(object target, Component owner, int depth, List<Type> chain)
+        {
+            var ownType = target.GetType();
+            for (var t = ownType; t != null && t != typeof(object) && !IsEngineType(t); t = t.BaseType)
             {
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (!IsSerialized(f)) continue;
                     var keys = new[] { ownType.Name + "." + f.Name, t.Name + "." + f.Name };
                     var ft = f.FieldType;
-                    var value = f.GetValue(c);
+                    var value = f.GetValue(target);
                     if (typeof(Object).IsAssignableFrom(ft))
                     {
-                        if (!(value as Object)) f.SetValue(c, MakeFieldObject(c, f.Name, ft, keys, depth, chain));
+                        if (!(value as Object)) f.SetValue(target, MakeFieldObject(owner, f.Name, ft, keys, depth, chain));
                     }
-                    else if (ft.IsArray)
+                    else if (ft.IsArray || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
                     {
-                        var elem = ft.GetElementType();
-                        if (value != null && ((Array)value).Length > 0) continue;
-                        int n = typeof(Object).IsAssignableFrom(elem) ? Length(keys) : 0;
-                        var array = Array.CreateInstance(elem, n);
-                        for (int i = 0; i < n; i++) array.SetValue(MakeFieldObject(c, f.Name + i, elem, keys, depth, chain), i);
-                        f.SetValue(c, array);
+                        var elem = ft.IsArray ? ft.GetElementType() : ft.GetGenericArguments()[0];
+                        int n = Length(keys);
+                        bool plain = IsPlainSerializable(elem);
+                        var old = value as IList;
+                        if (old != null && old.Count > 0 && (!plain || n == 0)) continue;
+                        if (!plain && !typeof(Object).IsAssignableFrom(elem)) n = 0;
+                        var items = new List<object>();
+                        for (int i = 0; i < n; i++)
+                        {
+                            if (plain)
+                            {
+                                var item = Activator.CreateInstance(elem);
+                                FillMembers(item, owner, depth, chain);
+                                items.Add(item);
+                            }
+                            else items.Add(MakeFieldObject(owner, f.Name + i, elem, keys, depth, chain));
+                        }
+                        IList made = ft.IsArray ? (IList)Array.CreateInstance(elem, n) : (IList)Activator.CreateInstance(ft);
+                        for (int i = 0; i < n; i++)
+                        {
+                            if (ft.IsArray) made[i] = items[i];
+                            else made.Add(items[i]);
+                        }
+                        f.SetValue(target, made);
                     }
-                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+                    else if (value == null && IsPlainSerializable(ft))
                     {
-                        var elem = ft.GetGenericArguments()[0];
-                        var list = value as IList ?? (IList)Activator.CreateInstance(ft);
-                        if (list.Count == 0 && typeof(Object).IsAssignableFrom(elem))
-                            for (int i = 0, n = Length(keys); i < n; i++) list.Add(MakeFieldObject(c, f.Name + i, elem, keys, depth, chain));
-                        f.SetValue(c, list);
-                    }
-                    else if (value == null && ft.IsClass && ft.IsSerializable && ft.GetConstructor(Type.EmptyTypes) != null)
-                    {
-                        f.SetValue(c, Activator.CreateInstance(ft));
+                        var item = Activator.CreateInstance(ft);
+                        FillMembers(item, owner, depth, chain);
+                        f.SetValue(target, item);
                     }
                 }
             }
+        }
+
+        private static bool IsPlainSerializable(Type t)
+        {
+            return t.IsClass && t.IsSerializable && !typeof(Object).IsAssignableFrom(t) && t != typeof(string) && t.GetConstructor(Type.EmptyTypes) != null;
         }
 
         private static string[] Lookup(string[] keys)

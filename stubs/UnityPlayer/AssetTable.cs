@@ -53,8 +53,10 @@ namespace UnityPlayer
                         scene = int.Parse(words[1]);
                         while (Engine.SceneNames.Count <= scene) Engine.SceneNames.Add(null);
                         Engine.SceneNames[scene] = words[2];
-                        roots[scene] = new List<Line>();
-                        sceneLines[scene] = new List<Line>();
+                        // "as <index>": the same objects as an earlier scene, then this scene's own lines.
+                        bool copy = words.Length > 4 && words[3] == "as";
+                        roots[scene] = copy ? new List<Line>(roots[int.Parse(words[4])]) : new List<Line>();
+                        sceneLines[scene] = copy ? new List<Line>(sceneLines[int.Parse(words[4])]) : new List<Line>();
                         break;
                     case "root":
                         roots[scene].Add(entry);
