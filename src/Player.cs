@@ -56,6 +56,7 @@ public class Player
     private List<LevelArchiveData> levels = new List<LevelArchiveData>();
     private List<AchieveSaveData> achievements = new List<AchieveSaveData>();
     private TreasureBoxData treasureBox = new TreasureBoxData();
+    private TutorialArchiveData tutorial = new TutorialArchiveData();
     private bool vip;
     private bool experiencedSWeapon;
     private long lastVipAwardTime;
@@ -120,6 +121,7 @@ public class Player
 
     public List<AchieveSaveData> Achievements { get { return achievements; } }
     public TreasureBoxData TreasureBoxArchive { get { return treasureBox; } }
+    public TutorialArchiveData TutorialArchive { get { return tutorial; } }
 
     public AchieveSaveData this[AchieveType type]
     {
@@ -172,6 +174,7 @@ public class Player
         }
         levels.Clear();
         treasureBox = new TreasureBoxData();
+        tutorial = new TutorialArchiveData();
 
         if (!isNew)
         {
@@ -201,6 +204,7 @@ public class Player
             }
             levels.AddRange(SerializeAble.UnserializeArray<LevelArchiveData>(UserPrefs.GetString("Levels"), version));
             treasureBox = SerializeAble.Unserilize<TreasureBoxData>(UserPrefs.GetString("TreasureBox"), version);
+            tutorial = SerializeAble.Unserilize<TutorialArchiveData>(UserPrefs.GetString("Tutorial"), version);
             equipedRifle = (WeaponID)Enum.Parse(typeof(WeaponID), UserPrefs.GetString("EquipedRifle"));
             equipedCannon = (WeaponID)Enum.Parse(typeof(WeaponID), UserPrefs.GetString("EquipedCannon"));
             equipedLaser = (WeaponID)Enum.Parse(typeof(WeaponID), UserPrefs.GetString("EquipedLaser"));
@@ -249,6 +253,7 @@ public class Player
         UserPrefs.SetString("Levels", SerializeAble.SerializeArray(levels.ToArray()));
         UserPrefs.SetString("Achievements", SerializeAble.SerializeArray(achievements.ToArray()));
         UserPrefs.SetString("TreasureBox", treasureBox.Serialize());
+        UserPrefs.SetString("Tutorial", tutorial.Serialize());
         UserPrefs.SetBoolean("Vip", vip);
         UserPrefs.SetBoolean("ShowNewbieGift", showNewbieGift);
         UserPrefs.SetBoolean("ExperiencedSWeapon", experiencedSWeapon);
@@ -436,6 +441,20 @@ public class Player
     {
         var data = levels.Find(tmp => tmp.Chapter == chapter && tmp.Level == level);
         return data == null ? 0 : data.Stars;
+    }
+
+    /// <summary>
+    /// Keeps a level's stars; the battle's end calls it with a better result.
+    /// </summary>
+    public void SetLevelStars(int chapter, int level, int stars)
+    {
+        var data = levels.Find(tmp => tmp.Chapter == chapter && tmp.Level == level);
+        if (data == null)
+        {
+            data = new LevelArchiveData() { Chapter = chapter, Level = level };
+            levels.Add(data);
+        }
+        data.Stars = stars;
     }
 
     public int GetAllStarCount()

@@ -127,16 +127,16 @@ public class ViewTreasureBoxBattle : ViewBase
         switch (type)
         {
             case TreasureBoxAlgorithm.TreasureType.Aoe:
-                Norbeto.Player.Instance.Aoe += count;
+                Player.Instance.Aoe += count;
                 break;
             case TreasureBoxAlgorithm.TreasureType.AutoAim:
-                Norbeto.Player.Instance.AutoAim += count;
+                Player.Instance.AutoAim += count;
                 break;
             case TreasureBoxAlgorithm.TreasureType.Coin:
-                Norbeto.Player.Instance.Coin += count;
+                Player.Instance.Coin += count;
                 break;
             case TreasureBoxAlgorithm.TreasureType.Life:
-                Norbeto.Player.Instance.Lifes += count;
+                Player.Instance.Lifes += count;
                 break;
             default:
                 throw new ArgumentOutOfRangeException("type");
