@@ -97,7 +97,7 @@ public class Player
     public int UnlockChapter { get; set; }
 
     public int OpenWeaponViewCount { get; set; }
-    public WeaponType LastEquip { get; set; }
+    public WeaponType LastEquip { get; set; } = WeaponType.Rifle;
 
     public int Coin
     {
