@@ -47,6 +47,8 @@ namespace UnityPlayer
                     if (words[i].StartsWith("tag=")) entry.Tag = words[i].Substring(4);
                     if (words[i].StartsWith("pos=")) entry.Position = ParseVector(words[i].Substring(4));
                 }
+                // A scene's part is its root, child and set lines; any other line ends it.
+                if (words[0] != "root" && words[0] != "child" && words[0] != "set") scene = -1;
                 switch (words[0])
                 {
                     case "scene":
