@@ -67,10 +67,13 @@ namespace UnityPlayer
                         break;
                     case "prefab":
                     case "field":
+                        // A prefab line ends the scenes' part: later child and set lines are under prefabs.
+                        if (words[0] == "prefab") scene = -1;
                         Engine.PlaceholderComponents[words[1]] = comps;
                         if (entry.Tag != null) prefabLines.Add(new Line { Path = words[1], Words = new[] { "set", words[1], "tag", entry.Tag } });
                         break;
                     case "prefabfield":
+                        scene = -1;
                         Engine.PlaceholderComponents[words[1]] = comps;
                         Engine.PrefabFields.Add(words[1]);
                         break;
@@ -186,12 +189,14 @@ namespace UnityPlayer
             var comp = t.gameObject.GetComponent(member[0]);
             if (comp == null) throw new FormatException("assets.txt: no " + member[0] + " on " + words[1]);
             var field = comp.GetType().GetField(member[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (field != null) field.SetValue(comp, Convert(string.Join(" ", words, 3, words.Length - 3), field.FieldType));
-            else
-            {
-                var property = comp.GetType().GetProperty(member[1]);
-                property.SetValue(comp, Convert(string.Join(" ", words, 3, words.Length - 3), property.PropertyType));
-            }
+            var property = field == null ? comp.GetType().GetProperty(member[1]) : null;
+            Type type = field != null ? field.FieldType : property.PropertyType;
+            string text = string.Join(" ", words, 3, words.Length - 3);
+            // A reference: "." is the root (prefab or scene root) of the object, else the path of an object below it.
+            Transform target = typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject) ? (text == "." ? t.root : t.root.Find(text)) : null;
+            object value = target == null ? Convert(text, type) : type == typeof(GameObject) ? (object)target.gameObject : target.GetComponent(type);
+            if (field != null) field.SetValue(comp, value);
+            else property.SetValue(comp, value);
         }
 
         public static float ParseFloat(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }

@@ -77,6 +77,15 @@ namespace UnityPlayer
             Type type = Engine.FindType(target[0]);
             if (type == null) return "no such component type: " + target[0] + "\n";
             Object[] found = Object.FindObjectsOfType(type);
+            if (found.Length == 0)
+            {
+                // None active: a button may be wired to a handler on a hidden panel (e.g. the daily offer's InitPanel).
+                var hidden = new List<Object>();
+                foreach (var go in Object.FindObjectsOfType<GameObject>())
+                    if (go.transform.parent == null)
+                        foreach (var c in go.GetComponentsInChildren<Component>(true)) if (type.IsInstanceOfType(c)) hidden.Add(c);
+                found = hidden.ToArray();
+            }
             if (found.Length < n) return "no active " + words[1] + "\n";
             var args = new List<string>(words).GetRange(3, words.Length - 3);
             MethodInfo method = null;
