@@ -555,6 +555,14 @@ public class Player
         return vip;
     }
 
+    /// <summary>
+    /// A paid VIP gift makes the player VIP; the caller saves.
+    /// </summary>
+    public void BecomeVip()
+    {
+        vip = true;
+    }
+
     public void showNewbieGiftFinish()
     {
         showNewbieGift = true;

@@ -32,6 +32,7 @@ public class ViewGift : ViewBase
         public WeaponQuality UnlockQuality;
         public bool UnlockWeapons;
         public int RoleID;
+        public bool Vip;
     }
 
     private static readonly Dictionary<GiftType, GiftInfo> Gifts = new Dictionary<GiftType, GiftInfo>
@@ -42,7 +43,7 @@ public class ViewGift : ViewBase
         { GiftType.AWeapon, new GiftInfo { Title = "A级武器礼包", Content = "A级步枪、火炮、激光各一把", Price = 20, UnlockWeapons = true, UnlockQuality = WeaponQuality.Purple } },
         { GiftType.GodWeapon, new GiftInfo { Title = "绝世好武器", Content = "传说级步枪、火炮、激光各一把", Price = 30, UnlockWeapons = true, UnlockQuality = WeaponQuality.Orange } },
         { GiftType.Role, new GiftInfo { Title = "圣诞服礼包", Content = "圣诞服角色，血量与攻击加成", Price = 15, RoleID = 2 } },
-        { GiftType.VipCondition, new GiftInfo { Title = "会员礼包", Content = "成为会员，立得30000金币，每日领取奖励", Price = 30, Coin = 30000 } },
+        { GiftType.VipCondition, new GiftInfo { Title = "会员礼包", Content = "成为会员，立得30000金币，每日领取奖励", Price = 30, Coin = 30000, Vip = true } },
     };
 
     private GiftType currentType = GiftType.None;
@@ -153,6 +154,10 @@ public class ViewGift : ViewBase
         if (info.RoleID > 0)
         {
             Player.Instance.equipRoleID = info.RoleID;
+        }
+        if (info.Vip)
+        {
+            Player.Instance.BecomeVip();
         }
         Player.Instance.SaveArchive();
         if (info.Coin > 0 && UIManagerBase.CurrentInstance != null)
