@@ -28,6 +28,30 @@ public static class TestEnvironment
         UnityPlayer.Program.Boot();
     }
 
+    /// <summary>
+    /// A player past the tutorial, built through Player's own members on a new profile (every tutorial event
+    /// finished, level 1-1 won with 3 stars, the newbie gift seen, the given coins) and saved by SaveArchive;
+    /// then the game starts from scene 0 on it and Continue goes to the main menu, closing the offers on the way.
+    /// </summary>
+    public static string StartPastTutorial(int coins, Action<Player> profile = null)
+    {
+        string folder = NewProfileFolder();
+        var player = Player.Instance;
+        player.init();
+        foreach (var node in DatabaseExporter.DataBaseManager.Instance.TutorialDataRecords)
+        {
+            player.TutorialArchive.TutorialFinishEventID = Math.Max(player.TutorialArchive.TutorialFinishEventID, node.EventID);
+            player.TutorialArchive.TutorialFinishNodeID = Math.Max(player.TutorialArchive.TutorialFinishNodeID, node.NodeID);
+        }
+        player.SetLevelStars(1, 1, 3);
+        player.Coin = coins;
+        if (profile != null) profile(player);
+        player.showNewbieGiftFinish();
+        Start(folder);
+        return Run("wait 5", "call UIFirstLoadManager OnClickContinueButton", "wait 3", "call ViewGift OnCloseClick", "wait 1",
+            "call ViewGift OnCloseClick", "wait 1");
+    }
+
     /// <summary>Runs player commands (call, wait, touch, drag, release, show) and gives what they print.</summary>
     public static string Run(params string[] commands)
     {
