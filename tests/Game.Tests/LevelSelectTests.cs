@@ -10,6 +10,8 @@ public class LevelSelectTests
         TestEnvironment.StartPastTutorial(0);
         string screen = TestEnvironment.Run("call ViewMainUI OnClickBattleButton", "wait 1", "call ChapterWidget#1 OnChapterClicked", "wait 1", "show");
         Assert.Contains("ViewLevelSelect/ChapterLabel: \"第1章\"", screen);
+        Assert.DoesNotContain("Chapters0/Lock", screen);
+        Assert.Contains("Chapters1/Lock: sprite ChapterLock", screen);
         // Level 1 won with 3 stars, level 2 open, level 3 locked.
         Assert.Contains("LevelButtons1/Star3: sprite WinStar\n", screen);
         Assert.Contains("LevelButtons2/Background: sprite Shot1_2\n", screen);
