@@ -69,13 +69,10 @@ namespace UnityPlayer
                         break;
                     case "prefab":
                     case "field":
-                        // A prefab line ends the scenes' part: later child and set lines are under prefabs.
-                        if (words[0] == "prefab") scene = -1;
                         Engine.PlaceholderComponents[words[1]] = comps;
                         if (entry.Tag != null) prefabLines.Add(new Line { Path = words[1], Words = new[] { "set", words[1], "tag", entry.Tag } });
                         break;
                     case "prefabfield":
-                        scene = -1;
                         Engine.PlaceholderComponents[words[1]] = comps;
                         Engine.PrefabFields.Add(words[1]);
                         break;
