@@ -1317,7 +1317,7 @@ public class Boss0 : BossBase
 
         else if (isJump) //会飞起来从空中落下
         {
-            root.Translate(xSpeed*Time.deltaTime, vSpeed*Time.deltaTime, zSpeed*Time.deltaTime);
+            root.Translate(xSpeed*Time.deltaTime, vSpeed*Time.deltaTime, zSpeed*Time.deltaTime, Space.World);
             vSpeed += vAcc*Time.deltaTime; //v末 - v初
             tmpTime += Time.deltaTime;
 
