@@ -67,10 +67,13 @@ namespace UnityPlayer
                         break;
                     case "prefab":
                     case "field":
+                        // A prefab line ends the scenes: the child and set lines after it are prefabs'.
+                        if (words[0] == "prefab") scene = -1;
                         Engine.PlaceholderComponents[words[1]] = comps;
                         if (entry.Tag != null) prefabLines.Add(new Line { Path = words[1], Words = new[] { "set", words[1], "tag", entry.Tag } });
                         break;
                     case "prefabfield":
+                        scene = -1;
                         Engine.PlaceholderComponents[words[1]] = comps;
                         Engine.PrefabFields.Add(words[1]);
                         break;
@@ -186,7 +189,13 @@ namespace UnityPlayer
             var comp = t.gameObject.GetComponent(member[0]);
             if (comp == null) throw new FormatException("assets.txt: no " + member[0] + " on " + words[1]);
             var field = comp.GetType().GetField(member[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (field != null) field.SetValue(comp, Convert(string.Join(" ", words, 3, words.Length - 3), field.FieldType));
+            if (field != null && typeof(UnityEngine.Object).IsAssignableFrom(field.FieldType))
+            {
+                // A reference within the object: "." is the object itself, else the path of a child below it.
+                var target = words[3] == "." ? t : t.Find(words[3]);
+                field.SetValue(comp, field.FieldType == typeof(GameObject) ? (object)target.gameObject : target.GetComponent(field.FieldType));
+            }
+            else if (field != null) field.SetValue(comp, Convert(string.Join(" ", words, 3, words.Length - 3), field.FieldType));
             else
             {
                 var property = comp.GetType().GetProperty(member[1]);
