@@ -249,4 +249,31 @@ public class BattleTests
         Assert.NotEqual(positions, enemies.Select(e => e.transform.position));
         Assert.Empty(Engine.Errors);
     }
+
+    [Fact]
+    public void AWinWithLessHpGivesFewerStarsButKeepsTheBestAndEndsThePause()
+    {
+        TestEnvironment.Start(PastTutorialProfile());
+        TestEnvironment.Run("wait 5");
+        Player.Instance.SetLevelStars(1, 2, 3);
+        Player.Instance.SaveArchive();
+        int stars = Player.Instance.Stars, levelStarsAchieved = Player.Instance[AchieveType.LevelStars].AchieveCount;
+        ChooseLevel12(Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH"));
+        TestEnvironment.Run("wait 2");
+        // Three stars make the level harder: the Expert row.
+        Assert.Equal(Difficulties.Expert, SceneLoader.Instance.CurrentCfgData.Difficulty);
+
+        Player.Instance.OnDemage(Player.Instance.Hp / 2);
+        EnemyController.Instance.WinBattle(0);
+        Assert.Equal(2, EnemyController.Instance.Stars);
+        Assert.Equal(3, Player.Instance.GetLevelStars(1, 2));
+        Assert.Equal(stars, Player.Instance.Stars);
+        Assert.Equal(levelStarsAchieved, Player.Instance[AchieveType.LevelStars].AchieveCount);
+        Assert.Equal(1, Player.Instance[AchieveType.WinBattle].AchieveCount);
+        string show = TestEnvironment.Run("call UIBattleManager OnPauseClick", "wait 1", "show");
+        Assert.Contains("[view ViewTreasureBoxBattle]", show);
+        Assert.DoesNotContain("ViewPauseGame", show);
+        Assert.False(GameTimer.Instance.Pause);
+        Assert.Empty(Engine.Errors);
+    }
 }
