@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -66,9 +65,7 @@ namespace UnityPlayer
                         break;
                     case "child":
                     case "set":
-                        // A line under a prefab or field named before it is the prefab's, wherever it stands.
-                        bool underPrefab = Engine.PlaceholderComponents.Keys.Any(k => entry.Path == k || entry.Path.StartsWith(k + "/"));
-                        (scene >= 0 && !underPrefab ? sceneLines[scene] : prefabLines).Add(entry);
+                        (scene >= 0 ? sceneLines[scene] : prefabLines).Add(entry);
                         break;
                     case "prefab":
                     case "field":
