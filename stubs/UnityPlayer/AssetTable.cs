@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -63,7 +64,9 @@ namespace UnityPlayer
                         break;
                     case "child":
                     case "set":
-                        (scene >= 0 ? sceneLines[scene] : prefabLines).Add(entry);
+                        // A line under a prefab (or prefab field) named earlier belongs to that prefab, wherever it stands.
+                        bool onPrefab = scene < 0 || Engine.PlaceholderComponents.Keys.Any(k => entry.Path == k || entry.Path.StartsWith(k + "/"));
+                        (onPrefab ? prefabLines : sceneLines[scene]).Add(entry);
                         break;
                     case "prefab":
                     case "field":
@@ -149,7 +152,8 @@ namespace UnityPlayer
                 {
                     var t = below.Length == 0 ? root.transform : root.transform.Find(below);
                     if (t == null) throw new FormatException("assets.txt: no object " + line.Path);
-                    Apply(t, line.Words);
+                    if (line.Words[2] == "parent") t.SetParent(root.transform.Find(line.Words[3]), false);
+                    else Apply(t, line.Words);
                 }
             }
         }
@@ -186,7 +190,18 @@ namespace UnityPlayer
             var comp = t.gameObject.GetComponent(member[0]);
             if (comp == null) throw new FormatException("assets.txt: no " + member[0] + " on " + words[1]);
             var field = comp.GetType().GetField(member[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (field != null) field.SetValue(comp, Convert(string.Join(" ", words, 3, words.Length - 3), field.FieldType));
+            if (field != null && field.FieldType == typeof(List<EventDelegate>))
+            {
+                // "<Component>.<Method>": the handler on the nearest object up the tree that carries that component.
+                string[] handler = words[3].Split('.');
+                Component owner = null;
+                for (var p = t; p != null && owner == null; p = p.parent) owner = p.GetComponent(handler[0]);
+                ((List<EventDelegate>)field.GetValue(comp)).Add(new EventDelegate((MonoBehaviour)owner, handler[1]));
+            }
+            else if (field != null && typeof(Component).IsAssignableFrom(field.FieldType))
+                // "." : the component of that type on the object itself (the prefab's own reference).
+                field.SetValue(comp, t.GetComponent(field.FieldType));
+            else if (field != null) field.SetValue(comp, Convert(string.Join(" ", words, 3, words.Length - 3), field.FieldType));
             else
             {
                 var property = comp.GetType().GetProperty(member[1]);
