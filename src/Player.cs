@@ -229,6 +229,7 @@ public class Player
         needShowTrailDialog = false;
         trialWeapons = false;
         UnlockChapter = 0;
+        OpenWeaponViewCount = 0;
 
         if (isNew)
         {

@@ -151,7 +151,8 @@ namespace UnityPlayer
                 {
                     var t = below.Length == 0 ? root.transform : root.transform.Find(below);
                     if (t == null) throw new FormatException("assets.txt: no object " + line.Path);
-                    Apply(t, line.Words);
+                    if (line.Words[2] == "parent") t.SetParent(root.transform.Find(line.Words[3]), false);
+                    else Apply(t, line.Words);
                 }
             }
         }
@@ -188,11 +189,20 @@ namespace UnityPlayer
             var comp = t.gameObject.GetComponent(member[0]);
             if (comp == null) throw new FormatException("assets.txt: no " + member[0] + " on " + words[1]);
             var field = comp.GetType().GetField(member[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (field != null && field.FieldType == typeof(List<EventDelegate>))
+            {
+                // "<Component>.<Method>": the handler on the nearest object up the tree that carries that component.
+                string[] handler = words[3].Split('.');
+                Component owner = null;
+                for (var p = t; p != null && owner == null; p = p.parent) owner = p.GetComponent(handler[0]);
+                ((List<EventDelegate>)field.GetValue(comp)).Add(new EventDelegate((MonoBehaviour)owner, handler[1]));
+                return;
+            }
             var property = field == null ? comp.GetType().GetProperty(member[1]) : null;
             Type type = field != null ? field.FieldType : property.PropertyType;
             string text = string.Join(" ", words, 3, words.Length - 3);
-            // A reference: "." is the root (prefab or scene root) of the object, else the path of an object below it.
-            Transform target = typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject) ? (text == "." ? t.root : t.root.Find(text)) : null;
+            // A reference: "." is the object itself, else the path of an object below its root (prefab or scene root).
+            Transform target = typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject) ? (text == "." ? t : t.root.Find(text)) : null;
             object value = target == null ? Convert(text, type) : type == typeof(GameObject) ? (object)target.gameObject : target.GetComponent(type);
             if (field != null) field.SetValue(comp, value);
             else property.SetValue(comp, value);

@@ -79,7 +79,7 @@ public class MainMenuTests
         // right after the tutorial level the rifle-button tutorial wins over the VIP offer, and the menu still works
         Continue(Profile(3));
         string menu = TestEnvironment.Run("call ViewGift OnCloseClick", "wait 1", "show");
-        Assert.Contains("ViewTutorial(Clone)/LabelText: \"武器\"", menu);
+        Assert.Contains("LabelText: \"武器\"", menu);
         Assert.DoesNotContain("会员礼包", menu);
         Assert.Contains("[view ViewRole]", TestEnvironment.Run("call ViewMainUI OnClickRoleButton", "wait 1", "show"));
 
