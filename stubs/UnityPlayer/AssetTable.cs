@@ -67,10 +67,12 @@ namespace UnityPlayer
                         break;
                     case "prefab":
                     case "field":
+                        if (words[0] == "prefab") scene = -1; // a prefab line ends the scene's lines
                         Engine.PlaceholderComponents[words[1]] = comps;
                         if (entry.Tag != null) prefabLines.Add(new Line { Path = words[1], Words = new[] { "set", words[1], "tag", entry.Tag } });
                         break;
                     case "prefabfield":
+                        scene = -1;
                         Engine.PlaceholderComponents[words[1]] = comps;
                         Engine.PrefabFields.Add(words[1]);
                         break;
