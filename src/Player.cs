@@ -97,7 +97,7 @@ public class Player
     public int UnlockChapter { get; set; }
 
     public int OpenWeaponViewCount { get; set; }
-    public WeaponType LastEquip { get; set; } = WeaponType.Rifle;
+    public WeaponType LastEquip { get; set; }
 
     public int Coin
     {
@@ -230,6 +230,7 @@ public class Player
         trialWeapons = false;
         UnlockChapter = 0;
         OpenWeaponViewCount = 0;
+        LastEquip = WeaponType.Rifle;
 
         if (isNew)
         {

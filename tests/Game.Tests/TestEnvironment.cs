@@ -9,6 +9,13 @@ using Xunit;
 /// <summary>A fresh save folder (a new player) and the game started from scene 0, as the player stand-in does.</summary>
 public static class TestEnvironment
 {
+    /// <summary>Repeatable runs: UnityEngine.Random is seeded before any test draws from it.</summary>
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void SeedRandom()
+    {
+        Environment.SetEnvironmentVariable("UNITY_RANDOM_SEED", "1");
+    }
+
     public static string NewProfileFolder()
     {
         string path = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
