@@ -137,6 +137,7 @@ public class EnemyController : MonoBehaviour
         if (cfg.DogAttack > 0)
         {
             PoliceDogController.Instance.init();
+            NewbieTutorialManager.Instance.checkTutorial(NodeTriggerCondition.VIPEnterLevel);
         }
     }
 

@@ -118,4 +118,28 @@ public class TutorialTests
         Assert.Equal(6, FinishedNode);
         Assert.Contains("[view ViewWeapon]", screen);
     }
+
+    [Fact]
+    public void TheDogGuidanceShowsOnTheFirstLevelWithTheDogAndEndsTheTutorial()
+    {
+        string profile = TestEnvironment.NewProfileFolder();
+        Player.Instance.init();
+        Player.Instance.TutorialArchive.TutorialFinishEventID = 7;
+        Player.Instance.TutorialArchive.TutorialFinishNodeID = 9;
+        Player.Instance.SetLevelStars(1, 1, 3);
+        Player.Instance.SetLevelStars(1, 2, 3);
+        Player.Instance.showNewbieGiftFinish();
+        TestEnvironment.Start(profile);
+        TestEnvironment.Run("wait 5", "call UIFirstLoadManager OnClickContinueButton", "wait 3", "call ViewGift OnCloseClick", "wait 1",
+            "call ViewLevelSelect OnGotoLevel 1 3", "wait 6");
+        var view = Object.FindObjectOfType<ViewTutorialManager>();
+        Assert.True(view.DogTutorialGameObject.activeInHierarchy);
+        Assert.True(GameTimer.Instance.Pause);
+
+        TestEnvironment.Run("call ViewTutorialManager waitPoliceDogTutorialEnd", "wait 4.5");
+        Assert.False(GameTimer.Instance.Pause);
+        Assert.Equal(10, FinishedNode);
+        Assert.Equal(8, Player.Instance.TutorialArchive.TutorialFinishEventID);
+        Assert.Empty(Engine.Errors);
+    }
 }
