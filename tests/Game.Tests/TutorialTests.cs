@@ -142,4 +142,23 @@ public class TutorialTests
         Assert.Equal(8, Player.Instance.TutorialArchive.TutorialFinishEventID);
         Assert.Empty(Engine.Errors);
     }
+
+    [Fact]
+    public void TheLevelSelectNodeHighlightsTheNewestLevelAndItsTapStartsIt()
+    {
+        string profile = TestEnvironment.NewProfileFolder();
+        Player.Instance.init();
+        Player.Instance.TutorialArchive.TutorialFinishEventID = 6;
+        Player.Instance.TutorialArchive.TutorialFinishNodeID = 8;
+        Player.Instance.SetLevelStars(1, 1, 3);
+        Player.Instance.showNewbieGiftFinish();
+        TestEnvironment.Start(profile);
+        TestEnvironment.Run("wait 5", "call UIFirstLoadManager OnClickContinueButton", "wait 3", "call ViewGift OnCloseClick", "wait 1",
+            "call ViewGift OnCloseClick", "call ViewMainUI OnClickBattleButton", "wait 1", "call ViewChapterSelect OnChapterSelected 1", "wait 1");
+        Assert.True(NodeShown(""));
+        TestEnvironment.Run("call ViewTutorialManager finishNodeTutorial", "wait 1");
+        Assert.Equal(9, FinishedNode);
+        Assert.Equal(2, SceneLoader.Instance.CurrentLevel);
+        Assert.Equal("M_001", Application.loadedLevelName);
+    }
 }
