@@ -97,6 +97,7 @@ public class BossTests
         Assert.Contains("[view ViewTreasureBoxBattle]", screen);
         Assert.Contains("BossHpBar3: sprite BossHp3 fill 0.00", screen);
         Assert.Contains("Coin: \"" + BossData.DropCoins[0, 0] + "\"", screen);
+        Assert.Empty(Engine.Errors);
 
         TestEnvironment.Start(folder);
         TestEnvironment.Run("wait 8");
