@@ -26,18 +26,14 @@ namespace UnityEngine
             }
         }
 
-        public static int loadedLevel { get { return Engine.loadedLevel; } }
-
         public static string loadedLevelName
         {
-            get { return loadedLevel < Engine.SceneNames.Count ? Engine.SceneNames[loadedLevel] : string.Empty; }
+            get { return Engine.loadedLevel < Engine.SceneNames.Count ? Engine.SceneNames[Engine.loadedLevel] : string.Empty; }
         }
 
         public static void LoadLevel(int index) { Engine.RequestScene(index); }
 
         public static void LoadLevel(string name) { Engine.RequestScene(Engine.SceneIndex(name)); }
-
-        public static AsyncOperation LoadLevelAsync(int index) { return Engine.RequestSceneAsync(index); }
 
         public static AsyncOperation LoadLevelAsync(string name) { return Engine.RequestSceneAsync(Engine.SceneIndex(name)); }
 

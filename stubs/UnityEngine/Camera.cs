@@ -7,24 +7,22 @@ namespace UnityEngine
     {
         public static int width { get { return 1280; } }
         public static int height { get { return 720; } }
-        public static int sleepTimeout = SleepTimeout.SystemSetting;
+        public static int sleepTimeout;
     }
 
     public static class SleepTimeout
     {
         public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     /// <summary>
     /// A plain projection from the camera's position and rotation (scale ignored) onto its rect of the
-    /// screen: perspective with a vertical fieldOfView, or orthographic with half-height orthographicSize.
+    /// screen: perspective with a vertical field of view of 60 degrees.
     /// Screen points are pixels from the bottom left; z is the distance in front of the camera.
     /// </summary>
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60f;
-        public bool orthographic;
+        private const float fieldOfView = 60f;
         public float orthographicSize = 5f;
         private const float nearClipPlane = 0.3f;
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
@@ -48,11 +46,11 @@ namespace UnityEngine
             get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); }
         }
 
-        /// <summary>Half the view's height and width at distance 1 (perspective) or at any distance (orthographic).</summary>
+        /// <summary>Half the view's height and width at distance 1.</summary>
         private void HalfView(out float halfWidth, out float halfHeight)
         {
             Rect p = PixelRect;
-            halfHeight = orthographic ? orthographicSize : MathF.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            halfHeight = MathF.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
             halfWidth = p.height > 0f ? halfHeight * p.width / p.height : halfHeight;
         }
 
@@ -61,7 +59,7 @@ namespace UnityEngine
             Vector3 v = Quaternion.Inverse(transform.rotation) * (position - transform.position);
             float hw, hh;
             HalfView(out hw, out hh);
-            float depth = orthographic || v.z == 0f ? 1f : v.z;
+            float depth = v.z == 0f ? 1f : v.z;
             Rect p = PixelRect;
             return new Vector3(p.x + (v.x / (hw * depth) + 1f) * 0.5f * p.width,
                 p.y + (v.y / (hh * depth) + 1f) * 0.5f * p.height, v.z);
@@ -71,7 +69,7 @@ namespace UnityEngine
         {
             float hw, hh;
             HalfView(out hw, out hh);
-            float depth = orthographic ? 1f : position.z;
+            float depth = position.z;
             Rect p = PixelRect;
             float nx = p.width > 0f ? (position.x - p.x) / p.width * 2f - 1f : 0f;
             float ny = p.height > 0f ? (position.y - p.y) / p.height * 2f - 1f : 0f;
@@ -83,7 +81,6 @@ namespace UnityEngine
         public Ray ScreenPointToRay(Vector3 position)
         {
             Vector3 near = ScreenToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
-            if (orthographic) return new Ray(near, transform.forward);
             return new Ray(near, near - transform.position);
         }
     }

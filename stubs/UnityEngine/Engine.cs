@@ -53,7 +53,6 @@ namespace UnityEngine
             public MonoBehaviour owner;
             public string method;
             public float time;
-            public float repeat;
         }
 
         // ------------------------------------------------------------------ the frame
@@ -351,25 +350,20 @@ namespace UnityEngine
             coroutines.RemoveAll(c => c.done);
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, Predicate<Coroutine> which)
+        internal static void StopCoroutines(MonoBehaviour owner, string methodName)
         {
             foreach (var co in coroutines)
-                if (ReferenceEquals(co.owner, owner) && which(co)) co.done = true;
+                if (ReferenceEquals(co.owner, owner) && co.methodName == methodName) co.done = true;
         }
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time)
         {
-            invokes.Add(new InvokeEntry { owner = owner, method = method, time = Time.time + time, repeat = repeat });
+            invokes.Add(new InvokeEntry { owner = owner, method = method, time = Time.time + time });
         }
 
         internal static void CancelInvoke(MonoBehaviour owner, string method)
         {
-            invokes.RemoveAll(i => ReferenceEquals(i.owner, owner) && (method == null || i.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return invokes.Exists(i => ReferenceEquals(i.owner, owner) && i.method == method);
+            invokes.RemoveAll(i => ReferenceEquals(i.owner, owner) && i.method == method);
         }
 
         private static void RunInvokes()
@@ -377,9 +371,8 @@ namespace UnityEngine
             foreach (var entry in invokes.ToArray())
             {
                 if (!invokes.Contains(entry) || entry.time > Time.time + 0.0001f) continue;
-                if (entry.repeat >= 0) entry.time += Mathf.Max(entry.repeat, Time.FrameTime);
-                else invokes.Remove(entry);
-                if (!entry.owner) { invokes.Remove(entry); continue; }
+                invokes.Remove(entry);
+                if (!entry.owner) continue;
                 var m = FindMethod(entry.owner.GetType(), entry.method);
                 if (m == null) Debug.LogError("Trying to Invoke method: " + entry.owner.GetType().Name + "." + entry.method + " couldn't be called.");
                 else Call(entry.owner, m, null);
@@ -412,7 +405,7 @@ namespace UnityEngine
             {
                 var op = pendingAsync;
                 if (op.progressValue < 0.9f) op.progressValue = Mathf.Min(0.9f, op.progressValue + 0.1f);
-                else if (op.allowSceneActivation)
+                else
                 {
                     pendingAsync = null;
                     LoadScene(pendingAsyncScene);
@@ -487,7 +480,7 @@ namespace UnityEngine
 
         private static GameObject CloneNode(GameObject source, Transform parent, Dictionary<Object, Object> map)
         {
-            var g = new GameObject(source.name) { tag = source.tag, layer = source.layer };
+            var g = new GameObject(source.name) { tag = source.tag };
             g.SetActiveRaw(source.activeSelf);
             map[source] = g;
             map[source.transform] = g.transform;

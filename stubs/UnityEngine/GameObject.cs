@@ -13,7 +13,6 @@ namespace UnityEngine
         internal bool dontDestroyOnLoad;
 
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
 
@@ -62,10 +61,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-            {
-                foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (t != null && GetComponent(t) == null) AddComponent(t);
-            }
+                if (GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
             var c = (Component)Activator.CreateInstance(type, true);
             c.go = this;
             components.Add(c);
@@ -124,16 +120,6 @@ namespace UnityEngine
             foreach (var child in g.ownTransform.children.ToArray()) Collect(child.gameObject, includeInactive, list);
         }
 
-        public T GetComponentInParent<T>()
-        {
-            for (var t = ownTransform; t != null; t = t.parent)
-            {
-                var c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default(T);
-        }
-
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             if (!Engine.SendMessage(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
@@ -161,15 +147,6 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            foreach (var g in Engine.Objects())
-                if (g.activeInHierarchy && g.tag == tag) return g;
-            return null;
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 
         public Animation animation { get { return GetComponent<Animation>(); } }
         public Renderer renderer { get { return GetComponent<Renderer>(); } }

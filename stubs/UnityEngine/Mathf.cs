@@ -5,10 +5,8 @@ namespace UnityEngine
 {
     public static class Mathf
     {
-        public const float PI = MathF.PI;
         public const float Deg2Rad = MathF.PI / 180f;
         public const float Rad2Deg = 180f / MathF.PI;
-        public const float Epsilon = float.Epsilon;
         public const float Infinity = float.PositiveInfinity;
 
         public static float Abs(float f) { return Math.Abs(f); }
@@ -19,10 +17,7 @@ namespace UnityEngine
         public static int Max(int a, int b) { return a > b ? a : b; }
         public static float Sqrt(float f) { return MathF.Sqrt(f); }
         public static float Pow(float f, float p) { return MathF.Pow(f, p); }
-        public static float Sin(float f) { return MathF.Sin(f); }
-        public static float Cos(float f) { return MathF.Cos(f); }
         public static float Atan2(float y, float x) { return MathF.Atan2(y, x); }
-        public static float Exp(float f) { return MathF.Exp(f); }
 
         // 1 for zero and positive values, -1 for negative ones.
         public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
@@ -39,7 +34,6 @@ namespace UnityEngine
         public static float Clamp01(float value) { return value < 0f ? 0f : value > 1f ? 1f : value; }
 
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
-        public static float InverseLerp(float a, float b, float value) { return a != b ? Clamp01((value - a) / (b - a)) : 0f; }
 
         // Wraps t into [0, length).
         public static float Repeat(float t, float length) { return Clamp(t - MathF.Floor(t / length) * length, 0f, length); }
@@ -53,10 +47,5 @@ namespace UnityEngine
 
         // Lerp of angles in degrees that takes the shorter way round.
         public static float LerpAngle(float a, float b, float t) { return a + DeltaAngle(a, b) * Clamp01(t); }
-
-        public static bool Approximately(float a, float b)
-        {
-            return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
-        }
     }
 }

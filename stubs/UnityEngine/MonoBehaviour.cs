@@ -8,9 +8,7 @@ namespace UnityEngine
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
 
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-
-        public Coroutine StartCoroutine(string methodName, object value)
+        public Coroutine StartCoroutine(string methodName)
         {
             MethodInfo m = Engine.FindMethod(GetType(), methodName);
             if (m == null)
@@ -18,29 +16,15 @@ namespace UnityEngine
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
                 return null;
             }
-            var routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null);
+            var routine = (IEnumerator)m.Invoke(this, null);
             return Engine.StartCoroutine(this, routine, methodName);
         }
 
-        public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.methodName == methodName); }
+        public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
 
-        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.Runs(routine)); }
-
-        public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => ReferenceEquals(c, routine)); }
-
-        public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
-
-        public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1); }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
-
-        public void CancelInvoke() { Engine.CancelInvoke(this, null); }
+        public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time); }
 
         public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-
-        public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class YieldInstruction
@@ -54,10 +38,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
     /// <summary>A running coroutine: a stack of enumerators and what it waits for.</summary>
     public sealed class Coroutine : YieldInstruction
     {
@@ -68,8 +48,6 @@ namespace UnityEngine
         internal float resumeTime;
         internal object waitFor;
         internal bool done;
-
-        internal bool Runs(IEnumerator routine) { return stack.Contains(routine); }
     }
 
     public class AsyncOperation : YieldInstruction
@@ -79,7 +57,5 @@ namespace UnityEngine
 
         public bool isDone { get { return done; } }
         public float progress { get { return progressValue; } }
-        public bool allowSceneActivation = true;
-        public int priority;
     }
 }

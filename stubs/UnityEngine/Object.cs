@@ -13,8 +13,6 @@ namespace UnityEngine
 
         public virtual string name { get { return objectName; } set { objectName = value; } }
 
-        public int GetInstanceID() { return id; }
-
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
         private static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }

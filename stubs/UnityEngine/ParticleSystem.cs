@@ -58,12 +58,12 @@ namespace UnityEngine
         {
         }
 
-        /// <summary>Moves the time to t (or on by t) and leaves the system paused, as in Unity.</summary>
-        public void Simulate(float t, bool withChildren = true, bool restart = true)
+        /// <summary>Moves the time to t and leaves the system paused, as in Unity.</summary>
+        public void Simulate(float t)
         {
-            foreach (ParticleSystem ps in Systems(withChildren))
+            foreach (ParticleSystem ps in Systems(true))
             {
-                ps.time = restart ? t : ps.time + t;
+                ps.time = t;
                 ps.playing = false;
                 ps.paused = true;
             }

@@ -28,8 +28,6 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public void SetParent(Transform newParent) { SetParent(newParent, true); }
-
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
             if (ReferenceEquals(newParent, parentTransform)) return;
@@ -74,9 +72,6 @@ namespace UnityEngine
             get { return parentTransform == null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl); }
         }
 
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
 
         public Transform root
         {
@@ -105,9 +100,6 @@ namespace UnityEngine
             return new Vector3(Div(v.x, localScl.x), Div(v.y, localScl.y), Div(v.z, localScl.z));
         }
 
-        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-
         public Transform Find(string path)
         {
             Transform t = this;
@@ -124,13 +116,6 @@ namespace UnityEngine
 
         public Transform FindChild(string name) { return Find(name); }
 
-        public bool IsChildOf(Transform other)
-        {
-            for (var t = this; t != null; t = t.parentTransform)
-                if (ReferenceEquals(t, other)) return true;
-            return false;
-        }
-
         public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
         public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
         public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
@@ -142,19 +127,10 @@ namespace UnityEngine
         }
 
         public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
-        public void Rotate(float x, float y, float z, Space relativeTo) { Rotate(new Vector3(x, y, z), relativeTo); }
 
         public void Rotate(Vector3 eulers, Space relativeTo)
         {
             Quaternion q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self) localRot = localRot * q;
-            else rotation = q * rotation;
-        }
-
-        public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
             if (relativeTo == Space.Self) localRot = localRot * q;
             else rotation = q * rotation;
         }
@@ -165,12 +141,7 @@ namespace UnityEngine
 
         public void Translate(Vector3 translation, Space relativeTo)
         {
-            position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
-        }
-
-        public void DetachChildren()
-        {
-            foreach (var c in children.ToArray()) c.parent = null;
+            position += relativeTo == Space.Self ? rotation * translation : translation;
         }
     }
 }
