@@ -2,14 +2,10 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>Lays its active children out in a row or a column, one cell apart.</summary>
+/// <summary>Lays its active children out in a row, one cell apart.</summary>
 public class UIGrid : MonoBehaviour
 {
-    public enum Arrangement { Horizontal, Vertical }
-
-    public Arrangement arrangement = Arrangement.Horizontal;
     public float cellWidth = 200f;
-    public float cellHeight = 200f;
     /// <summary>Set to have the children placed again on the next frame.</summary>
     public bool repositionNow;
 
@@ -32,8 +28,7 @@ public class UIGrid : MonoBehaviour
         for (int i = 0; i < list.Count; i++)
         {
             float z = list[i].localPosition.z;
-            list[i].localPosition = arrangement == Arrangement.Horizontal
-                ? new Vector3(i * cellWidth, 0f, z) : new Vector3(0f, -i * cellHeight, z);
+            list[i].localPosition = new Vector3(i * cellWidth, 0f, z);
         }
     }
 

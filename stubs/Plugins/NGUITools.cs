@@ -24,12 +24,6 @@ public static class NGUITools
     {
         return go != null && go.activeInHierarchy;
     }
-
-    /// <summary>A whole number from min to max, both included.</summary>
-    public static int RandomRange(int min, int max)
-    {
-        return min >= max ? min : Random.Range(min, max + 1);
-    }
 }
 
 public static class NGUIMath

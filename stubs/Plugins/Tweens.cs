@@ -22,13 +22,6 @@ public abstract class UITweener : MonoBehaviour
     float mDirection = 1f;
     float mWaited;
 
-    /// <summary>Progress through the tween, 0..1 (before method and curve).</summary>
-    public float tweenFactor
-    {
-        get { return mFactor; }
-        set { mFactor = Mathf.Clamp01(value); }
-    }
-
     /// <summary>Gets the T on go (adding one if there is none), rewinds it to the start of a
     /// forward run of that duration and enables it. from, to and the rest stay as they were.</summary>
     public static T Begin<T>(GameObject go, float duration) where T : UITweener
@@ -48,16 +41,6 @@ public abstract class UITweener : MonoBehaviour
         mFactor = mDirection > 0f ? 0f : 1f;
         mWaited = 0f;
     }
-
-    public void Play(bool forward)
-    {
-        mDirection = forward ? 1f : -1f;
-        enabled = true;
-    }
-
-    public void PlayForward() { Play(true); }
-
-    public void PlayReverse() { Play(false); }
 
     protected void Update()
     {

@@ -34,7 +34,6 @@ public class iTween
 /// <summary>A named path of world-space nodes laid out in the editor.</summary>
 public class iTweenPath : MonoBehaviour
 {
-    public string pathName = "";
     public List<Vector3> nodes = new List<Vector3>();
 
     public int nodeCount { get { return nodes.Count; } }

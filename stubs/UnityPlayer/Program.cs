@@ -101,7 +101,7 @@ namespace UnityPlayer
         }
 
         /// <summary>The screen as text: views, boxes, labels, sprites, bars and sliders of active objects.</summary>
-        public static string Show()
+        private static string Show()
         {
             var text = new StringBuilder();
             text.AppendLine("== scene " + Application.loadedLevelName + ", t=" + Time.time.ToString("0.0", CultureInfo.InvariantCulture));
