@@ -30,7 +30,6 @@ public class EnemyController : MonoBehaviour
     protected List<EnemyBase> EnemiesInScene = new List<EnemyBase>();
     protected GroundEnemyAIBase AimingEnemy;
     protected float FrostSpeed = 1f;
-    protected float LastHp;
     protected bool IsBossLevel;
     protected bool IsStarted;
     protected int _dropCoin;
@@ -102,7 +101,6 @@ public class EnemyController : MonoBehaviour
         // The battle screen comes up first (it fills the player's HP), so the views of the scene
         // register with it.
         UIBattleManager.Instance.SetPlayerHp(Player.Instance.Hp);
-        LastHp = Player.Instance.Hp;
     }
 
     void Start()
@@ -150,7 +148,6 @@ public class EnemyController : MonoBehaviour
             DynamicSceneObjController.Instance.SetSceneCfg(SceneLoader.Instance.CurrentCfgData);
         }
 
-        RefreshPlayerHp();
         if (IsBattleEnd)
         {
             return;
@@ -181,23 +178,6 @@ public class EnemyController : MonoBehaviour
         if (!IsBossLevel && EnemiesInScene.Count == 0 && Algorithm.IsCommonEnemyAndAirEnemyGeneratFinished())
         {
             WinBattle(0);
-        }
-    }
-
-    /// <summary>
-    /// The HP bar follows the player's HP; a loss of HP flashes the screen.
-    /// </summary>
-    protected void RefreshPlayerHp()
-    {
-        float hp = Player.Instance.Hp;
-        if (hp != LastHp)
-        {
-            UIBattleManager.Instance.SetPlayerHp(hp);
-            if (hp < LastHp)
-            {
-                UIBattleManager.Instance.BeginBloodEffect();
-            }
-            LastHp = hp;
         }
     }
 
@@ -517,7 +497,6 @@ public class EnemyController : MonoBehaviour
 
     protected void BackToLevelSelect()
     {
-        SceneLoader.Instance.KeepLevelSelectShow = true;
         SceneLoader.Instance.GotoMainMenu(true);
     }
 }
