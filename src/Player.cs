@@ -398,9 +398,14 @@ public class Player
     #endregion
 
     #region 战斗血量
+    private float FullHp
+    {
+        get { return BaseHp * (1 + getEquipRoleData().BloodUp / 100f); }
+    }
+
     public void ResetHp()
     {
-        Hp = BaseHp * (1 + getEquipRoleData().BloodUp / 100f);
+        Hp = FullHp;
         SetIndexOfRoleThr();
     }
 
@@ -409,7 +414,7 @@ public class Player
     /// </summary>
     public void SetIndexOfRoleThr()
     {
-        float full = BaseHp * (1 + getEquipRoleData().BloodUp / 100f);
+        float full = FullHp;
         hpThrIndex = 0;
         while (hpThrIndex < HpThresholds.Length && Hp < full * HpThresholds[hpThrIndex])
         {
