@@ -33,8 +33,8 @@ public class EnemyController : MonoBehaviour
     protected bool IsBossLevel;
     protected bool IsStarted;
     protected int _dropCoin;
+    protected int HeadHitCount;
 
-    public int HeadHitCount { get; private set; }
     public int KillCount { get; private set; }
     /// <summary>Stars won by this battle (0 until it is won).</summary>
     public int Stars { get; private set; }

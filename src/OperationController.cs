@@ -9,9 +9,7 @@ public class OperationController : MonoBehaviour
     public enum DistanceUnit
     {
         Pixels,
-        Inches,
         Centimeters,
-        Millimeters,
     }
 
     // Screen density used to turn pixels into physical lengths.
@@ -88,17 +86,7 @@ public class OperationController : MonoBehaviour
 
     private static float UnitsPerInch(DistanceUnit unit)
     {
-        switch (unit)
-        {
-            case DistanceUnit.Pixels:
-                return Dpi;
-            case DistanceUnit.Centimeters:
-                return 2.54f;
-            case DistanceUnit.Millimeters:
-                return 25.4f;
-            default:
-                return 1f;
-        }
+        return unit == DistanceUnit.Pixels ? Dpi : 2.54f;
     }
 
     /// <summary>

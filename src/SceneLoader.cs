@@ -7,7 +7,6 @@ using AutoGenerator;
 /// </summary>
 public class SceneLoader : MonoBehaviour
 {
-    public const string FirstLoadScene = "FirstLoad";
     public const string MainMenuScene = "MainMenu";
     public const string LoadingScene = "Loading";
 
