@@ -87,17 +87,8 @@ public class BossData : MonoBehaviour
         _inst = this;
 
         weak = Instantiate(Resources.Load<GameObject>("Boss0/Weak")) as GameObject;
-        weak.transform.parent = null;
         weak.SetActive(false);
 
         XiangZiBaoZha = Instantiate(Resources.Load<GameObject>("Boss0/Ch_Sb_0_XiangZiBaoZha")) as GameObject;
-    }
-
-    void OnDestroy()
-    {
-        if (_inst == this)
-        {
-            _inst = null;
-        }
     }
 }

@@ -93,10 +93,7 @@ public class CharacterGuideManager : MonoBehaviour
 
     protected void RemoveGuide(GuideInfo info)
     {
-        if (info.Marker)
-        {
-            Destroy(info.Marker.gameObject);
-        }
+        Destroy(info.Marker.gameObject);
         GuideList.Remove(info);
     }
 
@@ -136,10 +133,7 @@ public class CharacterGuideManager : MonoBehaviour
                     info.Marker.transform.localEulerAngles = new Vector3(0f, 0f, Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg);
                 }
             }
-            if (info.Marker.gameObject.activeSelf != show)
-            {
-                info.Marker.gameObject.SetActive(show);
-            }
+            info.Marker.gameObject.SetActive(show);
         }
     }
 }

@@ -10,15 +10,10 @@ public class TweenObjectAlpha : UITweener
     public float to = 1f;
 
     /// <summary>
-    /// Reads the first renderer's alpha; setting it sets every material's alpha.
+    /// Sets every material's alpha.
     /// </summary>
     public float value
     {
-        get
-        {
-            Renderer[] renderers = GetComponentsInChildren<Renderer>(true);
-            return renderers.Length > 0 && renderers[0].material != null ? renderers[0].material.color.a : 1f;
-        }
         set
         {
             foreach (Renderer r in GetComponentsInChildren<Renderer>(true))
