@@ -1,8 +1,7 @@
 #!/usr/bin/env python3
 # Writes each <Name>.bytes beside its <Name>.tsv in Util.DataSerializer's format (little-endian):
 # an int32 row count, then each row's fields in column order. Line 1 of a .tsv names the columns,
-# line 2 gives their types: int, float, bool, string, an enum of src/ (cell = member name or
-# number), or any of these followed by [] (cell = a|b|c, stored as int32 count then elements).
+# line 2 gives their types: int, float, bool (0 or 1), string, or an enum of src/ (cell = member name).
 import glob, os, re, struct
 
 HERE = os.path.dirname(os.path.abspath(__file__))
@@ -22,27 +21,23 @@ def read_enums():
     return enums
 
 def pack(kind, cell, enums):
-    if kind.endswith('[]'):
-        items = cell.split('|') if cell else []
-        return struct.pack('<i', len(items)) + b''.join(pack(kind[:-2], c, enums) for c in items)
     if kind == 'int':
-        return struct.pack('<i', int(cell or 0))
+        return struct.pack('<i', int(cell))
     if kind == 'float':
-        return struct.pack('<f', float(cell or 0))
+        return struct.pack('<f', float(cell))
     if kind == 'bool':
-        return struct.pack('<?', cell.lower() in ('1', 'true'))
+        return struct.pack('<?', cell == '1')
     if kind == 'string':
         data = cell.encode('utf-8')
         return struct.pack('<h', len(data)) + data
-    members = enums[kind]
-    return struct.pack('<i', int(cell) if cell.lstrip('-').isdigit() else members[cell])
+    return struct.pack('<i', enums[kind][cell])
 
 def main():
     enums = read_enums()
     for path in sorted(glob.glob(os.path.join(HERE, '*.tsv'))):
         lines = open(path, encoding='utf-8').read().splitlines()
         names, kinds = lines[0].split('\t'), lines[1].split('\t')
-        rows = [line.split('\t') for line in lines[2:] if line.strip()]
+        rows = [line.split('\t') for line in lines[2:]]
         out = bytearray(struct.pack('<i', len(rows)))
         for number, row in enumerate(rows, 3):
             if len(row) != len(names):
