@@ -38,7 +38,6 @@ public class MsgBuyAoe : MsgBoxBase
         Player.Instance.Coin -= AoePrice;
         Player.Instance.Aoe += AoeAmount;
         Player.Instance.SaveArchive();
-        UIManagerBase.CurrentInstance.OnCoinAmountChanged();
         OnCloseClick();
     }
 

@@ -103,11 +103,6 @@ public class MsgMoney : MsgBoxBase
         Grant(CurrentType, CurrentSubType);
         AddPaymentHistory(CurrentType);
         Player.Instance.SaveArchive();
-        UserPrefs.SaveUserDatas();
-        if (UIManagerBase.CurrentInstance != null)
-        {
-            UIManagerBase.CurrentInstance.OnCoinAmountChanged();
-        }
 
         gameObject.SetActive(false);
         if (OnPaid != null)

@@ -56,7 +56,7 @@ public class ViewCoinRecharge : ViewBase
     public void OnRechargeClicked(CoinRechargeWidget.RechargeIndex index)
     {
         MsgMoney msgMoney = MessageBoxManager.Instance.GetMessageBox(MsgBoxBase.MsgBoxType.Money) as MsgMoney;
-        msgMoney.Show(ChargeTypes[(int)index], new MsgMoney.OnBtnClicked(RefreshCoin), null);
+        msgMoney.Show(ChargeTypes[(int)index], null, null);
     }
 
     public void OnCloseClicked()

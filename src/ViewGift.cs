@@ -160,9 +160,5 @@ public class ViewGift : ViewBase
             Player.Instance.BecomeVip();
         }
         Player.Instance.SaveArchive();
-        if (info.Coin > 0 && UIManagerBase.CurrentInstance != null)
-        {
-            UIManagerBase.CurrentInstance.OnCoinAmountChanged();
-        }
     }
 }

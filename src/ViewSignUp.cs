@@ -27,13 +27,4 @@ public class ViewSignUp : ViewBase
     {
         CloseView();
     }
-
-    /// <summary>
-    /// The bonus may have brought coins, so the coin labels are refreshed on close.
-    /// </summary>
-    protected override void OnClose()
-    {
-        base.OnClose();
-        UIMainMenuManager.Instance.OnCoinAmountChanged();
-    }
 }
