@@ -24,14 +24,11 @@ public class LocalApi
         }
     }
 
-    private bool inited;
-    private bool hasMoreGame;
-
+    /// <summary>
+    /// The platform needs no setup here.
+    /// </summary>
     public void init()
     {
-        if (inited) return;
-        inited = true;
-        hasMoreGame = !string.IsNullOrEmpty(MoreGameUrl);
     }
 
     /// <summary>
@@ -39,13 +36,11 @@ public class LocalApi
     /// </summary>
     public bool needShowMoreGameButton()
     {
-        init();
-        return hasMoreGame;
+        return !string.IsNullOrEmpty(MoreGameUrl);
     }
 
     public void showMoreGame()
     {
-        if (!needShowMoreGameButton()) return;
         Application.OpenURL(MoreGameUrl);
     }
 

@@ -43,7 +43,7 @@ public class ViewBackUI : ViewBase
             return;
         }
         var levelSelect = UIMainMenuManager.Instance.GetView(ViewType.LevelSelect);
-        if (levelSelect != null && levelSelect.IsVisible())
+        if (levelSelect.IsVisible())
         {
             levelSelect.CloseView();
             return;

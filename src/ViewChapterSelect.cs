@@ -21,10 +21,7 @@ public class ViewChapterSelect : ViewBase
         base.OnInit();
         for (int i = 0; i < Chapters.Length; i++)
         {
-            if (Chapters[i].Chapter <= 0)
-            {
-                Chapters[i].Chapter = i + 1;
-            }
+            Chapters[i].Chapter = i + 1;
         }
     }
 
@@ -36,10 +33,6 @@ public class ViewChapterSelect : ViewBase
     {
         ShowView();
         var levelSelect = UIMainMenuManager.Instance.GetView(ViewType.LevelSelect) as ViewLevelSelect;
-        if (levelSelect == null)
-        {
-            return;
-        }
         if (keepLevelSelectShow && Player.Instance.UnlockChapter <= 0)
         {
             levelSelect.Show(false, SceneLoader.Instance.CurrentChaper, SceneLoader.Instance.CurrentLevel);
@@ -68,7 +61,7 @@ public class ViewChapterSelect : ViewBase
     {
         base.OnClose();
         var levelSelect = UIMainMenuManager.Instance.GetView(ViewType.LevelSelect);
-        if (levelSelect != null && levelSelect.IsVisible())
+        if (levelSelect.IsVisible())
         {
             levelSelect.CloseView();
         }

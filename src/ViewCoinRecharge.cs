@@ -32,9 +32,9 @@ public class ViewCoinRecharge : ViewBase
     protected override void OnInit()
     {
         // Each widget shows the offer of its position; widgets fill their labels at their Start.
-        for (int i = 0; i < Widgets.Length && i < ChargeTypes.Length; i++)
+        for (int i = 0; i < Widgets.Length; i++)
         {
-            Widgets[i].Type = CoinRechargeWidget.GetIndexFromChargeType(ChargeTypes[i]);
+            Widgets[i].Type = (CoinRechargeWidget.RechargeIndex)i;
         }
         base.OnInit();
     }

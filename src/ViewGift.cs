@@ -83,13 +83,7 @@ public class ViewGift : ViewBase
     /// </summary>
     public void show(GiftType type, System.Action success, System.Action cancel = null, bool showSuccess = true)
     {
-        GiftInfo info;
-        if (!Gifts.TryGetValue(type, out info))
-        {
-            // Nothing to offer (GiftType.None).
-            if (cancel != null) cancel();
-            return;
-        }
+        GiftInfo info = Gifts[type];
         currentType = type;
         onSuccess = success;
         onCancel = cancel;

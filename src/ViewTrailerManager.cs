@@ -15,6 +15,7 @@ public class ViewTrailerManager : MonoBehaviour
     {
         get
         {
+            // The dialog of an earlier scene went with it and compares equal to null.
             if (_Instance == null)
             {
                 GameObject obj = Resources.Load<GameObject>("UI/Gwp/ViewTrailer");
@@ -26,14 +27,6 @@ public class ViewTrailerManager : MonoBehaviour
                 _Instance = go.GetComponent<ViewTrailerManager>();
             }
             return _Instance;
-        }
-    }
-
-    protected void OnDestroy()
-    {
-        if (this == _Instance)
-        {
-            _Instance = null;
         }
     }
 
@@ -100,7 +93,7 @@ public class ViewTrailerManager : MonoBehaviour
 
     void Update()
     {
-        if (!typewriter || lineIndex >= lines.Count)
+        if (!typewriter)
         {
             return;
         }
