@@ -469,7 +469,7 @@ public class Player
         return count;
     }
 
-    private static int GetChapterLevelCount(int chapter)
+    public static int GetChapterLevelCount(int chapter)
     {
         int count = 0;
         foreach (var data in DataBaseManager.Instance.SceneCfgDataRecords)

@@ -1,7 +1,5 @@
-using System;
 using UnityEngine;
 using AutoGenerator;
-using DatabaseExporter;
 
 /// <summary>
 /// The levels of one chapter, three a page (LevelGroupWidget), with their stars and locks from the
@@ -42,7 +40,7 @@ public class ViewLevelSelect : ViewBase
         ShowView();
         this.needTutorial = needTutorial;
         currentChapter = chapter;
-        pageCount = Mathf.Max(1, Mathf.CeilToInt(GetLevelCount(chapter) / (float)LevelsPerPage));
+        pageCount = Mathf.Max(1, Mathf.CeilToInt(Player.GetChapterLevelCount(chapter) / (float)LevelsPerPage));
         ChapterLabel.text = "第" + chapter + "章";
         OpeningLevels.FillData(chapter, Difficulties.Normal);
         ShowPage(Mathf.Clamp((level - 1) / LevelsPerPage, 0, pageCount - 1));
@@ -95,21 +93,8 @@ public class ViewLevelSelect : ViewBase
         });
     }
 
-    public static Difficulties GetDifficulty(int chapter, int level)
+    private static Difficulties GetDifficulty(int chapter, int level)
     {
         return (Difficulties)Mathf.Min(Player.Instance.GetLevelStars(chapter, level), (int)Difficulties.Expert);
-    }
-
-    private static int GetLevelCount(int chapter)
-    {
-        int count = 0;
-        foreach (SceneCfgData data in DataBaseManager.Instance.SceneCfgDataRecords)
-        {
-            if (data.Chapter == chapter)
-            {
-                count = Math.Max(count, data.Level);
-            }
-        }
-        return count;
     }
 }
