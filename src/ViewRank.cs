@@ -31,34 +31,17 @@ public class ViewRank : ViewBase
         SelfRank.text = self.Rank.ToString();
         SelfScore.text = self.Score.ToString();
 
-        int row = 0;
-        bool selfPlaced = false;
-        for (int i = 0; i <= rankList.Count && row < RankWidgets.Length; i++)
+        // The player's own row goes before the first row ranked below it.
+        List<RankArchive> rows = new List<RankArchive>(rankList);
+        rows.Insert(rankList.FindIndex(tmp => tmp.Rank > self.Rank), self);
+        for (int row = 0; row < RankWidgets.Length; row++)
         {
-            // The player's row goes before the first row ranked below it.
-            if (!selfPlaced && (i == rankList.Count || rankList[i].Rank > self.Rank))
+            bool shown = row < rows.Count;
+            RankWidgets[row].gameObject.SetActive(shown);
+            if (shown)
             {
-                FillRow(row++, self, true);
-                selfPlaced = true;
-                if (row >= RankWidgets.Length)
-                {
-                    break;
-                }
-            }
-            if (i < rankList.Count)
-            {
-                FillRow(row++, rankList[i], false);
+                RankWidgets[row].FillData(rows[row], rows[row] == self);
             }
         }
-        for (; row < RankWidgets.Length; row++)
-        {
-            RankWidgets[row].gameObject.SetActive(false);
-        }
-    }
-
-    private void FillRow(int row, RankArchive data, bool isSelf)
-    {
-        RankWidgets[row].gameObject.SetActive(true);
-        RankWidgets[row].FillData(data, isSelf);
     }
 }
