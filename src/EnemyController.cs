@@ -515,7 +515,7 @@ public class EnemyController : MonoBehaviour
         UIBattleManager.Instance.OnBattleEnd();
     }
 
-    protected void BackToLevelSelect()
+    public void BackToLevelSelect()
     {
         SceneLoader.Instance.KeepLevelSelectShow = true;
         SceneLoader.Instance.GotoMainMenu(true);

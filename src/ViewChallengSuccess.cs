@@ -31,7 +31,6 @@ public class ViewChallengSuccess : ViewBase
     public void OnOkClick()
     {
         CloseView();
-        SceneLoader.Instance.KeepLevelSelectShow = true;
-        SceneLoader.Instance.GotoMainMenu(true);
+        EnemyController.Instance.BackToLevelSelect();
     }
 }

@@ -35,7 +35,6 @@ public class ViewPauseGame : ViewBase
     {
         CloseView();
         GameTimer.Instance.OnResume();
-        SceneLoader.Instance.KeepLevelSelectShow = true;
-        SceneLoader.Instance.GotoMainMenu(true);
+        EnemyController.Instance.BackToLevelSelect();
     }
 }
