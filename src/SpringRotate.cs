@@ -48,7 +48,7 @@ public class SpringRotate : MonoBehaviour
         if (sp == null) sp = go.AddComponent<SpringRotate>();
         sp.target = rotation;
         sp.strength = strength;
-        if (!sp.enabled) sp.enabled = true;
+        sp.enabled = true;
         return sp;
     }
 }

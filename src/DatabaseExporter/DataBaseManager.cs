@@ -40,11 +40,6 @@ namespace DatabaseExporter
         {
             List<T> records = new List<T>();
             TextAsset asset = Resources.Load<TextAsset>("Data/" + name);
-            if (asset == null)
-            {
-                Debug.LogError("the data table cannot be found " + name);
-                return records;
-            }
             DataSerializer source = new DataSerializer();
             source.Data = asset.bytes;
             int count;
