@@ -495,7 +495,7 @@ public class EnemyController : MonoBehaviour
         UIBattleManager.Instance.OnBattleEnd();
     }
 
-    protected void BackToLevelSelect()
+    public void BackToLevelSelect()
     {
         SceneLoader.Instance.GotoMainMenu(true);
     }
