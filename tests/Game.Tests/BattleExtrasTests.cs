@@ -10,21 +10,17 @@ using Xunit;
 /// </summary>
 public class BattleExtrasTests
 {
-    /// <summary>A player past the tutorial with chapter 1 won up to level `won`, holding `aoe` air strikes.</summary>
+    /// <summary>A player past the tutorial with chapter 1 won up to the level before, holding `aoe` air strikes, starts that level.</summary>
     static void StartBattle(int level, int aoe, int coins = 0)
     {
-        string folder = TestEnvironment.NewProfileFolder();
-        TestEnvironment.Start(folder);
-        var player = Player.Instance;
-        player.TutorialArchive.TutorialFinishEventID = 10;
-        player.TutorialArchive.TutorialFinishNodeID = 10;
-        for (int l = 1; l < level; l++) player.SetLevelStars(1, l, 3);
-        player.Aoe = aoe;
-        player.Coin = coins;
-        player.showNewbieGiftFinish();
-        TestEnvironment.Start(folder);
-        TestEnvironment.Run("wait 5", "call UIFirstLoadManager OnClickContinueButton", "wait 3", "call ViewGift OnCloseClick", "wait 1",
-            "call ViewChapterSelect OnChapterSelected 1", "wait 1", "call ViewLevelSelect OnGotoLevel 1 " + level, "wait 6");
+        TestEnvironment.ToMainMenu(TestEnvironment.PastTutorialProfile(p =>
+        {
+            for (int l = 1; l < level; l++) p.SetLevelStars(1, l, 3);
+            p.Aoe = aoe;
+            p.Coin = coins;
+        }));
+        TestEnvironment.ChooseLevel(level);
+        TestEnvironment.Run("wait 6");
         Assert.Equal("M_001" + (level > 3 ? "_02" : ""), Application.loadedLevelName);
     }
 

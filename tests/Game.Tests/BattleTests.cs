@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using AutoGenerator;
-using DatabaseExporter;
 using UnityEngine;
 using Xunit;
 
@@ -18,25 +17,11 @@ public class BattleTests
     private const float DegreesPerPixel = 2.54f / 160f * 10f;
     private float fingerX, fingerY;
 
-    /// <summary>A profile saved with every tutorial event done and level 1-1 won.</summary>
-    private static string PastTutorialProfile()
-    {
-        TestEnvironment.Start();
-        TestEnvironment.Run("wait 5");
-        var last = DataBaseManager.Instance.TutorialDataRecords.Last();
-        Player.Instance.TutorialArchive.TutorialFinishEventID = last.EventID;
-        Player.Instance.TutorialArchive.TutorialFinishNodeID = last.NodeID;
-        Player.Instance.SetLevelStars(1, 1, 3);
-        Player.Instance.showNewbieGiftFinish();
-        return Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
-    }
-
-    /// <summary>Continue, the chapter, then level 2 in the level select.</summary>
+    /// <summary>Level 1-2 chosen from the main menu on that profile; its battle then loads.</summary>
     private static void ChooseLevel12(string profile)
     {
-        TestEnvironment.Start(profile);
-        TestEnvironment.Run("wait 5", "call UIFirstLoadManager OnClickContinueButton", "wait 3", "call ViewGift OnCloseClick",
-            "call ViewChapterSelect OnChapterSelected 1", "wait 2", "call LevelItem#2 OnItemClicked");
+        TestEnvironment.ToMainMenu(profile);
+        TestEnvironment.ChooseLevel(2);
     }
 
     private static List<EnemyBase> InScene()
@@ -72,7 +57,7 @@ public class BattleTests
     [Fact]
     public void ChosenLevelLoadsThroughTheLoadingSliderIntoItsBattle()
     {
-        ChooseLevel12(PastTutorialProfile());
+        ChooseLevel12(TestEnvironment.PastTutorialProfile());
         string first = TestEnvironment.Run("wait 0.1", "show");
         string second = TestEnvironment.Run("wait 0.1", "show");
         Assert.Contains("== scene Loading", second);
@@ -91,7 +76,7 @@ public class BattleTests
     [Fact]
     public void WavesOfTheLevelRowComeInOrderShootThePlayerAndWaitingLoses()
     {
-        string profile = PastTutorialProfile();
+        string profile = TestEnvironment.PastTutorialProfile();
         ChooseLevel12(profile);
         TestEnvironment.Run("wait 1");
         var ground = new List<GroundEnemyAIBase>();
@@ -139,7 +124,7 @@ public class BattleTests
     [Fact]
     public void AimedShotsKillEveryWaveAndTheWinSavesStarsAndOpensTheChest()
     {
-        string profile = PastTutorialProfile();
+        string profile = TestEnvironment.PastTutorialProfile();
         ChooseLevel12(profile);
         TestEnvironment.Run("wait 1");
         int coins = Player.Instance.Coin, starsBefore = Player.Instance.Stars;
@@ -182,7 +167,6 @@ public class BattleTests
         Assert.Empty(Engine.Errors);
 
         TestEnvironment.Start(profile);
-        TestEnvironment.Run("wait 5");
         Assert.Equal(stars, Player.Instance.GetLevelStars(1, 2));
         Assert.Equal(starsBefore + stars, Player.Instance.Stars);
         Assert.Equal(1, Player.Instance[AchieveType.WinBattle].AchieveCount);
@@ -192,7 +176,7 @@ public class BattleTests
     [Fact]
     public void HeadShotKillsAtOnceAndSceneryBreaksInSteps()
     {
-        ChooseLevel12(PastTutorialProfile());
+        ChooseLevel12(TestEnvironment.PastTutorialProfile());
         TestEnvironment.Run("wait 1");
         // Before the first soldier comes near, the sight on the scenery: it steps Normal, Hurt1, Hurt2, Destroy.
         var scenery = UnityEngine.Object.FindObjectsOfType<DynamicSceneObj>().First(o => o.Index == 0);
@@ -227,7 +211,7 @@ public class BattleTests
     [Fact]
     public void PauseStopsTheBattleAndResumeGoesOn()
     {
-        ChooseLevel12(PastTutorialProfile());
+        ChooseLevel12(TestEnvironment.PastTutorialProfile());
         TestEnvironment.Run("wait 6");
         var enemies = InScene();
         Assert.NotEmpty(enemies);
@@ -253,12 +237,8 @@ public class BattleTests
     [Fact]
     public void AWinWithLessHpGivesFewerStarsButKeepsTheBestAndEndsThePause()
     {
-        TestEnvironment.Start(PastTutorialProfile());
-        TestEnvironment.Run("wait 5");
-        Player.Instance.SetLevelStars(1, 2, 3);
-        Player.Instance.SaveArchive();
+        ChooseLevel12(TestEnvironment.PastTutorialProfile(p => p.SetLevelStars(1, 2, 3)));
         int stars = Player.Instance.Stars, levelStarsAchieved = Player.Instance[AchieveType.LevelStars].AchieveCount;
-        ChooseLevel12(Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH"));
         TestEnvironment.Run("wait 2");
         // Three stars make the level harder: the Expert row.
         Assert.Equal(Difficulties.Expert, SceneLoader.Instance.CurrentCfgData.Difficulty);

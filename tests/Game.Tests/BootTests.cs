@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using DatabaseExporter;
 using UnityEngine;
 using Xunit;
 
@@ -61,12 +60,7 @@ public class BootTests
     [Fact]
     public void PastTheTutorialLevelClosingTheGiftGoesToTheMainMenu()
     {
-        string folder = TestEnvironment.NewProfileFolder();
-        BootToButtons(folder);
-        Player.Instance.TutorialArchive.TutorialFinishEventID = DataBaseManager.Instance.TutorialDataRecords.Max(t => t.EventID);
-        Player.Instance.SaveArchive();
-
-        BootToButtons(folder);
+        BootToButtons(TestEnvironment.PastTutorialProfile(null, false));
         Assert.False(NewbieTutorialManager.Instance.NeedLoadTutorialLevel);
         Assert.Contains("[view ViewGift]", TestEnvironment.Run("call UIFirstLoadManager OnClickContinueButton", "show"));
         Assert.Equal("MainMenu", Load("call ViewGift OnCloseClick", "wait 2"));
@@ -80,7 +74,7 @@ public class BootTests
     }
 
     [Fact]
-    public void NewbieGiftBoughtWhileBillingAnswersUnpaidGrantsNothingAndStaysOpen()
+    public void NewbieGiftBoughtWhileBillingAnswersUnpaidGrantsNothingAndStaysOpenAndPaidGrantsItsContentOnceAndGoesOn()
     {
         string folder = TestEnvironment.NewProfileFolder();
         BootToButtons(folder);
@@ -90,21 +84,13 @@ public class BootTests
         Assert.Contains("[view ViewGift]", screen);
         Assert.Contains("ResultLabel: \"支付未完成，未获得礼包\"", screen);
         Assert.Equal("FirstLoad", Application.loadedLevelName);
-
-        BootToButtons(folder);
         Assert.Equal(0, Player.Instance.Coin);
         Assert.Equal(0, Player.Instance.Aoe);
         Assert.Equal(0, Player.Instance.Lifes);
         Assert.False(Player.Instance.showNewbieGift);
-    }
 
-    [Fact]
-    public void NewbieGiftPaidGrantsItsContentOnceAndGoesOn()
-    {
-        string folder = TestEnvironment.NewProfileFolder();
-        BootToButtons(folder);
         Billing.AnswerPaid(true);
-        TestEnvironment.Run("call UIFirstLoadManager OnClickContinueButton", "call ViewGift OnBuyClick", "call ViewGift OnBuyClick", "wait 3");
+        TestEnvironment.Run("call ViewGift OnBuyClick", "call ViewGift OnBuyClick", "wait 3");
         Billing.AnswerPaid(false);
         Assert.Equal("M_001", Application.loadedLevelName);
 

@@ -20,19 +20,13 @@ public class BossTests
     /// </summary>
     private static string StartBossLevel()
     {
-        string folder = TestEnvironment.NewProfileFolder();
-        TestEnvironment.Start(folder);
+        string folder = TestEnvironment.PastTutorialProfile(p =>
+        {
+            for (int level = 1; level <= 3; level++) p.SetLevelStars(1, level, 1);
+        });
+        TestEnvironment.ToMainMenu(folder);
+        TestEnvironment.ChooseLevel(4);
         TestEnvironment.Run("wait 8");
-        for (int level = 1; level <= 3; level++) Player.Instance.SetLevelStars(1, level, 1);
-        var records = DatabaseExporter.DataBaseManager.Instance.TutorialDataRecords;
-        Player.Instance.TutorialArchive.TutorialFinishEventID = records[records.Count - 1].EventID;
-        Player.Instance.TutorialArchive.TutorialFinishNodeID = records[records.Count - 1].NodeID;
-        Player.Instance.SaveArchive();
-
-        TestEnvironment.Start(folder);
-        TestEnvironment.Run("wait 8", "call UIFirstLoadManager OnClickContinueButton", "wait 1", "call ViewGift OnCloseClick",
-            "wait 3", "call ViewGift OnCloseClick", "wait 1", "call ChapterWidget OnChapterClicked", "wait 2",
-            "call LevelItem OnItemClicked", "wait 8");
         Assert.Equal("M_001_02", Application.loadedLevelName);
         Assert.NotNull(BossBase.Instance);
         return folder;
@@ -99,7 +93,6 @@ public class BossTests
         Assert.Contains("Coin: \"" + BossData.DropCoins[0, 0] + "\"", screen);
 
         TestEnvironment.Start(folder);
-        TestEnvironment.Run("wait 8");
         Assert.True(Player.Instance.GetLevelStars(1, 4) > 0);
         Assert.Equal(1, Player.Instance[AchieveType.KillBoss].AchieveCount);
     }

@@ -7,7 +7,7 @@ public class LevelSelectTests
     [Fact]
     public void LockedLevelIsRefusedAndAnOpenOnePreparesItsBattle()
     {
-        TestEnvironment.StartPastTutorial(0);
+        TestEnvironment.ToMainMenu(TestEnvironment.PastTutorialProfile());
         string screen = TestEnvironment.Run("call ViewMainUI OnClickBattleButton", "wait 1", "call ChapterWidget#1 OnChapterClicked", "wait 1", "show");
         Assert.Contains("ViewLevelSelect/ChapterLabel: \"第1章\"", screen);
         Assert.DoesNotContain("Chapters0/Lock", screen);
@@ -33,7 +33,7 @@ public class LevelSelectTests
     [Fact]
     public void TrailersPlayBeforeTheirLevelAndForALockedChapter()
     {
-        TestEnvironment.StartPastTutorial(0);
+        TestEnvironment.ToMainMenu(TestEnvironment.PastTutorialProfile());
         string screen = TestEnvironment.Run("call ViewMainUI OnClickBattleButton", "wait 1", "call ChapterWidget#2 OnChapterClicked", "wait 3", "show");
         Assert.Contains("ViewTrailer(Clone)/LabelText: \"沙漠基地被敌人占领，通关第一章后解锁。\"", screen);
         Assert.DoesNotContain("[view ViewLevelSelect]", screen);

@@ -1,56 +1,20 @@
-using System;
 using AutoGenerator;
 using Xunit;
 
 /// <summary>The main menu and its role, weapon and achievement screens, from the start on a profile past the tutorial level.</summary>
 public class MainMenuTests
 {
-    /// <summary>
-    /// A saved profile as a player has it after the tutorial level: the newbie gift seen and the tutorial
-    /// finished up to the given event (3 = the level's own events; 8 = all), with the edits made through Player.
-    /// </summary>
-    private static string Profile(int finishedEvent, Action<Player> edit = null, bool vip = false)
-    {
-        string folder = TestEnvironment.NewProfileFolder();
-        Player player = Player.Instance;
-        player.init();
-        player.TutorialArchive.TutorialFinishEventID = finishedEvent;
-        player.TutorialArchive.TutorialFinishNodeID = finishedEvent == 3 ? 5 : 10;
-        if (edit != null) edit(player);
-        player.showNewbieGiftFinish();
-        if (vip)
-        {
-            UserPrefs.SetBoolean("Vip", true);
-            UserPrefs.SaveUserDatas();
-        }
-        return folder;
-    }
-
-    /// <summary>Starts from scene 0 and taps Continue: the main menu, under the S-weapon gift it offers first.</summary>
-    private static string Continue(string folder)
-    {
-        TestEnvironment.Start(folder);
-        return TestEnvironment.Run("wait 5", "call UIFirstLoadManager OnClickContinueButton", "wait 2", "show");
-    }
-
-    /// <summary>Continue, closing the S-weapon gift and the VIP offer the menu then shows.</summary>
-    private static void ToMainMenu(string folder)
-    {
-        Continue(folder);
-        TestEnvironment.Run("call ViewGift OnCloseClick", "wait 1", "call ViewGift OnCloseClick", "wait 1");
-    }
-
     [Fact]
     public void MainMenuShowsEquippedRoleWeaponsAndCoinsAndBackReloadsTheBootScreen()
     {
-        string folder = Profile(8, p =>
+        string folder = TestEnvironment.PastTutorialProfile(p =>
         {
             p.equipRoleID = 2;
             p.GetWeaponData(WeaponType.Cannon, WeaponQuality.Blue).Unlocked = true;
             p.SetEquipedWeapon(WeaponType.Cannon, WeaponID.C2);
             p.Coin = 1234;
         });
-        Assert.Contains("TitleLabel: \"S级武器礼包\"", Continue(folder));
+        Assert.Contains("TitleLabel: \"S级武器礼包\"", TestEnvironment.Continue(folder));
         string menu = TestEnvironment.Run("call ViewGift OnCloseClick", "wait 1", "show");
         Assert.Contains("ViewMainUI/RoleSpriteArr1: sprite Role2", menu);
         Assert.DoesNotContain("RoleSpriteArr0", menu);
@@ -77,33 +41,41 @@ public class MainMenuTests
     public void OnePopupAnEntryAndAPendingTutorialDoesNotBlockTheMenu()
     {
         // right after the tutorial level the rifle-button tutorial wins over the VIP offer, and the menu still works
-        Continue(Profile(3));
+        TestEnvironment.Continue(TestEnvironment.PastTutorialProfile(p =>
+        {
+            p.TutorialArchive.TutorialFinishEventID = 3;
+            p.TutorialArchive.TutorialFinishNodeID = 5;
+        }));
         string menu = TestEnvironment.Run("call ViewGift OnCloseClick", "wait 1", "show");
         Assert.Contains("LabelText: \"武器\"", menu);
         Assert.DoesNotContain("会员礼包", menu);
         Assert.Contains("[view ViewRole]", TestEnvironment.Run("call ViewMainUI OnClickRoleButton", "wait 1", "show"));
 
         // a VIP: the daily sign-up bonus first (paid once a day), the unseen achievements on the next entry, then none
-        string folder = Profile(8, p => p[AchieveType.WinBattle].AchieveCount = 1, true);
-        ToMainMenu(folder);
+        string folder = TestEnvironment.PastTutorialProfile(p =>
+        {
+            p[AchieveType.WinBattle].AchieveCount = 1;
+            p.BecomeVip();
+        });
+        TestEnvironment.ToMainMenu(folder);
         string first = TestEnvironment.Run("show");
         Assert.Contains("[view ViewSignUp]", first);
         Assert.DoesNotContain("[view ViewAchievement]", first);
         Assert.Equal(1000, Player.Instance.Coin);
-        ToMainMenu(folder);
+        TestEnvironment.ToMainMenu(folder);
         string second = TestEnvironment.Run("show");
         Assert.DoesNotContain("[view ViewSignUp]", second);
         Assert.Contains("[view ViewAchievement]", second);
         Assert.Equal(1000, Player.Instance.Coin);
-        ToMainMenu(folder);
+        TestEnvironment.ToMainMenu(folder);
         Assert.DoesNotContain("[view ViewAchievement]", TestEnvironment.Run("show"));
     }
 
     [Fact]
     public void RoleLevelUpSpendsStarsAndSavesAndTooFewStarsLeadsToTheLevelSelect()
     {
-        string folder = Profile(8, p => p.Stars = 3);
-        ToMainMenu(folder);
+        string folder = TestEnvironment.PastTutorialProfile(p => p.Stars = 3);
+        TestEnvironment.ToMainMenu(folder);
         string role = TestEnvironment.Run("call ViewMainUI OnClickRoleButton", "wait 1", "show");
         Assert.Contains("TitleLabel: \"圣诞服礼包\"", role);
         Assert.Contains("RoleUnlockLevel/Label: \"1\"", role);
@@ -131,8 +103,8 @@ public class MainMenuTests
     [Fact]
     public void WeaponUnlockAndLevelUpSpendCoinsAndSaveAndTooFewCoinsOpenTheCoinShop()
     {
-        string folder = Profile(8, p => p.Coin = 9000);
-        ToMainMenu(folder);
+        string folder = TestEnvironment.PastTutorialProfile(p => p.Coin = 9000);
+        TestEnvironment.ToMainMenu(folder);
         string rifle = TestEnvironment.Run("call ViewMainUI OnClickRifleButton", "wait 1", "show");
         Assert.Contains("TitleLabel: \"S级武器礼包\"", rifle);
         Assert.Contains("ViewWeapon/WeaponName: sprite WeaponName_R1", rifle);
@@ -168,7 +140,7 @@ public class MainMenuTests
     [Fact]
     public void OrangeWeaponUnlocksOnlyWhenBluePurpleAndRedAreAtLevelSix()
     {
-        string folder = Profile(8, p =>
+        string folder = TestEnvironment.PastTutorialProfile(p =>
         {
             foreach (var q in new[] { WeaponQuality.Blue, WeaponQuality.Purple, WeaponQuality.Red })
             {
@@ -178,7 +150,7 @@ public class MainMenuTests
             }
             p.Coin = 15000;
         });
-        ToMainMenu(folder);
+        TestEnvironment.ToMainMenu(folder);
         string god = TestEnvironment.Run("call ViewMainUI GotoRifleGod", "wait 1", "call ViewWeapon UnlockGodWeaponClicked", "show");
         Assert.Contains("ViewWeapon/WeaponName: sprite WeaponName_R5", god);
         Assert.Contains("TextGodUnlock: \"B级、A级、S级枪均升至满级，即可激活神器——审判之枪\"", god);
@@ -197,8 +169,8 @@ public class MainMenuTests
     [Fact]
     public void ClaimingAFinishedAchievementTierPaysOnceAndSaves()
     {
-        string folder = Profile(8, p => p[AchieveType.UnlockWeapon].AchieveCount = 1);
-        ToMainMenu(folder);
+        string folder = TestEnvironment.PastTutorialProfile(p => p[AchieveType.UnlockWeapon].AchieveCount = 1);
+        TestEnvironment.ToMainMenu(folder);
         Assert.Contains("AchieveIndicateRoot/AchieveUnclamCount: \"1\"", TestEnvironment.Run("show"));
         string list = TestEnvironment.Run("call ViewMainUI OnClickArchievementButton", "wait 1", "show");
         Assert.Contains("Unclam/UnclamReward: \"500\"", list);

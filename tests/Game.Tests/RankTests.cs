@@ -7,7 +7,7 @@ public class RankTests
     [Fact]
     public void RankListComesFromTheStars()
     {
-        TestEnvironment.StartPastTutorial(0, p => p.SetLevelStars(1, 2, 2));
+        TestEnvironment.ToMainMenu(TestEnvironment.PastTutorialProfile(p => p.SetLevelStars(1, 2, 2)));
         string screen = TestEnvironment.Run("call ViewMainUI OnClickRankButton", "wait 1", "show");
         // 5 stars: rank ceil((109 - 5)^2.5) = 110302, nine rows above it, the player's own row tenth.
         Assert.Contains("ViewRank/SelfRank: \"110302\"", screen);

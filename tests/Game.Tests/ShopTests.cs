@@ -13,7 +13,7 @@ public class ShopTests
     [Fact]
     public void CoinOfferBoughtWhileBillingAnswersUnpaidGrantsNothing()
     {
-        TestEnvironment.StartPastTutorial(20000);
+        TestEnvironment.ToMainMenu(TestEnvironment.PastTutorialProfile(p => p.Coin = 20000));
         string screen = TestEnvironment.Run("call ViewMainUI OnClickBattleButton", "wait 1", "call MoneyAddWidget OnAddClicked", "wait 1", "show");
         Assert.Contains("ViewCoinRecharge/Widgets2/CoinCount: \"130000\"", screen);
         Assert.Contains("ViewCoinRecharge/Widgets2/Price: \"￥10\"", screen);
@@ -31,7 +31,7 @@ public class ShopTests
     [Fact]
     public void PaidCoinOfferGrantsItsCoinsAndCountsEachPurchase()
     {
-        TestEnvironment.StartPastTutorial(1000);
+        TestEnvironment.ToMainMenu(TestEnvironment.PastTutorialProfile(p => p.Coin = 1000));
         Billing.AnswerPaid(true);
         TestEnvironment.Run("call ViewMainUI OnClickBattleButton", "wait 1", "call MoneyAddWidget OnAddClicked", "wait 1",
             "call ViewCoinRecharge OnRechargeClicked Coin2", "call MsgMoney OnBuyClick", "call ViewCoinRecharge OnRechargeClicked Coin2", "call MsgMoney OnBuyClick");
@@ -50,7 +50,7 @@ public class ShopTests
     [Fact]
     public void DailyOfferGrantsItsItemOnlyWhenPaid()
     {
-        TestEnvironment.StartPastTutorial(0);
+        TestEnvironment.ToMainMenu(TestEnvironment.PastTutorialProfile());
         string screen = TestEnvironment.Run("call Promotion InitPanel", "wait 1", "call Promotion OnPurchaseBtnClicked", "wait 1", "show");
         Assert.Contains("Money/Title: \"每日特惠\"", screen);
         Assert.Contains("Money/Price: \"￥2\"", screen);
@@ -73,7 +73,7 @@ public class ShopTests
     [Fact]
     public void VipGiftMakesTheBuyerVipOnlyWhenPaid()
     {
-        TestEnvironment.StartPastTutorial(0);
+        TestEnvironment.ToMainMenu(TestEnvironment.PastTutorialProfile());
         string screen = TestEnvironment.Run("call ViewMainUI OnVipClicked", "wait 1", "show");
         Assert.Contains("ViewGift/PriceLabel: \"￥30\"", screen);
         screen = TestEnvironment.Run("call ViewGift OnBuyClick", "wait 1", "show");

@@ -36,11 +36,11 @@ public static class TestEnvironment
     }
 
     /// <summary>
-    /// A player past the tutorial, built through Player's own members on a new profile (every tutorial event
-    /// finished, level 1-1 won with 3 stars, the newbie gift seen, the given coins) and saved by SaveArchive;
-    /// then the game starts from scene 0 on it and Continue goes to the main menu, closing the offers on the way.
+    /// A player past the tutorial level, built through Player's own members on a new profile: every tutorial event
+    /// finished, level 1-1 won with 3 stars, the newbie gift seen (unless giftSeen is false), then the given edits;
+    /// saved by SaveArchive. Gives the profile folder.
     /// </summary>
-    public static string StartPastTutorial(int coins, Action<Player> profile = null)
+    public static string PastTutorialProfile(Action<Player> edit = null, bool giftSeen = true)
     {
         string folder = NewProfileFolder();
         var player = Player.Instance;
@@ -51,12 +51,34 @@ public static class TestEnvironment
             player.TutorialArchive.TutorialFinishNodeID = Math.Max(player.TutorialArchive.TutorialFinishNodeID, node.NodeID);
         }
         player.SetLevelStars(1, 1, 3);
-        player.Coin = coins;
-        if (profile != null) profile(player);
-        player.showNewbieGiftFinish();
+        if (edit != null) edit(player);
+        if (giftSeen) player.showNewbieGiftFinish();
+        else player.SaveArchive();
+        return folder;
+    }
+
+    /// <summary>Starts the game from scene 0 on that profile and taps Continue: the main menu under the first offer it shows.</summary>
+    public static string Continue(string folder)
+    {
         Start(folder);
-        return Run("wait 5", "call UIFirstLoadManager OnClickContinueButton", "wait 3", "call ViewGift OnCloseClick", "wait 1",
-            "call ViewGift OnCloseClick", "wait 1");
+        return Run("wait 5", "call UIFirstLoadManager OnClickContinueButton", "wait 3", "show");
+    }
+
+    /// <summary>Continue, then closing the offers the main menu shows (the S-weapon gift, the VIP offer).</summary>
+    public static void ToMainMenu(string folder)
+    {
+        Continue(folder);
+        Run("call ViewGift OnCloseClick", "wait 1", "call ViewGift OnCloseClick", "wait 1");
+    }
+
+    /// <summary>
+    /// From the main menu: the battle button, chapter 1 and the tap on that level, whose battle then loads. The chapter
+    /// opens at the page (three levels) of its newest open level, which must hold the level.
+    /// </summary>
+    public static void ChooseLevel(int level)
+    {
+        Run("call ViewMainUI OnClickBattleButton", "wait 1", "call ChapterWidget#1 OnChapterClicked", "wait 1",
+            "call LevelItem#" + ((level - 1) % 3 + 1) + " OnItemClicked");
     }
 
     /// <summary>Runs player commands (call, wait, touch, drag, release, show) and gives what they print.</summary>

@@ -22,7 +22,7 @@ public class TreasureBoxTests
     [Fact]
     public void PrimeBoxForCoinsGrantsItsDrawnPrizes()
     {
-        TestEnvironment.StartPastTutorial(20000);
+        TestEnvironment.ToMainMenu(TestEnvironment.PastTutorialProfile(p => p.Coin = 20000));
         string screen = TestEnvironment.Run("call ViewMainUI OnClickPrizeButton", "wait 1", "show");
         Assert.Contains("ViewBuyTreasureBox/TimeLeft: \"今日剩余免费次数：5次（每日5次)\"", screen);
 
@@ -64,7 +64,7 @@ public class TreasureBoxTests
     [Fact]
     public void FreeBoxNeedsTheWaitOverAndAUseLeftElseCoinsOrTheCoinShop()
     {
-        TestEnvironment.StartPastTutorial(10000);
+        TestEnvironment.ToMainMenu(TestEnvironment.PastTutorialProfile(p => p.Coin = 10000));
         var box = Player.Instance.TreasureBoxArchive;
         TestEnvironment.Run("call ViewMainUI OnClickPrizeButton", "wait 1");
 

@@ -33,27 +33,19 @@ public class TutorialTests
     static int FinishedNode { get { return Player.Instance.TutorialArchive.TutorialFinishNodeID; } }
 
     [Fact]
-    public void ContinueOnANewProfileStartsTheTutorialLevelWithItsFirstNode()
+    public void EachNodeFinishesOnItsTargetAndARestartResumesAtTheNextOne()
     {
-        TestEnvironment.Start();
+        string profile = TestEnvironment.NewProfileFolder();
+        TestEnvironment.Start(profile);
         string screen = TestEnvironment.Run(ToTutorialLevel) + TestEnvironment.Run("show");
         Assert.Equal("M_001", Application.loadedLevelName);
         Assert.Contains("GameObjectClickTutorial/LabelText: \"点击继续\"", screen);
         Assert.Contains("LabelTip: \"敌人来了！滑动屏幕就能移动准星，瞄准敌人自动开火。\"", screen);
         Assert.Equal(0, FinishedNode);
-        Assert.Empty(Engine.Errors);
-    }
-
-    [Fact]
-    public void EachNodeFinishesOnItsTargetAndARestartResumesAtTheNextOne()
-    {
-        string profile = TestEnvironment.NewProfileFolder();
-        TestEnvironment.Start(profile);
-        TestEnvironment.Run(ToTutorialLevel);
         // A slide does nothing while the click node is up; the tap on its marker moves on to the slide.
         TestEnvironment.Run("touch 600 300", "drag 800 300", "release");
         Assert.Equal(0, FinishedNode);
-        string screen = TestEnvironment.Run("call ViewTutorialManager finishNodeTutorial", "show");
+        screen = TestEnvironment.Run("call ViewTutorialManager finishNodeTutorial", "show");
         Assert.Equal(1, FinishedNode);
         Assert.Contains("HorizontalSlideAnim: sprite SlideHorizontal", screen);
         Assert.DoesNotContain("点击继续", screen);
@@ -122,16 +114,14 @@ public class TutorialTests
     [Fact]
     public void TheDogGuidanceShowsOnTheFirstLevelWithTheDogAndEndsTheTutorial()
     {
-        string profile = TestEnvironment.NewProfileFolder();
-        Player.Instance.init();
-        Player.Instance.TutorialArchive.TutorialFinishEventID = 7;
-        Player.Instance.TutorialArchive.TutorialFinishNodeID = 9;
-        Player.Instance.SetLevelStars(1, 1, 3);
-        Player.Instance.SetLevelStars(1, 2, 3);
-        Player.Instance.showNewbieGiftFinish();
-        TestEnvironment.Start(profile);
-        TestEnvironment.Run("wait 5", "call UIFirstLoadManager OnClickContinueButton", "wait 3", "call ViewGift OnCloseClick", "wait 1",
-            "call ViewLevelSelect OnGotoLevel 1 3", "wait 6");
+        TestEnvironment.ToMainMenu(TestEnvironment.PastTutorialProfile(p =>
+        {
+            p.TutorialArchive.TutorialFinishEventID = 7;
+            p.TutorialArchive.TutorialFinishNodeID = 9;
+            p.SetLevelStars(1, 2, 3);
+        }));
+        TestEnvironment.ChooseLevel(3);
+        TestEnvironment.Run("wait 6");
         var view = Object.FindObjectOfType<ViewTutorialManager>();
         Assert.True(view.DogTutorialGameObject.activeInHierarchy);
         Assert.True(GameTimer.Instance.Pause);
@@ -146,19 +136,35 @@ public class TutorialTests
     [Fact]
     public void TheLevelSelectNodeHighlightsTheNewestLevelAndItsTapStartsIt()
     {
-        string profile = TestEnvironment.NewProfileFolder();
-        Player.Instance.init();
-        Player.Instance.TutorialArchive.TutorialFinishEventID = 6;
-        Player.Instance.TutorialArchive.TutorialFinishNodeID = 8;
-        Player.Instance.SetLevelStars(1, 1, 3);
-        Player.Instance.showNewbieGiftFinish();
-        TestEnvironment.Start(profile);
-        TestEnvironment.Run("wait 5", "call UIFirstLoadManager OnClickContinueButton", "wait 3", "call ViewGift OnCloseClick", "wait 1",
-            "call ViewGift OnCloseClick", "call ViewMainUI OnClickBattleButton", "wait 1", "call ViewChapterSelect OnChapterSelected 1", "wait 1");
+        TestEnvironment.ToMainMenu(TestEnvironment.PastTutorialProfile(p =>
+        {
+            p.TutorialArchive.TutorialFinishEventID = 6;
+            p.TutorialArchive.TutorialFinishNodeID = 8;
+        }));
+        TestEnvironment.Run("call ViewMainUI OnClickBattleButton", "wait 1", "call ChapterWidget#1 OnChapterClicked", "wait 1");
         Assert.True(NodeShown(""));
         TestEnvironment.Run("call ViewTutorialManager finishNodeTutorial", "wait 1");
         Assert.Equal(9, FinishedNode);
         Assert.Equal(2, SceneLoader.Instance.CurrentLevel);
         Assert.Equal("M_001", Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void TutorialRingsStepOnTheirInvokeTimer()
+    {
+        TestEnvironment.Start();
+        var ring = Engine.CreatePlaceholder("Rings", new[] { "TutorialRingAnimation" }, false).GetComponent<TutorialRingAnimation>();
+        Engine.Frame();
+        Assert.True(ring.GameObjectRing1.activeSelf);
+        Assert.False(ring.GameObjectRing2.activeSelf);
+        Engine.Run(0.35f);
+        Assert.True(ring.GameObjectRing2.activeSelf);
+        Assert.False(ring.GameObjectRing3.activeSelf);
+        Engine.Run(0.3f);
+        Assert.True(ring.GameObjectRing3.activeSelf);
+        ring.stopRingAnimation();
+        Engine.Run(1f);
+        Assert.True(ring.GameObjectRing3.activeSelf);
+        Assert.Empty(Engine.Errors);
     }
 }
