@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Xunit;
 
-/// <summary>The rank screen (ViewRank) and FakeRankAgorithm's list from the player's stars.</summary>
+/// <summary>The rank screen (ViewRank) and FakeRankAgorithm's list from the player's stars, with names from the fake name table.</summary>
 public class RankTests
 {
     [Fact]
@@ -26,6 +26,10 @@ public class RankTests
         Assert.Equal(1, rank.GenerateOrderByStars(108));
         Assert.InRange(rank.GenerateTatolScore(10), 8200, 8299);
 
+        var names = new HashSet<string>();
+        foreach (var a in DatabaseExporter.DataBaseManager.Instance.FakeNameDataRecords)
+            foreach (var b in DatabaseExporter.DataBaseManager.Instance.FakeNameDataRecords)
+                names.Add(a.FirstName + b.SecondName);
         TestEnvironment.NewProfileFolder();
         foreach (int stars in new[] { 107, 10 })
         {
@@ -39,6 +43,7 @@ public class RankTests
             Assert.Equal(rank.GenerateOrderByStars(stars), self.Rank);
             Assert.Equal(System.Math.Min(9, self.Rank - 1), list.FindAll(r => r.Rank < self.Rank).Count);
             Assert.True(list.FindAll(r => r.Rank > self.Rank).Count >= 11);
+            Assert.All(list, r => Assert.Contains(r.Name, names));
             // With the player's own row: consecutive ranks, a higher rank always with a higher score.
             list.Add(self);
             list.Sort((a, b) => a.Rank.CompareTo(b.Rank));

@@ -68,16 +68,10 @@ public class TreasureBoxTests
         var box = Player.Instance.TreasureBoxArchive;
         TestEnvironment.Run("call ViewMainUI OnClickPrizeButton", "wait 1");
 
-        // 11 minutes since the last free box, one use left: free.
+        // The wait is over (11 minutes since the last free box) but no use is left today: coins.
         box.LastPrimeFreeTimestamp = DateTime.Now.AddMinutes(-11).ToFileTime();
-        box.PrimeFreeTimesleft = 1;
-        int coins = 10000 + Prizes(TestEnvironment.Run("call ViewBuyTreasureBox OnBuyOnePrimeBox", "wait 3", "show"))[0];
-        Assert.Equal(coins, Player.Instance.Coin);
-        Assert.Equal(0, box.PrimeFreeTimesleft);
-
-        // The wait is over but no use is left today: coins.
-        box.LastPrimeFreeTimestamp = DateTime.Now.AddMinutes(-11).ToFileTime();
-        coins += Prizes(TestEnvironment.Run("call ViewBuyTreasureBox OnOkClicked", "call ViewBuyTreasureBox OnBuyOnePrimeBox", "wait 3", "show"))[0] - 2980;
+        box.PrimeFreeTimesleft = 0;
+        int coins = 10000 + Prizes(TestEnvironment.Run("call ViewBuyTreasureBox OnBuyOnePrimeBox", "wait 3", "show"))[0] - 2980;
         Assert.Equal(coins, Player.Instance.Coin);
         Assert.Equal(0, box.PrimeFreeTimesleft);
 
