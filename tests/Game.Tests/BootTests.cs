@@ -74,7 +74,7 @@ public class BootTests
     }
 
     [Fact]
-    public void NewbieGiftBoughtWhileBillingAnswersUnpaidGrantsNothingAndStaysOpenAndPaidGrantsItsContentOnceAndGoesOn()
+    public void NewbieGiftUnpaidGrantsNothingAndStaysOpenPaidGrantsItsContentOnceAndGoesOn()
     {
         string folder = TestEnvironment.NewProfileFolder();
         BootToButtons(folder);
