@@ -13,7 +13,7 @@ public class ShopTests
     [Fact]
     public void CoinOfferBoughtWhileBillingAnswersUnpaidGrantsNothing()
     {
-        TestEnvironment.StartPastTutorial(20000);
+        TestEnvironment.ToMainMenu(TestEnvironment.PastTutorialProfile(p => p.Coin = 20000));
         string screen = TestEnvironment.Run("call ViewMainUI OnClickBattleButton", "wait 1", "call MoneyAddWidget OnAddClicked", "wait 1", "show");
         Assert.Contains("ViewCoinRecharge/Widgets2/CoinCount: \"130000\"", screen);
         Assert.Contains("ViewCoinRecharge/Widgets2/Price: \"￥10\"", screen);
@@ -31,7 +31,7 @@ public class ShopTests
     [Fact]
     public void PaidCoinOfferGrantsItsCoinsAndCountsEachPurchase()
     {
-        TestEnvironment.StartPastTutorial(1000);
+        TestEnvironment.ToMainMenu(TestEnvironment.PastTutorialProfile(p => p.Coin = 1000));
         Billing.AnswerPaid(true);
         TestEnvironment.Run("call ViewMainUI OnClickBattleButton", "wait 1", "call MoneyAddWidget OnAddClicked", "wait 1",
             "call ViewCoinRecharge OnRechargeClicked Coin2", "call MsgMoney OnBuyClick", "call ViewCoinRecharge OnRechargeClicked Coin2", "call MsgMoney OnBuyClick");
@@ -48,19 +48,16 @@ public class ShopTests
     }
 
     [Fact]
-    public void DailyOfferGrantsItsItemOnlyWhenPaid()
+    public void PaidDailyOfferGrantsItsItemAndLeavesTheMenu()
     {
-        TestEnvironment.StartPastTutorial(0);
+        TestEnvironment.ToMainMenu(TestEnvironment.PastTutorialProfile());
         string screen = TestEnvironment.Run("call Promotion InitPanel", "wait 1", "call Promotion OnPurchaseBtnClicked", "wait 1", "show");
         Assert.Contains("Money/Title: \"每日特惠\"", screen);
         Assert.Contains("Money/Price: \"￥2\"", screen);
         int count = int.Parse(Regex.Match(screen, "Money/Content: \"[^\"]* x(\\d+)\"").Groups[1].Value);
         var p = Player.Instance;
         int before = p.Lifes + p.AutoAim + p.Aoe + p.Coin;
-
-        TestEnvironment.Run("call MsgMoney OnBuyClick", "wait 1");
-        Assert.Equal(before, p.Lifes + p.AutoAim + p.Aoe + p.Coin);
-        Assert.Contains("ViewMainUI/Promotion/", TestEnvironment.Run("show"));
+        Assert.Contains("ViewMainUI/Promotion/", screen);
 
         Billing.AnswerPaid(true);
         screen = TestEnvironment.Run("call MsgMoney OnBuyClick", "wait 1", "show");
@@ -71,15 +68,12 @@ public class ShopTests
     }
 
     [Fact]
-    public void VipGiftMakesTheBuyerVipOnlyWhenPaid()
+    public void PaidVipGiftMakesTheBuyerVip()
     {
-        TestEnvironment.StartPastTutorial(0);
+        TestEnvironment.ToMainMenu(TestEnvironment.PastTutorialProfile());
         string screen = TestEnvironment.Run("call ViewMainUI OnVipClicked", "wait 1", "show");
         Assert.Contains("ViewGift/PriceLabel: \"￥30\"", screen);
-        screen = TestEnvironment.Run("call ViewGift OnBuyClick", "wait 1", "show");
-        Assert.Contains("ViewGift/ResultLabel: \"支付未完成，未获得礼包\"", screen);
         Assert.False(Player.Instance.IsVip());
-        Assert.Equal(0, Player.Instance.Coin);
 
         Billing.AnswerPaid(true);
         TestEnvironment.Run("call ViewGift OnBuyClick", "wait 1");

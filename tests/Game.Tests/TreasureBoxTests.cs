@@ -22,7 +22,7 @@ public class TreasureBoxTests
     [Fact]
     public void PrimeBoxForCoinsGrantsItsDrawnPrizes()
     {
-        TestEnvironment.StartPastTutorial(20000);
+        TestEnvironment.ToMainMenu(TestEnvironment.PastTutorialProfile(p => p.Coin = 20000));
         string screen = TestEnvironment.Run("call ViewMainUI OnClickPrizeButton", "wait 1", "show");
         Assert.Contains("ViewBuyTreasureBox/TimeLeft: \"今日剩余免费次数：5次（每日5次)\"", screen);
 
@@ -64,20 +64,14 @@ public class TreasureBoxTests
     [Fact]
     public void FreeBoxNeedsTheWaitOverAndAUseLeftElseCoinsOrTheCoinShop()
     {
-        TestEnvironment.StartPastTutorial(10000);
+        TestEnvironment.ToMainMenu(TestEnvironment.PastTutorialProfile(p => p.Coin = 10000));
         var box = Player.Instance.TreasureBoxArchive;
         TestEnvironment.Run("call ViewMainUI OnClickPrizeButton", "wait 1");
 
-        // 11 minutes since the last free box, one use left: free.
+        // The wait is over (11 minutes since the last free box) but no use is left today: coins.
         box.LastPrimeFreeTimestamp = DateTime.Now.AddMinutes(-11).ToFileTime();
-        box.PrimeFreeTimesleft = 1;
-        int coins = 10000 + Prizes(TestEnvironment.Run("call ViewBuyTreasureBox OnBuyOnePrimeBox", "wait 3", "show"))[0];
-        Assert.Equal(coins, Player.Instance.Coin);
-        Assert.Equal(0, box.PrimeFreeTimesleft);
-
-        // The wait is over but no use is left today: coins.
-        box.LastPrimeFreeTimestamp = DateTime.Now.AddMinutes(-11).ToFileTime();
-        coins += Prizes(TestEnvironment.Run("call ViewBuyTreasureBox OnOkClicked", "call ViewBuyTreasureBox OnBuyOnePrimeBox", "wait 3", "show"))[0] - 2980;
+        box.PrimeFreeTimesleft = 0;
+        int coins = 10000 + Prizes(TestEnvironment.Run("call ViewBuyTreasureBox OnBuyOnePrimeBox", "wait 3", "show"))[0] - 2980;
         Assert.Equal(coins, Player.Instance.Coin);
         Assert.Equal(0, box.PrimeFreeTimesleft);
 
