@@ -225,7 +225,10 @@ public class BattleExtrasTests
         Assert.Equal(gun.GoldShine[0].name, gun.RenderList[0].materials[0].name);
         Assert.Equal(0.1f / WeaponController.Instance.Speed, WeaponController.Instance.TriggerInterval, 4);
 
+        // A full bar, so that the enemies' fire over the buff's ten seconds cannot end the battle first.
+        Player.Instance.Hp = full;
         TestEnvironment.Run("wait 10.5");
+        Assert.Equal("M_001", Application.loadedLevelName);
         Assert.DoesNotContain("RampageEffRoot", Show());
         Assert.False(gun.RenderList[0].GetComponent<ShaderOffSet>().enabled);
         Assert.NotEqual(gun.GoldShine[0].name, gun.RenderList[0].materials[0].name);
