@@ -201,13 +201,16 @@ public class EnemyController : MonoBehaviour
             go.transform.position = route.Begin;
             enemy.ResetEnemyData();
             go.AddComponent<ParatrooperDroper>().BeginDropSoldier(point);
+            enemy.BeginRoute(route);
+            // ParatrooperDroper alone brings it down: off the ground's nav-mesh, its agent doesn't walk.
+            go.GetComponent<NavMeshAgent>().Stop(true);
         }
         else
         {
             go.transform.position = route.Begin;
             enemy.ResetEnemyData();
+            enemy.BeginRoute(route);
         }
-        enemy.BeginRoute(route);
         if (FrostSpeed != 1f)
         {
             enemy.Speed = FrostSpeed;

@@ -60,6 +60,7 @@ public class SceneLoader : MonoBehaviour
     {
         KeepLevelSelectShow = keepLevelSelectShow;
         CurrOperation = null;
+        ResourceRecycler.Instance.ClearAllModelAndEff();
         Application.LoadLevel(MainMenuScene);
     }
 
@@ -82,6 +83,7 @@ public class SceneLoader : MonoBehaviour
         CurrentCfgData = cfg;
         KeepLevelSelectShow = keepLevelSelectShow;
         CurrOperation = null;
+        ResourceRecycler.Instance.ClearAllModelAndEff();
         Application.LoadLevel(LoadingScene);
     }
 
@@ -93,6 +95,7 @@ public class SceneLoader : MonoBehaviour
         // 战斗开始时满血，血条以此为总量
         Player.Instance.ResetHp();
         PlayerInitHp = Player.Instance.Hp;
+        ResourceRecycler.Instance.ClearAllModelAndEff();
         CurrOperation = Application.LoadLevelAsync(CurrentCfgData.SceneName);
     }
 }

@@ -64,6 +64,7 @@ public class ViewTreasureBoxBattle : ViewBase
         }
 
         DoLottery(1);
+        Player.Instance.SaveArchive();
     }
 
     /// <summary>

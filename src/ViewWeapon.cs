@@ -267,6 +267,7 @@ public class ViewWeapon : ViewBase
             AudioManager.Instance.PlayClip("equip_01");
             var data = Player.Instance.GetWeaponData(CurrType, WeaponQuality.Orange);
             data.UnlockWeapon();
+            Player.Instance.SaveArchive();
             RefreshCurrWeapon();
 
             var viewGodWeapon = UIMainMenuManager.Instance.GetView(ViewType.WeaponDisplay) as ViewWeaponDisplay;
@@ -530,7 +531,7 @@ public class ViewWeapon : ViewBase
                 CachedData.UnlockWeapon();
                 var msgSuccess = MessageBoxManager.Instance.GetMessageBox(MsgBoxBase.MsgBoxType.Success) as MsgSuccess;
                 msgSuccess.Show(string.Empty);
-                // Only the coin unlock and equip save the archive here; level-up paths do not call
+                // The unlocks and equip save the archive here; level-up paths do not call
                 // SaveArchive.
                 Player.Instance.SaveArchive();
                 AudioManager.Instance.PlayClip("equip_01");

@@ -264,6 +264,9 @@ public class BattleExtrasTests
         var ends = Object.FindObjectsOfType<ParatrooperPoint>().Select(p => p.EndPosition).ToArray();
         Assert.Equal(2, paras.Select(p => p.transform.position.x).Distinct().Count());
 
+        // They come down 20 m at the parachute's 1 m/s alone: still in the air 15 s after both are out.
+        TestEnvironment.Run("wait 15");
+        Assert.All(paras, p => Assert.True(p.transform.position.y > 1f && HasParachute(p)));
         // Landed, they drop the parachute and shoot; they count in the wave like any ground enemy.
         TestEnvironment.Run("wait 6");
         Assert.All(paras, p => Assert.Contains(ends, end => Vector3.Distance(end, p.transform.position) < 0.01f));

@@ -166,6 +166,11 @@ public class BattleTests
         Assert.Contains("ViewLevelSelect", menu);
         Assert.Empty(Engine.Errors);
 
+        // A second battle in the same run spawns its soldiers afresh.
+        TestEnvironment.Run("call LevelItem#2 OnItemClicked", "wait 20");
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<GroundEnemyAIBase>(), g => g.GetParaRoot() != null);
+        Assert.Empty(Engine.Errors);
+
         TestEnvironment.Start(profile);
         Assert.Equal(stars, Player.Instance.GetLevelStars(1, 2));
         Assert.Equal(starsBefore + stars, Player.Instance.Stars);

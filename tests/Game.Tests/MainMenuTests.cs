@@ -164,6 +164,8 @@ public class MainMenuTests
         TestEnvironment.Run("call ViewWeapon UnlockGodWeaponClicked");
         Assert.True(Player.Instance.GetWeaponData(WeaponType.Rifle, WeaponQuality.Orange).Unlocked);
         Assert.Equal(0, Player.Instance.Coin);
+        TestEnvironment.Start(folder);
+        Assert.True(Player.Instance.GetWeaponData(WeaponType.Rifle, WeaponQuality.Orange).Unlocked);
     }
 
     [Fact]

@@ -22,7 +22,8 @@ public class TreasureBoxTests
     [Fact]
     public void PrimeBoxForCoinsGrantsItsDrawnPrizes()
     {
-        TestEnvironment.ToMainMenu(TestEnvironment.PastTutorialProfile(p => p.Coin = 20000));
+        string profile = TestEnvironment.PastTutorialProfile(p => p.Coin = 20000);
+        TestEnvironment.ToMainMenu(profile);
         string screen = TestEnvironment.Run("call ViewMainUI OnClickPrizeButton", "wait 1", "show");
         Assert.Contains("ViewBuyTreasureBox/TimeLeft: \"今日剩余免费次数：5次（每日5次)\"", screen);
 
@@ -53,9 +54,19 @@ public class TreasureBoxTests
         Assert.Equal(items + five[1], Items);
         Assert.Empty(UnityEngine.Engine.Errors);
 
+        // Then a won battle's chest: its widgets are made afresh and its prizes are saved too.
+        TestEnvironment.Run("call ViewBuyTreasureBox CloseView", "wait 1");
+        TestEnvironment.ChooseLevel(2);
+        TestEnvironment.Run("wait 2");
+        EnemyController.Instance.WinBattle(0);
+        screen = TestEnvironment.Run("call ViewTreasureBoxBattle OpenBoxClicked", "wait 3", "show");
+        Assert.Single(Regex.Matches(screen, "TreasureWidgetBattle\\(Clone\\)/Icon"));
+        Assert.Empty(UnityEngine.Engine.Errors);
+
         // Saved: a restart reads the same.
+        coins = Player.Instance.Coin;
         items = Items;
-        Player.Instance.init();
+        TestEnvironment.Start(profile);
         Assert.Equal(coins, Player.Instance.Coin);
         Assert.Equal(items, Items);
         Assert.Equal(4, Player.Instance.TreasureBoxArchive.PrimeFreeTimesleft);
