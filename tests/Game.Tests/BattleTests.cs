@@ -205,6 +205,8 @@ public class BattleTests
         }
         Touch();
         for (int i = 0; i < 30 && InScene().Contains(enemy); i++) AimAt(enemy.transform.position + Vector3.up * 1.1f);
+        // The dying soldier's boxes are off: more shots at its head count nothing.
+        for (int i = 0; i < 20; i++) AimAt(enemy.transform.position + Vector3.up * 1.1f);
         string show = TestEnvironment.Run("release", "show");
         Assert.DoesNotContain(enemy, InScene());
         Assert.Equal(1, EnemyController.Instance.KillCount);

@@ -120,6 +120,7 @@ public class MainMenuTests
         Assert.Contains("ViewWeapon/Coin: \"1000\"", unlocked);
         Assert.Contains("EquipedRoot/Label: \"已装备\"", unlocked);
         Assert.Contains("LevelUpRoot/LevelUpPrice: \"800\"", unlocked);
+        Assert.DoesNotContain("UnlockPrice", unlocked);
 
         string level2 = TestEnvironment.Run("call ViewWeapon OnLevelUpClicked", "call MsgSuccess OnOkClick", "wait 1", "show");
         Assert.Contains("ViewWeapon/Coin: \"200\"", level2);
@@ -152,6 +153,7 @@ public class MainMenuTests
         });
         TestEnvironment.ToMainMenu(folder);
         string god = TestEnvironment.Run("call ViewMainUI GotoRifleGod", "wait 1", "call ViewWeapon UnlockGodWeaponClicked", "show");
+        Assert.DoesNotContain("Exception", god);
         Assert.Contains("ViewWeapon/WeaponName: sprite WeaponName_R5", god);
         Assert.Contains("TextGodUnlock: \"B级、A级、S级枪均升至满级，即可激活神器——审判之枪\"", god);
         Assert.Contains("SWeaponCon/Text: \"当前升至5级\"", god);
@@ -164,6 +166,8 @@ public class MainMenuTests
         TestEnvironment.Run("call ViewWeapon UnlockGodWeaponClicked");
         Assert.True(Player.Instance.GetWeaponData(WeaponType.Rifle, WeaponQuality.Orange).Unlocked);
         Assert.Equal(0, Player.Instance.Coin);
+        Assert.DoesNotContain("[view ViewWeapon]", TestEnvironment.Run("call ViewWeapon CloseView", "wait 1", "show"));
+        Assert.Empty(UnityEngine.Engine.Errors);
         TestEnvironment.Start(folder);
         Assert.True(Player.Instance.GetWeaponData(WeaponType.Rifle, WeaponQuality.Orange).Unlocked);
     }
