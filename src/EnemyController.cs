@@ -131,8 +131,8 @@ public class EnemyController : MonoBehaviour
             RefreshLevelProcess();
         }
 
-        // Levels whose data gives the dog an attack have the police dog.
-        if (cfg.DogAttack > 0)
+        // A VIP has the police dog on the levels whose data gives it an attack.
+        if (cfg.DogAttack > 0 && Player.Instance.IsVip())
         {
             PoliceDogController.Instance.init();
             NewbieTutorialManager.Instance.checkTutorial(NodeTriggerCondition.VIPEnterLevel);

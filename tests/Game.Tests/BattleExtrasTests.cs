@@ -6,12 +6,12 @@ using Xunit;
 
 /// <summary>
 /// JOBS 17-19 in a battle reached from scene 0: weapon change, air strike, buffs, police dog, paratroopers.
-/// Level 1-3 Normal has the dog (DogAttack 100) and paratroopers (K_1_3); level 1-4 has a boss and no dog.
+/// Level 1-3 Normal has the dog for a VIP (DogAttack 100) and paratroopers (K_1_3); level 1-4 has a boss and no dog.
 /// </summary>
 public class BattleExtrasTests
 {
-    /// <summary>A player past the tutorial with chapter 1 won up to the level before, holding `aoe` air strikes, starts that level.</summary>
-    static void StartBattle(int level, int aoe, int coins = 0)
+    /// <summary>A player past the tutorial with chapter 1 won up to the level before, holding `aoe` air strikes (a VIP if `vip`), starts that level.</summary>
+    static void StartBattle(int level, int aoe, int coins = 0, bool vip = false)
     {
         TestEnvironment.ToMainMenu(TestEnvironment.PastTutorialProfile(p =>
         {
@@ -19,6 +19,7 @@ public class BattleExtrasTests
             p.Aoe = aoe;
             p.Coin = coins;
         }));
+        if (vip) TestEnvironment.BuyVip();
         TestEnvironment.ChooseLevel(level);
         TestEnvironment.Run("wait 6");
         Assert.Equal("M_001" + (level > 3 ? "_02" : ""), Application.loadedLevelName);
@@ -238,7 +239,8 @@ public class BattleExtrasTests
     [Fact]
     public void DogBitesAnEnemyInRangeAndComesBackAndParatroopersLandAndFight()
     {
-        StartBattle(3, 0);
+        StartBattle(3, 0, vip: true);
+        Assert.True(Player.Instance.IsVip());
         var dog = Object.FindObjectOfType<PoliceDogAI>();
         Vector3 home = dog.transform.position;
 

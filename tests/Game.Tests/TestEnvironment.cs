@@ -71,6 +71,14 @@ public static class TestEnvironment
         Run("call ViewGift OnCloseClick", "wait 1", "call ViewGift OnCloseClick", "wait 1");
     }
 
+    /// <summary>From the main menu: the VIP gift bought, the billing stand-in answering paid to this purchase alone.</summary>
+    public static void BuyVip()
+    {
+        Billing.AnswerPaid(true);
+        Run("call ViewMainUI OnVipClicked", "wait 1", "call ViewGift OnBuyClick", "wait 1", "call MsgSuccess OnCloseClick");
+        Billing.AnswerPaid(false);
+    }
+
     /// <summary>
     /// From the main menu: the battle button, chapter 1 and the tap on that level, whose battle then loads. The chapter
     /// opens at the page (three levels) of its newest open level, which must hold the level.

@@ -114,12 +114,23 @@ public class TutorialTests
     [Fact]
     public void TheDogGuidanceShowsOnTheFirstLevelWithTheDogAndEndsTheTutorial()
     {
-        TestEnvironment.ToMainMenu(TestEnvironment.PastTutorialProfile(p =>
+        string folder = TestEnvironment.PastTutorialProfile(p =>
         {
             p.TutorialArchive.TutorialFinishEventID = 7;
             p.TutorialArchive.TutorialFinishNodeID = 9;
             p.SetLevelStars(1, 2, 3);
-        }));
+        });
+        // A non-VIP has no dog on 1-3, and no dog guidance.
+        TestEnvironment.ToMainMenu(folder);
+        TestEnvironment.ChooseLevel(3);
+        TestEnvironment.Run("wait 6");
+        Assert.Null(Object.FindObjectOfType<PoliceDogAI>());
+        Assert.False(GameTimer.Instance.Pause);
+        Assert.Equal(9, FinishedNode);
+
+        // The VIP gift bought, the dog comes and its guidance shows once.
+        TestEnvironment.ToMainMenu(folder);
+        TestEnvironment.BuyVip();
         TestEnvironment.ChooseLevel(3);
         TestEnvironment.Run("wait 6");
         var view = Object.FindObjectOfType<ViewTutorialManager>();
@@ -131,6 +142,13 @@ public class TutorialTests
         Assert.Equal(10, FinishedNode);
         Assert.Equal(8, Player.Instance.TutorialArchive.TutorialFinishEventID);
         Assert.Empty(Engine.Errors);
+
+        TestEnvironment.ToMainMenu(folder);
+        TestEnvironment.ChooseLevel(3);
+        TestEnvironment.Run("wait 6");
+        Assert.NotNull(Object.FindObjectOfType<PoliceDogAI>());
+        Assert.False(GameTimer.Instance.Pause);
+        Assert.Equal(10, FinishedNode);
     }
 
     [Fact]
