@@ -14,8 +14,6 @@ public class EnemyController : MonoBehaviour
     private const float LoseDelay = 2f;
     // Chance that a buff plane comes at a wave's start (EnemySpawnAlgorithm asks every other wave).
     private const float BuffDropRate = 0.5f;
-    // The strike of the air strike and of exploding scenery: EnemyBase shows it as a big random number.
-    private const float KillDamage = 1000000f;
 
     private static readonly BuffGenerator.BuffType[] DropBuffTypes =
     {
@@ -313,7 +311,7 @@ public class EnemyController : MonoBehaviour
             pos.y = 0f;
             if (Vector3.Distance(pos, center) <= radius + ground.Radius)
             {
-                HitEnemy(ground, KillDamage, isDirect);
+                HitEnemy(ground, StaticData.EXPLOSION_FIXED_DAMAGE, isDirect);
             }
         }
     }

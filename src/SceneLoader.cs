@@ -17,7 +17,6 @@ public class SceneLoader : MonoBehaviour
 
     public int CurrentChaper;
     public int CurrentLevel;
-    public Difficulties CurrentDifficulty;
 
     /// <summary>
     /// Back in the main menu, reopen the chapter and level select instead of the main UI.
@@ -79,7 +78,6 @@ public class SceneLoader : MonoBehaviour
         }
         CurrentChaper = chapter;
         CurrentLevel = level;
-        CurrentDifficulty = difficulty;
         CurrentCfgData = cfg;
         KeepLevelSelectShow = keepLevelSelectShow;
         CurrOperation = null;

@@ -3,15 +3,13 @@ using AutoGenerator;
 
 /// <summary>
 /// The levels of one chapter, three a page (LevelGroupWidget), with their stars and locks from the
-/// player, and the chapter's opening levels (LevelBtnGroup). A level is played at the difficulty
-/// after the stars it has: none Normal, one Hard, two or more Expert.
+/// player. A level is played at Normal.
 /// </summary>
 public class ViewLevelSelect : ViewBase
 {
     public UILabel ChapterLabel;
     public UILabel PageLabel;
     public LevelGroupWidget LevelGroup;
-    public LevelBtnGroup OpeningLevels;
     public GameObject PrevPageButton;
     public GameObject NextPageButton;
     public GameObject[] TutorialBlackSprite;
@@ -42,7 +40,6 @@ public class ViewLevelSelect : ViewBase
         currentChapter = chapter;
         pageCount = Mathf.Max(1, Mathf.CeilToInt(Player.GetChapterLevelCount(chapter) / (float)LevelsPerPage));
         ChapterLabel.text = "第" + chapter + "章";
-        OpeningLevels.FillData(chapter, Difficulties.Normal);
         ShowPage(Mathf.Clamp((level - 1) / LevelsPerPage, 0, pageCount - 1));
         if (needTutorial)
         {
@@ -86,15 +83,9 @@ public class ViewLevelSelect : ViewBase
             Debug.LogWarning("the level is locked " + chapter + "    " + level);
             return;
         }
-        Difficulties difficulty = GetDifficulty(chapter, level);
         TrailerManager.Instance.checkTrailer(chapter, level, true, delegate
         {
-            SceneLoader.Instance.PrepareBattle(chapter, level, difficulty, true);
+            SceneLoader.Instance.PrepareBattle(chapter, level, Difficulties.Normal, true);
         });
-    }
-
-    private static Difficulties GetDifficulty(int chapter, int level)
-    {
-        return (Difficulties)Mathf.Min(Player.Instance.GetLevelStars(chapter, level), (int)Difficulties.Expert);
     }
 }

@@ -11,7 +11,6 @@ namespace AutoGenerator
     /// </summary>
     public class AirEnemyData : RecordBase
     {
-        public AirForceType ID;
         public string Model;
         public int HP;
         public float Dph;
@@ -30,9 +29,6 @@ namespace AutoGenerator
         /// </summary>
         public override void Read(DataSerializer source)
         {
-            int ID_Temp;
-            source.Read(out ID_Temp);
-            ID=(AirForceType)ID_Temp;
             source.Read(out this.Model);
             source.Read(out this.HP);
             source.Read(out this.Dph);

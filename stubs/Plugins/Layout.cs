@@ -61,14 +61,11 @@ public class UIWrapContent : MonoBehaviour
     }
 }
 
-/// <summary>A scrolled area; the drag amount (0..1 on each axis) is where it is scrolled to.</summary>
+/// <summary>A scrolled area; nothing is drawn, so where it is scrolled to is not kept.</summary>
 public class UIScrollView : MonoBehaviour
 {
-    public Vector2 dragAmount;
-
     public void SetDragAmount(float x, float y, bool updateScrollbars)
     {
-        dragAmount = new Vector2(Mathf.Clamp01(x), Mathf.Clamp01(y));
     }
 }
 
@@ -84,7 +81,7 @@ public class UIAnchor : MonoBehaviour
 /// <summary>The UI's camera: the touch being handled, as UI handlers read it.</summary>
 public class UICamera : MonoBehaviour
 {
-    public enum ClickNotification { None, Always, BasedOnDelta }
+    public enum ClickNotification { Always, BasedOnDelta }
 
     public class MouseOrTouch
     {

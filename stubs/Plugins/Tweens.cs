@@ -3,12 +3,12 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>Moves a value from `from` to `to` over duration seconds of game time, after delay
-/// seconds. Once ends at the end, disables itself and runs onFinished; Loop starts again,
-/// PingPong turns back at each end.</summary>
+/// seconds. Once ends at the end, disables itself and runs onFinished; PingPong turns back at
+/// each end.</summary>
 public abstract class UITweener : MonoBehaviour
 {
     public enum Method { Linear, EaseIn, EaseOut, EaseInOut, BounceOut }
-    public enum Style { Once, Loop, PingPong }
+    public enum Style { Once, PingPong }
 
     public Method method = Method.Linear;
     public Style style = Style.Once;
@@ -52,11 +52,6 @@ public abstract class UITweener : MonoBehaviour
         if (style == Style.Once)
         {
             finished = mDirection > 0f ? mFactor >= 1f : mFactor <= 0f;
-        }
-        else if (style == Style.Loop)
-        {
-            if (mFactor > 1f) mFactor -= 1f;
-            else if (mFactor < 0f) mFactor += 1f;
         }
         else
         {

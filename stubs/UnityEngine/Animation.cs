@@ -6,8 +6,6 @@ namespace UnityEngine
 {
     public class AnimationClip : Object
     {
-        /// <summary>ClipLengths of Animation, else 1 s.</summary>
-        public float length { get { return Animation.LengthOf(name); } }
     }
 
     public class AnimationState
@@ -69,18 +67,6 @@ namespace UnityEngine
             return states.ToArray().GetEnumerator();
         }
 
-        public bool isPlaying
-        {
-            get
-            {
-                foreach (AnimationState s in states)
-                {
-                    if (s.enabled) return true;
-                }
-                return false;
-            }
-        }
-
         public bool IsPlaying(string name)
         {
             foreach (AnimationState s in states)
@@ -113,11 +99,6 @@ namespace UnityEngine
         public void CrossFade(string animation, float fadeLength = 0.3f)
         {
             Play(animation);
-        }
-
-        public void Stop()
-        {
-            foreach (AnimationState s in states) StopState(s);
         }
 
         public void Stop(string name)

@@ -11,8 +11,6 @@ namespace UnityEngine
         public float inTangent { get; set; }
         public float outTangent { get; set; }
 
-        public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
-
         public Keyframe(float time, float value, float inTangent, float outTangent)
         {
             this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent;
@@ -24,23 +22,14 @@ namespace UnityEngine
     {
         readonly List<Keyframe> m_Keys = new List<Keyframe>();
 
-        public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-
         // The keys, sorted by time.
-        public Keyframe[] keys
+        public AnimationCurve(params Keyframe[] keys)
         {
-            get { return m_Keys.ToArray(); }
-            set
-            {
-                m_Keys.Clear();
-                if (value != null) m_Keys.AddRange(value);
-                m_Keys.Sort((a, b) => a.time.CompareTo(b.time));
-            }
+            m_Keys.AddRange(keys);
+            m_Keys.Sort((a, b) => a.time.CompareTo(b.time));
         }
 
         public int length { get { return m_Keys.Count; } }
-
-        public Keyframe this[int index] { get { return m_Keys[index]; } }
 
         // Value at time; clamped to the first and last keys outside them; 0 with no keys.
         public float Evaluate(float time)

@@ -12,7 +12,6 @@ namespace UnityEngine
 
         public Vector3 center { get { return m_Center; } set { m_Center = value; } }
         public Vector3 extents { get { return m_Extents; } set { m_Extents = value; } }
-        public Vector3 size { get { return m_Extents * 2f; } set { m_Extents = value * 0.5f; } }
         public Vector3 min { get { return m_Center - m_Extents; } }
         public Vector3 max { get { return m_Center + m_Extents; } }
 
@@ -21,8 +20,6 @@ namespace UnityEngine
             Vector3 lo = min, hi = max;
             return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z;
         }
-
-        public bool IntersectRay(Ray ray) { float d; return IntersectRay(ray, out d); }
 
         // Slab test. distance is how far along the ray it enters the box; 0 when the ray starts inside.
         public bool IntersectRay(Ray ray, out float distance)

@@ -22,19 +22,9 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
 
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            go.SendMessage(methodName, value, options);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, null, options); }
-
         public Animation animation { get { return go.animation; } }
         public Renderer renderer { get { return go.renderer; } }
         public Camera camera { get { return go.camera; } }
-        public Collider collider { get { return go.collider; } }
-        public ParticleSystem particleSystem { get { return go.particleSystem; } }
-        public AudioSource audio { get { return go.audio; } }
     }
 
     public class Behaviour : Component

@@ -26,11 +26,6 @@ namespace UnityEngine
             Engine.Register(this);
         }
 
-        public GameObject(string name, params Type[] types) : this(name)
-        {
-            foreach (var t in types) AddComponent(t);
-        }
-
         public Transform transform { get { return ownTransform; } }
         public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return isActiveSelf; } }
@@ -44,8 +39,6 @@ namespace UnityEngine
                 return p == null || p.gameObject.activeInHierarchy;
             }
         }
-
-        public bool CompareTag(string t) { return tag == t; }
 
         internal void SetActiveRaw(bool value) { isActiveSelf = value; }
 

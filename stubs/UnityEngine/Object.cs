@@ -62,8 +62,6 @@ namespace UnityEngine
             if (go) go.transform.root.gameObject.dontDestroyOnLoad = true;
         }
 
-        public static Object Instantiate(Object original) { return Engine.Clone(original, null, null); }
-
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             return Engine.Clone(original, position, rotation);

@@ -14,7 +14,7 @@ namespace UnityEngine
         }
 
         /// <summary>Where a ray first meets this collider grown by radius; false when it misses or starts inside.</summary>
-        internal virtual bool Cast(Ray ray, float radius, out float distance, out Vector3 normal, out bool inside)
+        internal virtual bool Cast(Ray ray, float radius, out float distance, out bool inside)
         {
             Vector3 c = transform.position;
             float r = 1f + radius;
@@ -24,7 +24,6 @@ namespace UnityEngine
             float disc = b * b - cc;
             inside = cc <= 0f;
             distance = inside ? 0f : -b - Mathf.Sqrt(Mathf.Max(disc, 0f));
-            normal = inside ? -ray.direction : (ray.GetPoint(distance) - c).normalized;
             return inside || (b < 0f && disc >= 0f);
         }
     }
@@ -46,29 +45,18 @@ namespace UnityEngine
             }
         }
 
-        internal override bool Cast(Ray ray, float radius, out float distance, out Vector3 normal, out bool inside)
+        internal override bool Cast(Ray ray, float radius, out float distance, out bool inside)
         {
             Bounds box = bounds;
             box.extents = box.extents + Vector3.one * radius;
             inside = box.Contains(ray.origin);
-            normal = -ray.direction;
-            if (!box.IntersectRay(ray, out distance)) return false;
-            if (!inside)
-            {
-                // The face it enters through is the one the hit point lies on.
-                Vector3 d = ray.GetPoint(distance) - box.center, e = box.extents;
-                float ax = Mathf.Abs(d.x / e.x), ay = Mathf.Abs(d.y / e.y), az = Mathf.Abs(d.z / e.z);
-                normal = ax >= ay && ax >= az ? new Vector3(Mathf.Sign(d.x), 0f, 0f)
-                    : ay >= az ? new Vector3(0f, Mathf.Sign(d.y), 0f) : new Vector3(0f, 0f, Mathf.Sign(d.z));
-            }
-            return true;
+            return box.IntersectRay(ray, out distance);
         }
     }
 
     public struct RaycastHit
     {
         public Vector3 point;
-        public Vector3 normal;
         public float distance;
         public Collider collider;
 
@@ -85,14 +73,12 @@ namespace UnityEngine
             {
                 if (!c.enabled) continue;
                 float distance;
-                Vector3 normal;
                 bool inside;
-                if (!c.Cast(ray, radius, out distance, out normal, out inside) || distance > maxDistance) continue;
+                if (!c.Cast(ray, radius, out distance, out inside) || distance > maxDistance) continue;
                 if (inside && !countInside) continue;
                 RaycastHit hit = new RaycastHit();
                 hit.collider = c;
                 hit.distance = distance;
-                hit.normal = normal;
                 hit.point = ray.GetPoint(distance);
                 hits.Add(hit);
             }

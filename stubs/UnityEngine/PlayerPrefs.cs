@@ -39,18 +39,6 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value) { Values[key] = value.ToString(); }
 
-        public static string GetString(string key, string defaultValue = "")
-        {
-            string v;
-            return Values.TryGetValue(key, out v) ? v : defaultValue;
-        }
-
-        public static void SetString(string key, string value) { Values[key] = value; }
-
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-
-        public static void DeleteKey(string key) { Values.Remove(key); }
-
         public static void Save()
         {
             var lines = new List<string>();

@@ -4,7 +4,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -13,7 +12,6 @@ namespace UnityEngine
         private byte[] data = new byte[0];
 
         public byte[] bytes { get { return data; } }
-        public string text { get { return Encoding.UTF8.GetString(data); } }
 
         internal static TextAsset FromFile(string path)
         {

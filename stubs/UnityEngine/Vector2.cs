@@ -17,11 +17,6 @@ namespace UnityEngine
         public float magnitude { get { return MathF.Sqrt(x * x + y * y); } }
         public float SqrMagnitude() { return x * x + y * y; }
 
-        public Vector2 normalized
-        {
-            get { float m = magnitude; return m > 1e-5f ? this / m : zero; }
-        }
-
         public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
         {
             t = Mathf.Clamp01(t);
@@ -32,9 +27,7 @@ namespace UnityEngine
 
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-        public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
         public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-        public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
         public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
 
         // Approximate equality, as Unity compares vectors.

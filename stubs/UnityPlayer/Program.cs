@@ -69,7 +69,7 @@ namespace UnityPlayer
             }
         }
 
-        /// <summary>call Component[#n] Method args: the n-th (from 1) active component of that type.</summary>
+        /// <summary>call Component[#n] Method args: a public method (as a button's handler is) of the n-th (from 1) active component of that type.</summary>
         private static string Call(string[] words)
         {
             string[] target = words[1].Split('#');
@@ -90,7 +90,7 @@ namespace UnityPlayer
             var args = new List<string>(words).GetRange(3, words.Length - 3);
             MethodInfo method = null;
             for (var t = type; t != null && method == null; t = t.BaseType)
-                foreach (var m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                foreach (var m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
                     if (m.Name == words[2] && m.GetParameters().Length == args.Count) { method = m; break; }
             if (method == null) return "no method " + words[2] + " with " + args.Count + " arguments on " + target[0] + "\n";
             var parameters = method.GetParameters();

@@ -247,8 +247,6 @@ public class BattleTests
         ChooseLevel12(TestEnvironment.PastTutorialProfile(p => p.SetLevelStars(1, 2, 3)));
         int stars = Player.Instance.Stars, levelStarsAchieved = Player.Instance[AchieveType.LevelStars].AchieveCount;
         TestEnvironment.Run("wait 2");
-        // Three stars make the level harder: the Expert row.
-        Assert.Equal(Difficulties.Expert, SceneLoader.Instance.CurrentCfgData.Difficulty);
 
         Player.Instance.OnDemage(Player.Instance.Hp / 2);
         EnemyController.Instance.WinBattle(0);

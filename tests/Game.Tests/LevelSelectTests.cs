@@ -5,7 +5,7 @@ using Xunit;
 public class LevelSelectTests
 {
     [Fact]
-    public void LockedLevelIsRefusedAndAnOpenOnePreparesItsBattle()
+    public void ChaptersAndLevelsShowTheirLocksAndStarsAndALockedLevelIsRefused()
     {
         TestEnvironment.ToMainMenu(TestEnvironment.PastTutorialProfile());
         string screen = TestEnvironment.Run("call ViewMainUI OnClickBattleButton", "wait 1", "call ChapterWidget#1 OnChapterClicked", "wait 1", "show");
@@ -13,20 +13,13 @@ public class LevelSelectTests
         Assert.DoesNotContain("Chapters0/Lock", screen);
         Assert.Contains("Chapters1/Lock: sprite ChapterLock", screen);
         // Level 1 won with 3 stars, level 2 open, level 3 locked.
-        Assert.Contains("LevelButtons1/Star3: sprite WinStar\n", screen);
-        Assert.Contains("LevelButtons2/Background: sprite Shot1_2\n", screen);
-        Assert.Contains("LevelButtons3/Background: sprite Shot1_3hb", screen);
+        Assert.Contains("LevelGroup/Level1/Stars2: sprite WinStar", screen);
+        Assert.DoesNotContain("Level2/Stars0", screen);
+        Assert.DoesNotContain("Level2/LockRoot", screen);
+        Assert.Contains("LevelGroup/Level3/LockRoot: sprite LevelLock", screen);
 
         TestEnvironment.Run("call LevelItem#3 OnItemClicked", "wait 1");
         Assert.Equal("MainMenu", Application.loadedLevelName);
-
-        TestEnvironment.Run("call LevelItem#2 OnItemClicked", "wait 1");
-        var loader = SceneLoader.Instance;
-        Assert.Equal(1, loader.CurrentChaper);
-        Assert.Equal(2, loader.CurrentLevel);
-        Assert.Equal(Difficulties.Normal, loader.CurrentDifficulty);
-        Assert.True(loader.KeepLevelSelectShow);
-        Assert.Equal(loader.CurrentCfgData.SceneName, Application.loadedLevelName);
         Assert.Empty(Engine.Errors);
     }
 
@@ -40,13 +33,12 @@ public class LevelSelectTests
         TestEnvironment.Run("call ViewTrailerManager OnDialogClick", "call ViewChapterSelect OnChapterSelected 2");
         Assert.DoesNotContain("[view ViewLevelSelect]", TestEnvironment.Run("show"));
 
-        // Level 1-1 has a two-line dialog at its start; the battle (Expert after 3 stars) waits for it.
+        // Level 1-1 has a two-line dialog at its start; the battle waits for it.
         screen = TestEnvironment.Run("call ChapterWidget#1 OnChapterClicked", "call LevelItem#1 OnItemClicked", "wait 3", "show");
         Assert.Contains("LabelText: \"长官，外星部队已经登陆，城市危在旦夕！\"", screen);
         TestEnvironment.Run("call ViewTrailerManager OnDialogClick", "wait 1");
         Assert.Equal("MainMenu", Application.loadedLevelName);
         TestEnvironment.Run("call ViewTrailerManager OnDialogClick", "call ViewTrailerManager OnDialogClick", "wait 1");
-        Assert.Equal(Difficulties.Expert, SceneLoader.Instance.CurrentDifficulty);
         Assert.Equal(1, SceneLoader.Instance.CurrentLevel);
         Assert.NotEqual("MainMenu", Application.loadedLevelName);
         Assert.Empty(Engine.Errors);

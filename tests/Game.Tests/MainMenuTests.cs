@@ -181,11 +181,12 @@ public class MainMenuTests
         string list = TestEnvironment.Run("call ViewMainUI OnClickArchievementButton", "wait 1", "show");
         Assert.Contains("Unclam/UnclamReward: \"500\"", list);
         Assert.Contains("ProgressInfo: \"1/1\"", list);
-        Assert.Contains("Description: \"消灭50个敌人\"", list);
+        Assert.Contains("Description: \"解锁1把武器\"", list);
 
         string paid = TestEnvironment.Run("call AchieveWidget OnWidgetClicked", "wait 1", "show");
         Assert.Contains("Reward/Grid/RewardItemPrefab(Clone)/Text: \"×500\"", paid);
         Assert.Contains("ProgressInfo: \"1/3\"", paid);
+        Assert.Contains("Description: \"解锁3把武器\"", paid);
         Assert.DoesNotContain("AchieveUnclamCount", paid);
         Assert.Equal(500, Player.Instance.Coin);
 

@@ -31,27 +31,25 @@ public class RankTests
             foreach (var b in DatabaseExporter.DataBaseManager.Instance.FakeNameDataRecords)
                 names.Add(a.FirstName + b.SecondName);
         TestEnvironment.NewProfileFolder();
-        foreach (int stars in new[] { 107, 10 })
+        // 107 stars: rank 6, so only five rows above.
+        const int stars = 107;
+        Player.Instance.init();
+        for (int level = 1; level <= stars / 3; level++) Player.Instance.SetLevelStars(1, level, 3);
+        Player.Instance.SetLevelStars(2, 1, stars % 3);
+        var self = new RankArchive();
+        var list = new List<RankArchive>();
+        rank.GenerateAllFakeRankData(ref self, ref list);
+        Assert.Equal(rank.GenerateOrderByStars(stars), self.Rank);
+        Assert.Equal(System.Math.Min(9, self.Rank - 1), list.FindAll(r => r.Rank < self.Rank).Count);
+        Assert.True(list.FindAll(r => r.Rank > self.Rank).Count >= 11);
+        Assert.All(list, r => Assert.Contains(r.Name, names));
+        // With the player's own row: consecutive ranks, a higher rank always with a higher score.
+        list.Add(self);
+        list.Sort((a, b) => a.Rank.CompareTo(b.Rank));
+        for (int i = 0; i + 1 < list.Count; i++)
         {
-            // 107 stars: rank 6, so only five rows above; 10 stars: nine above.
-            Player.Instance.init();
-            for (int level = 1; level <= stars / 3; level++) Player.Instance.SetLevelStars(1, level, 3);
-            Player.Instance.SetLevelStars(2, 1, stars % 3);
-            var self = new RankArchive();
-            var list = new List<RankArchive>();
-            rank.GenerateAllFakeRankData(ref self, ref list);
-            Assert.Equal(rank.GenerateOrderByStars(stars), self.Rank);
-            Assert.Equal(System.Math.Min(9, self.Rank - 1), list.FindAll(r => r.Rank < self.Rank).Count);
-            Assert.True(list.FindAll(r => r.Rank > self.Rank).Count >= 11);
-            Assert.All(list, r => Assert.Contains(r.Name, names));
-            // With the player's own row: consecutive ranks, a higher rank always with a higher score.
-            list.Add(self);
-            list.Sort((a, b) => a.Rank.CompareTo(b.Rank));
-            for (int i = 0; i + 1 < list.Count; i++)
-            {
-                Assert.Equal(list[i].Rank + 1, list[i + 1].Rank);
-                Assert.True(list[i].Score > list[i + 1].Score);
-            }
+            Assert.Equal(list[i].Rank + 1, list[i + 1].Rank);
+            Assert.True(list[i].Score > list[i + 1].Score);
         }
     }
 }

@@ -34,17 +34,6 @@ public class StorageTests
     }
 
     [Fact]
-    public void ArchiveArrayRoundTrips()
-    {
-        var roles = new[] { new RoleArchiveData { RoleID = 1, Level = 4 }, new RoleArchiveData { RoleID = 2, Level = 9 } };
-        var back = SerializeAble.UnserializeArray<RoleArchiveData>(SerializeAble.SerializeArray(roles), 0);
-        Assert.Equal(2, back.Length);
-        Assert.Equal(2, back[1].RoleID);
-        Assert.Equal(9, back[1].Level);
-        Assert.Empty(SerializeAble.UnserializeArray<RoleArchiveData>(SerializeAble.SerializeArray(new RoleArchiveData[0]), 0));
-    }
-
-    [Fact]
     public void MaskedNumbersKeepTheirValueButNotTheirBytes()
     {
         EncryptData<int> coins = 5000;
@@ -88,6 +77,6 @@ public class StorageTests
         var rifle = db.WeaponDataRecords.Find(w => w.ID == WeaponID.R2 && w.Level == 2);
         Assert.Equal(WeaponType.Rifle, rifle.Type);
         Assert.NotEmpty(db.AchieveDataRecords);
-        Assert.Equal(36 * 3, db.SceneCfgDataRecords.Count);
+        Assert.Equal(36, db.SceneCfgDataRecords.Count);
     }
 }

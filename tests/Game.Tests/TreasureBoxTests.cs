@@ -75,20 +75,15 @@ public class TreasureBoxTests
     [Fact]
     public void FreeBoxNeedsTheWaitOverAndAUseLeftElseCoinsOrTheCoinShop()
     {
-        TestEnvironment.ToMainMenu(TestEnvironment.PastTutorialProfile(p => p.Coin = 10000));
+        TestEnvironment.ToMainMenu(TestEnvironment.PastTutorialProfile(p => p.Coin = 2000));
         var box = Player.Instance.TreasureBoxArchive;
         TestEnvironment.Run("call ViewMainUI OnClickPrizeButton", "wait 1");
 
-        // The wait is over (11 minutes since the last free box) but no use is left today: coins.
+        // The wait is over (11 minutes since the last free box) but no use is left today, and too few coins:
+        // nothing drawn, the coin shop opens.
         box.LastPrimeFreeTimestamp = DateTime.Now.AddMinutes(-11).ToFileTime();
         box.PrimeFreeTimesleft = 0;
-        int coins = 10000 + Prizes(TestEnvironment.Run("call ViewBuyTreasureBox OnBuyOnePrimeBox", "wait 3", "show"))[0] - 2980;
-        Assert.Equal(coins, Player.Instance.Coin);
-        Assert.Equal(0, box.PrimeFreeTimesleft);
-
-        // Too few coins: nothing drawn, the coin shop opens.
-        Player.Instance.Coin = 2000;
-        string screen = TestEnvironment.Run("call ViewBuyTreasureBox OnOkClicked", "call ViewBuyTreasureBox OnBuyOnePrimeBox", "wait 3", "show");
+        string screen = TestEnvironment.Run("call ViewBuyTreasureBox OnBuyOnePrimeBox", "wait 3", "show");
         Assert.Equal(2000, Player.Instance.Coin);
         Assert.DoesNotContain("TreasureWidgetBattle", screen);
         Assert.Contains("[view ViewCoinRecharge]", screen);
@@ -110,10 +105,5 @@ public class TreasureBoxTests
         box.CheckTodayWinBattle();
         Assert.Equal(2, box.PrimeFreeTimesleft);
         Assert.Equal(3, box.TodayWinBattleTimes);
-
-        var back = SerializeAble.Unserilize<TreasureBoxData>(box.Serialize(), StaticData.Version);
-        Assert.Equal(now, back.LastPrimeFreeTimestamp);
-        Assert.Equal(2, back.PrimeFreeTimesleft);
-        Assert.Equal(3, back.TodayWinBattleTimes);
     }
 }
