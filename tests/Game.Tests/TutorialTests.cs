@@ -120,19 +120,23 @@ public class TutorialTests
             p.TutorialArchive.TutorialFinishNodeID = 9;
             p.SetLevelStars(1, 2, 3);
         });
+        // Level 1-3 from the main menu, a new run each time.
+        void PlayLevel3(bool buyVip = false)
+        {
+            TestEnvironment.ToMainMenu(folder);
+            if (buyVip) TestEnvironment.BuyVip();
+            TestEnvironment.ChooseLevel(3);
+            TestEnvironment.Run("wait 6");
+        }
+
         // A non-VIP has no dog on 1-3, and no dog guidance.
-        TestEnvironment.ToMainMenu(folder);
-        TestEnvironment.ChooseLevel(3);
-        TestEnvironment.Run("wait 6");
+        PlayLevel3();
         Assert.Null(Object.FindObjectOfType<PoliceDogAI>());
         Assert.False(GameTimer.Instance.Pause);
         Assert.Equal(9, FinishedNode);
 
         // The VIP gift bought, the dog comes and its guidance shows once.
-        TestEnvironment.ToMainMenu(folder);
-        TestEnvironment.BuyVip();
-        TestEnvironment.ChooseLevel(3);
-        TestEnvironment.Run("wait 6");
+        PlayLevel3(true);
         var view = Object.FindObjectOfType<ViewTutorialManager>();
         Assert.True(view.DogTutorialGameObject.activeInHierarchy);
         Assert.True(GameTimer.Instance.Pause);
@@ -143,9 +147,7 @@ public class TutorialTests
         Assert.Equal(8, Player.Instance.TutorialArchive.TutorialFinishEventID);
         Assert.Empty(Engine.Errors);
 
-        TestEnvironment.ToMainMenu(folder);
-        TestEnvironment.ChooseLevel(3);
-        TestEnvironment.Run("wait 6");
+        PlayLevel3();
         Assert.NotNull(Object.FindObjectOfType<PoliceDogAI>());
         Assert.False(GameTimer.Instance.Pause);
         Assert.Equal(10, FinishedNode);
