@@ -186,6 +186,7 @@ public class EnemyController : MonoBehaviour
         enemy.EnemyData = data;
         enemy.Wave = wave;
 
+        ParatrooperPoint point = null;
         if (data.Type == SoldierType.Paratrooper)
         {
             // A paratrooper comes down at a drop point instead of running a route.
@@ -193,21 +194,18 @@ public class EnemyController : MonoBehaviour
             {
                 RouteWayPoint.Instance.AddWayInfo(route, wave, IsSpecialEnemyWave(wave));
             }
-            ParatrooperPoint point = ParatrooperWayPointMgr.Instance.GetPoint();
+            point = ParatrooperWayPointMgr.Instance.GetPoint();
             route = new RouteWayPoint.RouteWayInfo();
             route.SetInfo(point.BeginPosition, point.EndPosition, false);
-            go.transform.position = route.Begin;
-            enemy.ResetEnemyData();
+        }
+        go.transform.position = route.Begin;
+        enemy.ResetEnemyData();
+        enemy.BeginRoute(route);
+        if (point != null)
+        {
             go.AddComponent<ParatrooperDroper>().BeginDropSoldier(point);
-            enemy.BeginRoute(route);
             // ParatrooperDroper alone brings it down: off the ground's nav-mesh, its agent doesn't walk.
             go.GetComponent<NavMeshAgent>().Stop(true);
-        }
-        else
-        {
-            go.transform.position = route.Begin;
-            enemy.ResetEnemyData();
-            enemy.BeginRoute(route);
         }
         if (FrostSpeed != 1f)
         {

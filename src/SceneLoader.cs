@@ -93,7 +93,6 @@ public class SceneLoader : MonoBehaviour
         // 战斗开始时满血，血条以此为总量
         Player.Instance.ResetHp();
         PlayerInitHp = Player.Instance.Hp;
-        ResourceRecycler.Instance.ClearAllModelAndEff();
         CurrOperation = Application.LoadLevelAsync(CurrentCfgData.SceneName);
     }
 }

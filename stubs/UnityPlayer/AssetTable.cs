@@ -201,17 +201,17 @@ namespace UnityPlayer
             var property = field == null ? comp.GetType().GetProperty(member[1]) : null;
             Type type = field != null ? field.FieldType : property.PropertyType;
             string text = string.Join(" ", words, 3, words.Length - 3);
+            // A reference: "." is the object itself, else the path of an object below its root (prefab or scene root).
+            Func<string, Transform> find = path => path == "." ? t : t.root.Find(path);
             if (type.IsArray && typeof(Component).IsAssignableFrom(type.GetElementType()))
             {
-                // A list of references, one "." or path as below for each element.
+                // A list of references, one for each element.
                 var refs = Array.CreateInstance(type.GetElementType(), words.Length - 3);
-                for (int i = 3; i < words.Length; i++)
-                    refs.SetValue((words[i] == "." ? t : t.root.Find(words[i])).GetComponent(type.GetElementType()), i - 3);
+                for (int i = 3; i < words.Length; i++) refs.SetValue(find(words[i]).GetComponent(type.GetElementType()), i - 3);
                 field.SetValue(comp, refs);
                 return;
             }
-            // A reference: "." is the object itself, else the path of an object below its root (prefab or scene root).
-            Transform target = typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject) ? (text == "." ? t : t.root.Find(text)) : null;
+            Transform target = typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject) ? find(text) : null;
             object value = target == null ? Convert(text, type) : type == typeof(GameObject) ? (object)target.gameObject : target.GetComponent(type);
             if (field != null) field.SetValue(comp, value);
             else property.SetValue(comp, value);
