@@ -27,6 +27,8 @@ public class AoeExplorePoint : MonoBehaviour ,PauseAbleBase
     {
         AoeId = aoeId;
         TimePassed = 0;
+        // An effect still burning from the last strike is released, so this strike explodes again.
+        ResourceRecycler.Instance.SafeDestroyEff(ref Eff);
         enabled = true;
     }
 

@@ -22,10 +22,8 @@ public class AudioManager : MonoBehaviour {
 		get {
 			if (_instance == null) {
 				GameObject go = new GameObject ("__AudioManager");
+				// Enabling it makes it the instance, which builds the sources.
 				_instance = go.AddComponent < AudioManager > ();
-				// Sources are built only on this path; a copy placed in a scene and enabled first
-				// gets no sources from here.
-				_instance.LoadAudioSource ();
 			}
 			return _instance;
 		}
@@ -46,14 +44,17 @@ public class AudioManager : MonoBehaviour {
 			DestroyImmediate ( this );
 			return;
 		}
+		// The instance builds its sources once, whether made by Instance or placed in a scene.
+		if (SfxSources == null) {
+			LoadAudioSource ();
+		}
 	}
 
 	/// <summary>
 	/// 加载喇叭
 	/// </summary>
 	void LoadAudioSource() {                                                                          
-		// Template object that every source is cloned from; it stays in the scene alongside the
-		// clones.
+		// Template object that every source is cloned from; it is destroyed once the clones exist.
 		GameObject ResTmp = new GameObject("audioSource");                                         
 		AudioSource clipTmp = ResTmp.AddComponent<AudioSource>();
 		// Set on the template so every clone inherits it and none starts playing when
@@ -91,6 +92,7 @@ public class AudioManager : MonoBehaviour {
 		GameObject insEnvm = (GameObject)Instantiate(ResTmp);
 		insEnvm.name += "_envm";
 		EnvmSource = insEnvm.GetComponent<AudioSource>();
+		Destroy (ResTmp);
 
 		// The property setters write straight to the sources, so this must come after all sources
 		// exist.
@@ -135,9 +137,7 @@ public class AudioManager : MonoBehaviour {
 			return;
 		}
 		for (int i = 0; i < SfxSources.Length; ++i) {
-			// This resumes every paused slot whatever clip it holds; the name only guards against
-			// a name that was never loaded.
-			if (isPause[i] == true) {
+			if (isPause[i] == true && SfxSources[i].clip == Clips[audioName]) {
 				isPause[i] = false;
 				SfxSources[i].Play ();
 			}
@@ -163,9 +163,9 @@ public class AudioManager : MonoBehaviour {
 		for (int i = 0; i < SfxSources.Length; ++i) {
 			if (isPause[i] == true) {
 				isPause[i] = false;
-				// Reactivating does not call Play, so playback resumes only where the source would
-				// start on its own.
+				// Reactivating does not play a source (playOnAwake is off), so it is played again.
 				SfxSources[i].gameObject.SetActive(true);
+				SfxSources[i].Play ();
 			}
 		}
 	}
@@ -274,10 +274,10 @@ public class AudioManager : MonoBehaviour {
                     VfxSource.loop = bLoop;
                     VfxSource.clip = clip;
                     VfxSource.Play();
+                    return true;
                 }
-                // Returns true even when the voice source was already busy and the clip was
-                // dropped.
-                return true;
+                // The voice source is busy: the clip is dropped.
+                return false;
             }
         case AudioType.bg:
             {
@@ -390,22 +390,21 @@ public class AudioManager : MonoBehaviour {
 				MusicSource.Stop ();
             }
             MusicSource.transform.parent = null;
-            // Destroy removes only the AudioSource component; the emptied GameObjects remain.
-            Destroy(MusicSource);
+            Destroy(MusicSource.gameObject);
         }
         if (EnvmSource != null) {
             if (EnvmSource.clip != null) {
                 EnvmSource.Stop();
             }
             EnvmSource.transform.parent = null;
-            Destroy(EnvmSource);
+            Destroy(EnvmSource.gameObject);
         }
         if (VfxSource != null) {
             if (VfxSource.clip != null) {
 				VfxSource.Stop ();
             }
             VfxSource.transform.parent = null;
-            Destroy(VfxSource);
+            Destroy(VfxSource.gameObject);
         }
 
 		if (SfxSources != null) {
@@ -417,7 +416,7 @@ public class AudioManager : MonoBehaviour {
 					SfxSources [i].Stop ();
 				}
 				SfxSources [i].transform.parent = null;
-				Destroy (SfxSources [i]);
+				Destroy (SfxSources [i].gameObject);
 			}
 		}
 		if (SfxSourcesImportant != null) {
@@ -429,7 +428,7 @@ public class AudioManager : MonoBehaviour {
 					SfxSourcesImportant[i].Stop ();
 				}
 				SfxSourcesImportant[i].transform.parent = null;
-				Destroy (SfxSourcesImportant[i]);
+				Destroy (SfxSourcesImportant[i].gameObject);
 			}
 		}
 
@@ -457,9 +456,8 @@ public class AudioManager : MonoBehaviour {
             return MusicVolume;
         }       
         set {
-            // This is the global on/off factor; PlayClip and SetMusicOn multiply it by the
-            // per-track volume.
-            MusicVolume = value; MusicSource.volume = MusicVolume;                                               
+            // This is the global on/off factor, multiplied by the per-track volume.
+            MusicVolume = value; MusicSource.volume = MusicVolume * musicVolumeIns;                                               
         }
     }
 

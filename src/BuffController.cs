@@ -81,6 +81,8 @@ public class BuffController : MonoBehaviour {
 	public ResourcePaire HitEff;
 	
 	void PlayBuffHitEff(Vector3 position, Quaternion rotation, BuffGenerator.BuffType type) {
+		// An earlier hit's effect still showing goes back to the recycler first.
+		ResourceRecycler.Instance.SafeDestroyEff(ref HitEff);
 		if (type == BuffGenerator.BuffType.Boom) {
 			HitEff = ResourceRecycler.Instance.CreateEffect("BuffBoomEff", position, rotation, Vector3.one, true);
 		} else {

@@ -556,7 +556,9 @@ public class ResourceRecycler : MonoBehaviour
 	}
 	void OnDisable()
 	{
-		_inst = null;
+		// A duplicate removing itself leaves the kept instance in place.
+		if (_inst == this)
+			_inst = null;
 	}
 	/************************************************public functions********************************************************/
 	public ResourcePaire CreateModel(string modelName, Vector3 localPos, Quaternion localRot, Vector3 localScal, bool show = true, Transform parent = null)
@@ -676,14 +678,14 @@ public class ResourceRecycler : MonoBehaviour
 			{
 				if (isTransparent)
 				{
-					mr.material.shader = Instance.HurtShaderDiffuse;
+					mr.material.shader = Instance.HurtShaderTransparent;
 					// The hurt look comes from tinting _AdjustColor red on the swapped shader.
 					mr.material.SetColor("_AdjustColor", Color.red);
 				}
 
 				else
 				{
-					mr.material.shader = Instance.HurtShaderTransparent;
+					mr.material.shader = Instance.HurtShaderDiffuse;
 					mr.material.SetColor("_AdjustColor", Color.red);
 				}
 			}

@@ -58,9 +58,9 @@ public class DynamicSceneObj : HitAble, PauseAbleBase
         //特效状态管理
         if (tempState.Effect != null)
         {
-            // Resumes by simulating to the paused time, restarting the effect from where it
-            // stopped.
+            // Simulating to the paused time leaves the effect paused there; Play goes on from it.
             tempState.Effect.Simulate(tempState.Effect.time);
+            tempState.Effect.Play(true);
         }
     }
 

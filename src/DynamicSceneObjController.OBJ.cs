@@ -56,9 +56,9 @@ public class DynamicSceneObjController : MonoBehaviour {
 
 	public void SetSceneCfg(AutoGenerator.SceneCfgData sceneCfgDataRecord){
 		DynamicMask=new List<int>();
-		// Expects a comma-separated list of integers; an empty or non-numeric entry makes ToInt32
-		// throw.
-		string[] SceneArray= sceneCfgDataRecord.DynamicObj.Split(new char[]{','});
+		// Expects a comma-separated list of integers; empty entries are skipped, a non-numeric one
+		// makes ToInt32 throw.
+		string[] SceneArray= sceneCfgDataRecord.DynamicObj.Split(new char[]{','}, System.StringSplitOptions.RemoveEmptyEntries);
 		foreach(string i in SceneArray){
 			 DynamicMask.Add(System.Convert.ToInt32(i));
 		}

@@ -149,7 +149,10 @@ public class EnemyModel : MonoBehaviour
 
     public void SetHpBarVisible(bool visible)
     { 
-        this.EnemyHpBar.gameObject.SetActive(visible);
+        if (EnemyHpBar)
+        {
+            this.EnemyHpBar.gameObject.SetActive(visible);
+        }
     }
 
     public void SetShaderAmount(float f)

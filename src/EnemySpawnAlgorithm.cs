@@ -36,9 +36,6 @@ public class EnemySpawnAlgorithm
     public void SetSceneInfo(AutoGenerator.SceneCfgData config)
     {
         string commonEnemy = config.CommonEnemy;
-        // Split runs before the empty check, so a null CommonEnemy throws here instead of
-        // returning.
-        string[] commonEnemyTeam = commonEnemy.Split(';');
 
         CommonEnemiesDatas.Clear();
         // An empty CommonEnemy leaves every list as it was, including orders, air data and special
@@ -47,6 +44,7 @@ public class EnemySpawnAlgorithm
         {
             return;
         }
+        string[] commonEnemyTeam = commonEnemy.Split(';');
 
         foreach (string single in commonEnemyTeam)
         {

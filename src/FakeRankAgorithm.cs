@@ -66,7 +66,7 @@ public class FakeRankAgorithm
 		if( player.Rank < 9)
 		{
 			down = player.Rank - 1;
-			up += (11 - player.Rank);
+			up += (10 - player.Rank);
 		}
 		int score = player.Score;
 		rankList.Clear();

@@ -17,6 +17,8 @@ public class GradeUpWidget:MonoBehaviour
 
     public void FillData(AutoGenerator.WeaponType weaponType, int soul, int crystal, int coin, OnGradeUpClicked onClicked)
     {
+        CostSoul.text = soul.ToString();
+        CostCrystal.text = crystal.ToString();
         // The coin cost uses NGUI colour tags to turn red unless coins are strictly greater than
         // the cost, so an exact match is also red.
         CostCoin.text = Player.Instance.Coin > coin ? coin.ToString() : "[FF0000]" + coin.ToString() + "[-]";

@@ -79,9 +79,9 @@ public static class StaticData
             case AutoGenerator.WeaponType.Rifle:
                 return "枪";
             case AutoGenerator.WeaponType.LaserGun:
-                return "炮";
-            case AutoGenerator.WeaponType.Cannon:
                 return "光";
+            case AutoGenerator.WeaponType.Cannon:
+                return "炮";
         }
         throw new System.Exception("the weapon type is not validate " + weaponType);
     }

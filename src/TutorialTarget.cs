@@ -99,6 +99,7 @@ public class TutorialTarget
         // The tween is removed at once so the scale stops changing before the button click is
         // forwarded.
         GameObject.DestroyImmediate(tweens);
+        targetAnimationGameObject.transform.localScale = defaultAnimationScale;
 
         int depthLength = targetWidgets.Length;
         for (int i = 0; i < depthLength; i++)

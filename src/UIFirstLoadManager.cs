@@ -26,8 +26,8 @@ public class UIFirstLoadManager : UIManagerBase
     public float logoTime = 3;
 
     /// <summary>
-    /// Static, so it survives scene reloads; GotoScene clears it, and a later visit to this scene
-    /// skips the logo and loading.
+    /// Static, so it survives scene reloads; LoadPrefabs and GotoScene clear it, and a later visit
+    /// to this scene skips the logo and loading.
     /// </summary>
     public static bool needLoadResource = true;
 
@@ -110,8 +110,7 @@ public class UIFirstLoadManager : UIManagerBase
     {
         Player.Instance.showNewbieGiftFinish();
 
-        // needLoadResource is still true on a first run here, so this can start a second
-        // LoadPrefabs; names already in the dictionary are skipped, not added twice.
+        // The prefabs are loaded before Continue shows, so this loads only if they were not.
         if (needLoadResource)
         {
             canExit = false;
@@ -169,6 +168,7 @@ public class UIFirstLoadManager : UIManagerBase
         ProgressSlider.value = 1;
         yield return 0;
 
+        needLoadResource = false;
         showMenuPanel();
     }
 
@@ -211,8 +211,7 @@ public class UIFirstLoadManager : UIManagerBase
         executeContinuGame = true;
 
 
-        // A red-quality weapon unlock marks an existing account: that branch shows no gift and
-        // does not call GotoScene, so the flag stays set and further taps do nothing.
+        // A red-quality weapon unlock marks an existing account: it goes on without the gift.
         if (!Player.Instance.showNewbieGift)
         {
             //玩家新手礼包是否第一次显示
@@ -220,6 +219,7 @@ public class UIFirstLoadManager : UIManagerBase
             if (count > 0)
             {
                 //这时老号                 
+                GotoScene();
             }
             else
             {

@@ -167,10 +167,12 @@ public class UIScrollRotate : MonoBehaviour
 			}
 			else
 			{
-				RotateRelative(constraint);
+				// The offset is in euler x and y; RotateRelative takes a drag, whose y turns x and
+				// whose x turns y the other way.
+				RotateRelative(new Vector2(constraint.y, -constraint.x));
 				
-				if (Mathf.Abs(constraint.x) > 0.01f) mMomentum.x = 0f;
-				if (Mathf.Abs(constraint.y) > 0.01f) mMomentum.y = 0f;
+				if (Mathf.Abs(constraint.x) > 0.01f) mMomentum.y = 0f;
+				if (Mathf.Abs(constraint.y) > 0.01f) mMomentum.x = 0f;
 				
 				mScroll = 0f;
 			}
@@ -383,7 +385,7 @@ public class UIScrollRotate : MonoBehaviour
 		if(current.x > MaxYawAngle)
 			result.x = MaxYawAngle;
 		else if(current.x < MinYawAngle)
-			result.x = MinRollAngle;
+			result.x = MinYawAngle;
 		else
 			result.x = current.x;
 

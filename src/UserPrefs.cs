@@ -215,8 +215,8 @@ public static class UserPrefs
     /// <param name="key"></param>
     public static void DeleteKey(string key)
     {
-        // This does not set the changed flag, so a deletion alone does not trigger a save.
         UserDatas.Remove(key);     
+        IsUserDataChanged = true;
     }
 
     #region 接口函数

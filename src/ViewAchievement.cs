@@ -56,15 +56,15 @@ public class ViewAchievement : ViewBase
             {
                 AllItem[i].FillData(achieves[i]);
             }
+        }
 
-            // On open with unclaimed rewards, the list scrolls to the middle of its range.
-            if (isOpen && Player.Instance.GetUnclamAchieveCount() > 0)
+        // On open with unclaimed rewards, the list scrolls to the middle of its range.
+        if (isOpen && Player.Instance.GetUnclamAchieveCount() > 0)
+        {
+            var UIScrollView = GridRoot.transform.parent.GetComponent<UIScrollView>();
+            if (UIScrollView)
             {
-                var UIScrollView = GridRoot.transform.parent.GetComponent<UIScrollView>();
-                if (UIScrollView)
-                {
-                    UIScrollView.SetDragAmount(0.5f, 0, false);
-                }
+                UIScrollView.SetDragAmount(0.5f, 0, false);
             }
         }
     }

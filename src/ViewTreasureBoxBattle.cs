@@ -48,7 +48,7 @@ public class ViewTreasureBoxBattle : ViewBase
     public void Show()
     {
         ShowView();
-        BtnOpen.gameObject.SetActive(false);
+        BoxClosed.gameObject.SetActive(true);
         TreasureBg.gameObject.SetActive(false);
         BoxOpened.gameObject.SetActive(false);
         BtnOpen.gameObject.SetActive(true);

@@ -93,7 +93,7 @@ public class ViewWeaponDisplay : ViewBase {
             }
             // Eases the visible rotation toward ideaAngle every frame a finger is down, even one
             // outside the touch area. X and Z are reset to zero here.
-            if (Mathf.Abs(RotateTrans.eulerAngles.x - ideaAngle) > 0.001f) {
+            if (Mathf.Abs(RotateTrans.eulerAngles.y - ideaAngle) > 0.001f) {
                 var euler = RotateTrans.eulerAngles;
                 RotateTrans.eulerAngles = new Vector3(0, Mathf.LerpAngle(euler.y, ideaAngle, Time.deltaTime * SmoothSpeed), 0);
             }

@@ -122,9 +122,14 @@ public class BattleExtrasTests
         TestEnvironment.Run("wait 1");
         Assert.DoesNotContain("AoeCoolDown", Show());
 
-        // The strike was saved at once.
+        // A second strike once the cooldown is over, while the last points still burn: every point blows up again.
+        AudioSource.PlayLog.Clear();
+        TestEnvironment.Run("call UIBattleManager OnAoeClick", "wait 7");
+        Assert.Equal(points.Length, AudioSource.PlayLog.Count(clip => clip == "boom_big_01"));
+
+        // The strikes were saved at once.
         Player.Instance.init();
-        Assert.Equal(1, Player.Instance.Aoe);
+        Assert.Equal(0, Player.Instance.Aoe);
         Assert.Empty(Engine.Errors);
     }
 
@@ -184,6 +189,9 @@ public class BattleExtrasTests
         Assert.Contains("FrostEffRoot: sprite Buff_Frost", Show());
         Assert.IsType<BuffFrost>(BuffController.Instance.CurrentBuff);
         Assert.All(Enemies(), e => Assert.Equal(e.EnemyData.MoveSpeed * 0.5f, e.GetComponent<NavMeshAgent>().speed, 3));
+        // Its looping sound goes on after a pause.
+        TestEnvironment.Run("call UIBattleManager OnPauseClick", "wait 1", "call ViewPauseGame OnResumeClick", "wait 0.1");
+        Assert.True(AudioManager.Instance.IsPlaying("egg_slow_02", AudioManager.AudioType.sfx));
 
         TestEnvironment.Run("wait 10.5");
         Assert.DoesNotContain("FrostEffRoot", Show());

@@ -196,6 +196,9 @@ public class BattleTests
         }
         TestEnvironment.Run("release");
         Assert.Equal(new[] { 0, 1, 2, 3 }, steps);
+        // Its effect goes on after a pause.
+        TestEnvironment.Run("call UIBattleManager OnPauseClick", "wait 1", "call ViewPauseGame OnResumeClick", "wait 0.1");
+        Assert.True(scenery.ModelState[3].Effect.isPlaying);
 
         GroundEnemyAIBase enemy = null;
         for (int i = 0; i < 100 && enemy == null; i++)

@@ -65,6 +65,10 @@ public class BootTests
         Assert.Contains("[view ViewGift]", TestEnvironment.Run("call UIFirstLoadManager OnClickContinueButton", "show"));
         Assert.Equal("MainMenu", Load("call ViewGift OnCloseClick", "wait 2"));
         Assert.False(SceneLoader.Instance.KeepLevelSelectShow);
+
+        // An account holding an S (red) weapon is offered no newbie gift: Continue goes straight on.
+        BootToButtons(TestEnvironment.PastTutorialProfile(p => p.GetWeaponData(AutoGenerator.WeaponType.Rifle, AutoGenerator.WeaponQuality.Red).Unlocked = true, false));
+        Assert.Equal("MainMenu", Load("call UIFirstLoadManager OnClickContinueButton", "wait 2"));
     }
 
     private static string Load(params string[] commands)

@@ -88,7 +88,13 @@ public class TutorialTests
         Assert.True(GameTimer.Instance.Pause);
         Assert.Contains("\"换枪\"", TestEnvironment.Run("show"));
         WeaponType before = WeaponController.Instance.CurrWeaponType;
+        // The button swells and shrinks while the node is up, and is back to its size after.
+        Transform button = UIBattleManager.Instance.ChangeAnimationGameObject.transform;
+        Vector3 size = button.localScale;
+        TestEnvironment.Run("wait 4.5");
+        Assert.NotEqual(size, button.localScale);
         TestEnvironment.Run("call ViewTutorialManager finishNodeTutorial");
+        Assert.Equal(size, button.localScale);
         Assert.Equal(4, FinishedNode);
         Assert.False(GameTimer.Instance.Pause);
         Assert.NotEqual(before, WeaponController.Instance.CurrWeaponType);
