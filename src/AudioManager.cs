@@ -474,12 +474,10 @@ public class AudioManager : MonoBehaviour {
 	public void SetMusicOn(bool on) {
 		if (!on) {
 			musicVolume = 0;
-			MusicSource.volume = 0;
 		} else {
 			// Turning music on always resets the global factor to 1 and uses the last track's
 			// volume (0.6 stored gives 1 × 0.6 = 0.6).
 			musicVolume = 1.0f;
-			MusicSource.volume = musicVolume * musicVolumeIns;
 		}
 	}
 

@@ -30,7 +30,6 @@ public class EnemyController : MonoBehaviour
     protected float FrostSpeed = 1f;
     protected bool IsBossLevel;
     protected bool IsStarted;
-    protected int _dropCoin;
     protected int HeadHitCount;
 
     public int KillCount { get; private set; }
@@ -82,17 +81,9 @@ public class EnemyController : MonoBehaviour
     }
 
     /// <summary>
-    /// Coins dropped in this battle; the coin label follows.
+    /// Coins dropped in this battle (added with Player.Coin, whose setter refreshes the coin label).
     /// </summary>
-    public int DropCoin
-    {
-        get { return _dropCoin; }
-        set
-        {
-            _dropCoin = value;
-            UIBattleManager.Instance.OnCoinAmountChanged();
-        }
-    }
+    public int DropCoin { get; set; }
 
     void Awake()
     {
@@ -105,7 +96,7 @@ public class EnemyController : MonoBehaviour
     {
         SceneCfgData cfg = SceneLoader.Instance.CurrentCfgData;
         int chapter = SceneLoader.Instance.CurrentChaper;
-        IsBossLevel = GetBossId(chapter, SceneLoader.Instance.CurrentLevel) > 0;
+        IsBossLevel = cfg.BossID > 0;
 
         Algorithm = new EnemySpawnAlgorithm();
         Algorithm.SetSceneInfo(cfg);
