@@ -42,7 +42,8 @@ namespace UnityEngine
         private static readonly List<Coroutine> coroutines = new List<Coroutine>();
         private static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
         private static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
-        private static readonly Dictionary<string, MethodInfo> methodCache = new Dictionary<string, MethodInfo>();
+        private static readonly Dictionary<(Type, string), MethodInfo> methodCache = new Dictionary<(Type, string), MethodInfo>();
+        private static readonly Dictionary<string, Type> typeCache = new Dictionary<string, Type>();
         private static int pendingScene = -1;
         private static AsyncOperation pendingAsync;
         private static int pendingAsyncScene;
@@ -116,9 +117,8 @@ namespace UnityEngine
         // ------------------------------------------------------------------ messages
         internal static MethodInfo FindMethod(Type type, string name)
         {
-            string key = type.FullName + "::" + name;
             MethodInfo found;
-            if (methodCache.TryGetValue(key, out found)) return found;
+            if (methodCache.TryGetValue((type, name), out found)) return found;
             for (var t = type; t != null && t != typeof(MonoBehaviour) && found == null; t = t.BaseType)
             {
                 foreach (var m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -127,7 +127,7 @@ namespace UnityEngine
                     if (found == null || m.GetParameters().Length == 0) found = m;
                 }
             }
-            methodCache[key] = found;
+            methodCache[(type, name)] = found;
             return found;
         }
 
@@ -523,7 +523,7 @@ namespace UnityEngine
             return t.IsSerializable || IsEngineType(t) && t.IsValueType || t == typeof(AnimationCurve);
         }
 
-        private static void CopyFields(object source, object target, Dictionary<Object, Object> map, int depth = 0)
+        private static void CopyFields(object source, object target, Dictionary<Object, Object> map)
         {
             var behaviour = source as Behaviour;
             if (behaviour != null) ((Behaviour)target).SetEnabledRaw(behaviour.enabled);
@@ -533,7 +533,7 @@ namespace UnityEngine
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (all ? f.IsInitOnly : !IsSerialized(f)) continue;
-                    f.SetValue(target, CopyValue(f.GetValue(source), map, depth));
+                    f.SetValue(target, CopyValue(f.GetValue(source), map, 0));
                 }
             }
         }
@@ -574,12 +574,14 @@ namespace UnityEngine
         /// <summary>A type of the game, a plug-in or the engine, by its name.</summary>
         public static Type FindType(string name)
         {
+            Type found;
+            if (typeCache.TryGetValue(name, out found)) return found;
             for (int pass = 0; pass < 2; pass++)
             {
                 foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
                 {
                     var t = asm.GetType(name, false) ?? asm.GetType("UnityEngine." + name, false);
-                    if (t != null) return t;
+                    if (t != null) return typeCache[name] = t;
                 }
                 // The game's assembly may not be loaded yet: load what the program references.
                 foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
@@ -718,22 +720,29 @@ namespace UnityEngine
             {
                 var compType = typeof(Component).IsAssignableFrom(ft) && ft != typeof(Transform) && ft != typeof(Component) && !ft.IsAbstract ? ft : null;
                 if (depth >= MaxPlaceholderDepth || compType != null && chain.Contains(compType)) return null;
-                bool prefab = Array.Exists(keys, PrefabFields.Contains);
+                string prefabKey = Array.Find(keys, PrefabFields.Contains);
+                bool prefab = prefabKey != null;
                 if (prefab) buildingAsset++;
                 try
                 {
                     var g = new GameObject(name);
                     if (!prefab) g.transform.SetParent(owner.transform, false);
                     AddPlaceholderComponents(g, Lookup(keys), compType, depth + 1, chain);
-                    if (prefab && PlaceholderBuilt != null) PlaceholderBuilt(Array.Find(keys, PrefabFields.Contains), g);
+                    if (prefab && PlaceholderBuilt != null) PlaceholderBuilt(prefabKey, g);
                     if (ft == typeof(GameObject)) return g;
                     if (ft == typeof(Transform)) return g.transform;
                     return g.GetComponent(ft);
                 }
                 finally { if (prefab) buildingAsset--; }
             }
-            if (ft.IsAbstract || ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) return null;
-            var asset = (Object)Activator.CreateInstance(ft, true);
+            return BlankAsset(ft, name);
+        }
+
+        /// <summary>A blank asset of that type (a material, a clip, a texture), or null where none can be made.</summary>
+        internal static Object BlankAsset(Type type, string name)
+        {
+            if (type.IsAbstract || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) return null;
+            var asset = (Object)Activator.CreateInstance(type, true);
             asset.name = name;
             return asset;
         }

@@ -106,8 +106,7 @@ namespace UnityEngine
 
         private static void Collect<T>(GameObject g, bool includeInactive, List<T> list)
         {
-            if (!includeInactive && !g.activeInHierarchy && !g.isAsset) return;
-            if (g.isAsset && !includeInactive && !g.activeSelf) return;
+            if (!includeInactive && !(g.isAsset ? g.activeSelf : g.activeInHierarchy)) return;
             foreach (var c in g.components)
                 if (c is T && !c.destroyed) list.Add((T)(object)c);
             foreach (var child in g.ownTransform.children.ToArray()) Collect(child.gameObject, includeInactive, list);

@@ -62,10 +62,7 @@ namespace UnityEngine
                 if (Engine.PlaceholderBuilt != null) Engine.PlaceholderBuilt(path, go);
                 return typeof(Component).IsAssignableFrom(type) ? (Object)go.GetComponent(type) : go;
             }
-            if (type.IsAbstract) return null;
-            var asset = (Object)Activator.CreateInstance(type, true);
-            asset.name = name;
-            return asset;
+            return Engine.BlankAsset(type, name);
         }
 
         internal static void ClearCache() { cache.Clear(); }
