@@ -1,4 +1,3 @@
-using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -34,30 +33,14 @@ public class BattleExtrasTests
         return (EncryptData<float>)typeof(EnemyBase).GetField("Hp", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(enemy);
     }
 
-    static Vector2 finger;
-
-    /// <summary>Drags the finger so the sight (screen centre) turns onto that point: 1 px turns 2.54 / 160 cm x 10 degrees.</summary>
-    static void AimAt(Vector3 point)
-    {
-        Transform cam = OperationController.Instance.RotateTrans;
-        Vector3 d = point - cam.position;
-        float yaw = Mathf.Atan2(d.x, d.z) * Mathf.Rad2Deg;
-        float pitch = -Mathf.Atan2(d.y, Mathf.Sqrt(d.x * d.x + d.z * d.z)) * Mathf.Rad2Deg;
-        const float degreesPerPixel = 2.54f / 160f * 10f;
-        finger += new Vector2((yaw - OperationController.NormalizePitch(cam.eulerAngles.y)) / degreesPerPixel,
-            (OperationController.NormalizePitch(cam.eulerAngles.x) - pitch) / degreesPerPixel);
-        TestEnvironment.Run(string.Format(CultureInfo.InvariantCulture, "drag {0} {1}", finger.x, finger.y));
-    }
-
     /// <summary>A buff plane drops that buff (as EnemyController.CheckBuffGen does) and the player shoots the drop.</summary>
     static void DropAndShootBuff(BuffGenerator.BuffType type)
     {
         var earlier = Object.FindObjectsOfType<BuffCarrier>();
         BuffController.Instance.BuffDropping(type);
         var drop = Object.FindObjectsOfType<BuffCarrier>().Single(c => !earlier.Contains(c));
-        finger = new Vector2(640, 360);
-        TestEnvironment.Run("touch 640 360");
-        for (int frame = 0; frame < 300 && drop; frame++) AimAt(drop.transform.position);
+        TestEnvironment.Touch();
+        for (int frame = 0; frame < 300 && drop; frame++) TestEnvironment.AimAt(drop.transform.position);
         TestEnvironment.Run("release");
         Assert.True(drop == null);
     }
@@ -88,8 +71,9 @@ public class BattleExtrasTests
         StartBattle(3, 2);
         TestEnvironment.Run("wait 9", "call UIBattleManager OnAoeClick", "wait 0.1");
         Assert.Equal(1, Player.Instance.Aoe);
-        Assert.Contains("AoeCount: \"+1\"", Show());
-        Assert.Contains("AoeCoolDown: sprite AoeCoolDown", Show());
+        string screen = Show();
+        Assert.Contains("AoeCount: \"+1\"", screen);
+        Assert.Contains("AoeCoolDown: sprite AoeCoolDown", screen);
 
         // Each point blows up in its turn (2, 4, 6 s): the ground enemies within its radius die, the others live.
         var points = Object.FindObjectsOfType<AoeExplorePoint>();

@@ -13,10 +13,6 @@ using Xunit;
 /// </summary>
 public class BattleTests
 {
-    // The player stand-in's drag turns the view this many degrees per pixel (OperationController).
-    private const float DegreesPerPixel = 2.54f / 160f * 10f;
-    private float fingerX, fingerY;
-
     /// <summary>Level 1-2 chosen from the main menu on that profile; its battle then loads.</summary>
     private static void ChooseLevel12(string profile)
     {
@@ -33,25 +29,6 @@ public class BattleTests
     private static float Value(string show, string path)
     {
         return float.Parse(Regex.Match(show, Regex.Escape(path) + ": (?:bar|slider) ([0-9.]+)").Groups[1].Value);
-    }
-
-    private void Touch()
-    {
-        fingerX = 640;
-        fingerY = 360;
-        TestEnvironment.Run("touch 640 360");
-    }
-
-    /// <summary>Drags the finger so that the screen centre looks at the point.</summary>
-    private void AimAt(Vector3 point)
-    {
-        Transform cam = Camera.main.transform;
-        Vector3 d = point - cam.position;
-        float yaw = Mathf.Atan2(d.x, d.z) * Mathf.Rad2Deg;
-        float pitch = -Mathf.Atan2(d.y, new Vector2(d.x, d.z).magnitude) * Mathf.Rad2Deg;
-        fingerX += OperationController.NormalizePitch(yaw - cam.eulerAngles.y) / DegreesPerPixel;
-        fingerY -= OperationController.NormalizePitch(pitch - cam.eulerAngles.x) / DegreesPerPixel;
-        TestEnvironment.Run("drag " + fingerX + " " + fingerY);
     }
 
     [Fact]
@@ -132,12 +109,12 @@ public class BattleTests
         bool sawDamage = false;
         string show = "";
         var names = new Dictionary<GroundEnemyAIBase, string>();
-        Touch();
+        TestEnvironment.Touch();
         for (int i = 0; i < 600 && !EnemyController.Instance.IsBattleEnd; i++)
         {
             EnemyBase target = InScene().OrderBy(e => e.transform.position.magnitude).FirstOrDefault();
             foreach (var g in UnityEngine.Object.FindObjectsOfType<GroundEnemyAIBase>()) names[g] = g.EnemyData.Name;
-            if (target != null) AimAt(target.transform.position);
+            if (target != null) TestEnvironment.AimAt(target.transform.position);
             show = TestEnvironment.Run("wait 0.2", "show");
             sawDamage |= show.Contains(damage);
         }
@@ -185,8 +162,8 @@ public class BattleTests
         TestEnvironment.Run("wait 1");
         // Before the first soldier comes near, the sight on the scenery: it steps Normal, Hurt1, Hurt2, Destroy.
         var scenery = UnityEngine.Object.FindObjectsOfType<DynamicSceneObj>().First(o => o.Index == 0);
-        Touch();
-        AimAt(scenery.transform.position);
+        TestEnvironment.Touch();
+        TestEnvironment.AimAt(scenery.transform.position);
         var steps = new List<int> { 0 };
         for (int i = 0; i < 150 && steps.Last() < 3; i++)
         {
@@ -206,10 +183,10 @@ public class BattleTests
             TestEnvironment.Run("wait 0.1");
             enemy = UnityEngine.Object.FindObjectsOfType<GroundEnemyAIBase>().FirstOrDefault(g => g.transform.position.z < 40f);
         }
-        Touch();
-        for (int i = 0; i < 30 && InScene().Contains(enemy); i++) AimAt(enemy.transform.position + Vector3.up * 1.1f);
+        TestEnvironment.Touch();
+        for (int i = 0; i < 30 && InScene().Contains(enemy); i++) TestEnvironment.AimAt(enemy.transform.position + Vector3.up * 1.1f);
         // The dying soldier's boxes are off: more shots at its head count nothing.
-        for (int i = 0; i < 20; i++) AimAt(enemy.transform.position + Vector3.up * 1.1f);
+        for (int i = 0; i < 20; i++) TestEnvironment.AimAt(enemy.transform.position + Vector3.up * 1.1f);
         string show = TestEnvironment.Run("release", "show");
         Assert.DoesNotContain(enemy, InScene());
         Assert.Equal(1, EnemyController.Instance.KillCount);
@@ -229,8 +206,8 @@ public class BattleTests
         float time = GameTimer.Instance.TimeFromStart;
         var positions = enemies.Select(e => e.transform.position).ToList();
         // A finger held on an enemy while paused fires nothing.
-        Touch();
-        AimAt(enemies[0].transform.position);
+        TestEnvironment.Touch();
+        TestEnvironment.AimAt(enemies[0].transform.position);
         TestEnvironment.Run("wait 3", "release");
         Assert.Equal(time, GameTimer.Instance.TimeFromStart);
         Assert.Equal(positions, enemies.Select(e => e.transform.position));

@@ -6,8 +6,6 @@ using Xunit;
 /// <summary>Boss levels (JOBS 20): the boss of level 1-4 fought from the start, its phases, weak points, thrown boxes and death.</summary>
 public class BossTests
 {
-    private float fingerX, fingerY;
-
     private static Boss0 Boss { get { return (Boss0)BossBase.Instance; } }
 
     private static Vector3 Centre(GameObject part) { return part.GetComponent<BoxCollider>().bounds.center; }
@@ -32,32 +30,12 @@ public class BossTests
         return folder;
     }
 
-    /// <summary>Drags the finger (held down) so the screen centre, where the gun fires, points at p.</summary>
-    private void Aim(Vector3 p)
-    {
-        Transform cam = Camera.main.transform;
-        Vector3 d = Quaternion.Inverse(cam.parent.rotation) * (p - cam.position);
-        float yaw = Mathf.Atan2(d.x, d.z) * Mathf.Rad2Deg;
-        float pitch = -Mathf.Atan2(d.y, new Vector2(d.x, d.z).magnitude) * Mathf.Rad2Deg;
-        const float degreesPerPixel = 2.54f / 160f * 10f;
-        fingerX += OperationController.NormalizePitch(yaw - OperationController.NormalizePitch(cam.localEulerAngles.y)) / degreesPerPixel;
-        fingerY += (OperationController.NormalizePitch(cam.localEulerAngles.x) - pitch) / degreesPerPixel;
-        TestEnvironment.Run(FormattableString.Invariant($"drag {fingerX} {fingerY}"));
-    }
-
-    private void Touch()
-    {
-        fingerX = 640;
-        fingerY = 360;
-        TestEnvironment.Run("touch 640 360");
-    }
-
     /// <summary>Runs 0.1 s steps until done, aiming at the given point each step when one is given.</summary>
     private void WaitUntil(Func<bool> done, float seconds, Func<Vector3> aimAt = null)
     {
         for (float t = 0; t < seconds && !done(); t += 0.1f)
         {
-            if (aimAt != null) Aim(aimAt());
+            if (aimAt != null) TestEnvironment.AimAt(aimAt());
             TestEnvironment.Run("wait 0.1");
         }
         Assert.True(done());
@@ -77,14 +55,15 @@ public class BossTests
     public void ShootingTheBossFromTheStartLowersItsHpBarsAndItsDeathWinsTheLevel()
     {
         string folder = StartBossLevel();
-        Touch();
+        TestEnvironment.Touch();
         WaitUntil(() => Boss.Hp < TargetHp(1), 30, () => Centre(Boss.body));
         Assert.Matches(@"BossHpBar1: sprite BossHp1 fill 0\.\d\d\n.*BossHpBar2: sprite BossHp2\n.*BossHpBar3: sprite BossHp3\n",
             TestEnvironment.Run("show"));
 
         WaitUntil(() => Boss.targetIndex == 3, 60, () => Centre(Boss.body));
-        Assert.Matches(@"BossHpBar2: sprite BossHp2 fill 0\.00\n.*BossHpBar3: sprite BossHp3\n", TestEnvironment.Run("show"));
-        Assert.DoesNotContain("BossHpBar1", TestEnvironment.Run("show"));
+        string bars = TestEnvironment.Run("show");
+        Assert.Matches(@"BossHpBar2: sprite BossHp2 fill 0\.00\n.*BossHpBar3: sprite BossHp3\n", bars);
+        Assert.DoesNotContain("BossHpBar1", bars);
 
         WaitUntil(() => EnemyController.Instance.IsBattleEnd, 60, () => Centre(Boss.body));
         string screen = TestEnvironment.Run("show");
@@ -143,15 +122,15 @@ public class BossTests
 
         // Aim at the body while the boss shows its weak point and can't be hit yet.
         WaitUntil(() => BossData.Instance.weak.activeSelf, 20);
-        Touch();
-        Aim(Centre(Boss.body));
+        TestEnvironment.Touch();
+        TestEnvironment.AimAt(Centre(Boss.body));
         float hp = Boss.Hp;
         TestEnvironment.Run("release");
         Assert.Equal(hp, Boss.Hp);
 
         float damage = WeaponController.Instance.Demage;
         WaitUntil(() => !Boss.CantHit, 5);
-        TestEnvironment.Run(FormattableString.Invariant($"touch {fingerX} {fingerY}"));
+        TestEnvironment.TouchAgain();
         Assert.Equal(hp - damage * 1.5f, Boss.Hp, 2);
 
         // The gun is still tagged for the first target: half the shot.

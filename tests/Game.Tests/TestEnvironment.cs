@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Text;
+using UnityEngine;
 using Xunit;
 
 // The engine, its scenes and the game's singletons are process-wide: tests run one at a time.
@@ -87,6 +88,38 @@ public static class TestEnvironment
     {
         Run("call ViewMainUI OnClickBattleButton", "wait 1", "call ChapterWidget#1 OnChapterClicked", "wait 1",
             "call LevelItem#" + ((level - 1) % 3 + 1) + " OnItemClicked");
+    }
+
+    static float fingerX, fingerY;
+
+    /// <summary>Puts the finger down at the screen centre (in battle it fires).</summary>
+    public static void Touch()
+    {
+        fingerX = 640;
+        fingerY = 360;
+        Run("touch 640 360");
+    }
+
+    /// <summary>Puts the finger down again where the last drag left it.</summary>
+    public static void TouchAgain()
+    {
+        Run(FormattableString.Invariant($"touch {fingerX} {fingerY}"));
+    }
+
+    /// <summary>
+    /// Drags the finger (held down) so the screen centre, where the gun fires, points at p: 1 px turns
+    /// 2.54 / 160 cm x 10 degrees (OperationController).
+    /// </summary>
+    public static void AimAt(Vector3 p)
+    {
+        Transform cam = Camera.main.transform;
+        Vector3 d = Quaternion.Inverse(cam.parent.rotation) * (p - cam.position);
+        float yaw = Mathf.Atan2(d.x, d.z) * Mathf.Rad2Deg;
+        float pitch = -Mathf.Atan2(d.y, new Vector2(d.x, d.z).magnitude) * Mathf.Rad2Deg;
+        const float degreesPerPixel = 2.54f / 160f * 10f;
+        fingerX += OperationController.NormalizePitch(yaw - OperationController.NormalizePitch(cam.localEulerAngles.y)) / degreesPerPixel;
+        fingerY += (OperationController.NormalizePitch(cam.localEulerAngles.x) - pitch) / degreesPerPixel;
+        Run(FormattableString.Invariant($"drag {fingerX} {fingerY}"));
     }
 
     /// <summary>Runs player commands (call, wait, touch, drag, release, show) and gives what they print.</summary>
