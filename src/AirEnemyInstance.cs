@@ -57,7 +57,7 @@ public class AirEnemyInstance : EnemyBase
             Vector3.one, true, this.transform);
         modelPaire.GameObj.tag = "AirEnemy";
 
-        Hp = (float)EnemyData.HP;
+        Hp = EnemyData.HP;
         FireEff = modelPaire.GameObj.GetComponentInChildren<ParticleSystem>();
         CurrActionType = ActionType.Flying;
         startTimeStamp = GameTimer.Instance.TimeFromStart;
@@ -284,8 +284,8 @@ public class AirEnemyInstance : EnemyBase
     public override void OnDemage(float demage, bool isDirect, bool isHeadHit)
     {
         base.OnDemage(demage, isDirect, isHeadHit);
-        Hp = (float)Hp - demage;
-        if ((float)Hp <= 0)
+        Hp = Hp - demage;
+        if (Hp <= 0)
         {
             Die();
         }

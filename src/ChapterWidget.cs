@@ -143,7 +143,7 @@ public class ChapterWidget : MonoBehaviour
     {
         // Scans chapters 3 down to 1. It throws if the first level of every chapter, chapter 1
         // included, is locked.
-        for (int i = 3; i >= 1; i--)
+        for (int i = StaticData.MaxChapterNum; i >= 1; i--)
         {
             if (!Player.Instance.IsLevelLocked(i, 1))
             {

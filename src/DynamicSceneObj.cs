@@ -33,7 +33,7 @@ public class DynamicSceneObj : HitAble, PauseAbleBase
     public ModelPaire[] ModelState = new ModelPaire[3];
     [SerializeField]
     private bool IsDestroyExplortion; 
-    protected float Hp = 10;
+    protected float Hp = StaticData.DynamicObjectHp;
 
     protected float          TempTimestamp;
     private SceneObjectState CurrState;
@@ -95,7 +95,7 @@ public class DynamicSceneObj : HitAble, PauseAbleBase
 
         // Moves on one state per hit at most, once Hp falls below the threshold for the next
         // state; Destroy is final.
-        if ((int)CurrState < 3 && Hp < StaticData.DynamicObjStateChangeHpLevel[(int)CurrState + 1])
+        if ((int)CurrState < (int)SceneObjectState.Destroy && Hp < StaticData.DynamicObjStateChangeHpLevel[(int)CurrState + 1])
         {
             AudioManager.Instance.PlayClip(
                 "boom_big_01",
@@ -148,7 +148,7 @@ public class DynamicSceneObj : HitAble, PauseAbleBase
         // An exploding object also kills ground enemies within 10 units of it.
         if (CurrState == SceneObjectState.Destroy && IsDestroyExplortion)
         {
-            EnemyController.Instance.KillGroundEnemy(transform.position, 10.0f);
+            EnemyController.Instance.KillGroundEnemy(transform.position, StaticData.DynamicObjectExploreRange);
         }
 
         if(CurrState == SceneObjectState.Destroy)
@@ -161,7 +161,7 @@ public class DynamicSceneObj : HitAble, PauseAbleBase
 
     private void Awake()
     {
-        Hp = 10;
+        Hp = StaticData.DynamicObjectHp;
 
         if (ModelState[0].Model != null)
         {
@@ -176,7 +176,7 @@ public class DynamicSceneObj : HitAble, PauseAbleBase
 
         // Hides every later state's parts unless they are shared with the previous state, so only
         // state 0 shows at start.
-        for (int i = 1; i <= 3; i++)
+        for (int i = 1; i <= (int)SceneObjectState.Destroy; i++)
         {
             if (ModelState[i].Model != null && ModelState[i].Model != ModelState[i - 1].Model)
             {

@@ -42,8 +42,8 @@ public class EnemyBase : HitAble
         else
         {
             DamageValue pEffect = DamageValue.CreateEffect();
-            // A hit of exactly 1000000 shows a random 15000 to 19999 in place of the raw number.
-            if (damage == 1000000)
+            // A hit of exactly EXPLOSION_FIXED_DAMAGE shows a random 15000 to 19999 in place of the raw number.
+            if (damage == StaticData.EXPLOSION_FIXED_DAMAGE)
             {
                 int demage = UnityEngine.Random.Range(15000, 20000);
                 pEffect.FillData(demage, AimCenter.position, OperationController.Instance.MainCamera);

@@ -22,7 +22,7 @@ public class GodUnlockConWidget : MonoBehaviour
             Unlock.gameObject.SetActive(false);
             // Levels below 6 show the current level. Level 6 or higher counts as maxed and shows
             // the Max badge.
-            if (data.Level < 6)
+            if (data.Level < StaticData.MaxWeaponLevel)
             {
                 Text.text = string.Format("当前升至{0}级", data.Level);
                 Max.gameObject.SetActive(false);

@@ -445,7 +445,7 @@ public class GroundEnemyAIBase : EnemyBase, PauseAbleBase
 			}
 			else {
 	            ModelAnimation[Constant.EnemyAnimationName.Die].speed = EnemyData.AnimationSpeed_Die * Speed;
-	            ModelAnimation.CrossFade("Die");
+	            ModelAnimation.CrossFade(Constant.EnemyAnimationName.Die);
 			}
 		}
 

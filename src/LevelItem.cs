@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 
 public class LevelItem : MonoBehaviour
@@ -63,7 +62,7 @@ public class LevelItem : MonoBehaviour
         {
 
             var blackSprites = TutorialBlackSprite;
-            var widgets = gameObject.transform.GetComponentsInChildren<UIWidget>().ToArray();
+            var widgets = gameObject.transform.GetComponentsInChildren<UIWidget>();
 
             var target = new TutorialTarget(blackSprites, gameObject, gameObject, widgets, new GameObject[0]);
             if (ViewTutorialRoot.Instance.TargetDictionary.ContainsKey(AutoGenerator.NodeCheckTarget.LevelIcon))

@@ -38,10 +38,10 @@ public abstract class SerializeAble
     {
         // Entries are triples of key, type tag and value separated by "$#"; an incomplete trailing
         // triple is ignored.
-        string[] data = stream.Split(new string[] { "$#" }, StringSplitOptions.None);
+        string[] data = stream.Split(new string[] { UserPrefs.ParamSpliteCharactor }, StringSplitOptions.None);
         for (int i = 0; i < data.Length / 3; i++)
         {
-            SetParam(data[i * 3], UserPrefs.GetRealValue(data[i * 3 + 1], data[i * 3 + 2]), version);
+            SetParam(data[i * 3 + UserPrefs.KeyIndex], UserPrefs.GetRealValue(data[i * 3 + UserPrefs.TypeIndex], data[i * 3 + UserPrefs.ValueIndex]), version);
         }
     }
 
@@ -58,9 +58,9 @@ public abstract class SerializeAble
 
     public static T[] UnserializeArray<T>(string data, int version) where T : SerializeAble, new()
     {
-        string[] dataList = data.Split(new string[] { "$#" }, StringSplitOptions.None);
+        string[] dataList = data.Split(new string[] { UserPrefs.ParamSpliteCharactor }, StringSplitOptions.None);
         // The first triple is the ArrayLength entry written by SerializeArray, read as an int.
-        int count = (int)UserPrefs.GetRealValue("I", dataList[2]);
+        int count = (int)UserPrefs.GetRealValue(UserPrefs.StrIntType, dataList[UserPrefs.ValueIndex]);
         if (count == 0) return new T[0];
         int valueLength = dataList.Length - 3;
         // Assumes every element wrote the same number of keys. For example, 2 items with 18 values
@@ -75,7 +75,7 @@ public abstract class SerializeAble
                 // The +1 skips the ArrayLength triple. For example, element 1, key 0 with 3 keys
                 // each starts at (3+0+1)*3 = 12.
                 int globalIndex = (i * eachTimeLength + j + 1) * 3;
-                resultItem.SetParam(dataList[globalIndex], UserPrefs.GetRealValue(dataList[globalIndex + 1], dataList[globalIndex + 2]), version);
+                resultItem.SetParam(dataList[globalIndex + UserPrefs.KeyIndex], UserPrefs.GetRealValue(dataList[globalIndex + UserPrefs.TypeIndex], dataList[globalIndex + UserPrefs.ValueIndex]), version);
             }
             result[i] = resultItem;
         }

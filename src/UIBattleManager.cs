@@ -521,7 +521,7 @@ public class UIBattleManager : UIManagerBase
         
         // Refreshed every frame, so any change to the stock, purchases included, shows up without
         // a separate call.
-        AoeCount.text = "+" + (int)Player.Instance.Aoe;
+        AoeCount.text = "+" + Player.Instance.Aoe;
 
 
     }

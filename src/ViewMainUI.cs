@@ -100,7 +100,7 @@ public class ViewMainUI : ViewBase
             return true;
         }
 
-        int days = GameTimer.TimeSpanDays(GameTimer.SystemNowTimeStamp, (long)Player.Instance.lastTokeAttendanceTime);
+        int days = GameTimer.TimeSpanDays(GameTimer.SystemNowTimeStamp, Player.Instance.lastTokeAttendanceTime);
         return days > 0;
     }
     /// <summary>

@@ -143,7 +143,7 @@ public class ViewRole : ViewBase
 
     public void RefreshStar()
     {
-        HasStarCount.text = (int)Player.Instance.Stars + string.Empty;
+        HasStarCount.text = Player.Instance.Stars + string.Empty;
     }
 
     public override void CloseView()
@@ -155,8 +155,7 @@ public class ViewRole : ViewBase
 
     public void OnClickLevelUpButton()
     {
-        // Stars are truncated to an int before comparing, matching the count shown on screen.
-        if ((int)Player.Instance.Stars >= nextRoleData.Star)
+        if (Player.Instance.Stars >= nextRoleData.Star)
         {
             // Level is raised and stars spent before saving and refreshing, so the screen reads
             // the updated values.

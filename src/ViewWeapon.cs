@@ -134,7 +134,7 @@ public class ViewWeapon : ViewBase
             if (nextLvData != null)
             {
                 LevelUpRoot.gameObject.SetActive(true);
-                LevelUpPrice.text = ((int)nextLvData.Coin).ToString();
+                LevelUpPrice.text = nextLvData.Coin.ToString();
                 LevelUpTopPrice.text = CachedData.GetLevelUpMaxCost().ToString();
             }
             else
@@ -146,7 +146,7 @@ public class ViewWeapon : ViewBase
         {
             EquipRoot.gameObject.SetActive(false);
             LevelUpRoot.gameObject.SetActive(false);
-            UnlockPrice.text = ((int)CachedData.PrototypeData.Coin).ToString();
+            UnlockPrice.text = CachedData.PrototypeData.Coin.ToString();
             CoinRoot.gameObject.SetActive(true);
             BtnUnlock.gameObject.SetActive(true);
             LockRoot.gameObject.SetActive(true);
@@ -233,19 +233,19 @@ public class ViewWeapon : ViewBase
     private bool GodWeaponCouldUnlock()
     {
         var blue = Player.Instance.GetWeaponData(CurrType, WeaponQuality.Blue);
-        if (blue.Level < 6)
+        if (blue.Level < StaticData.MaxWeaponLevel)
         {
             return false;
         }
 
         var purple = Player.Instance.GetWeaponData(CurrType, WeaponQuality.Purple);
-        if (purple.Level < 6)
+        if (purple.Level < StaticData.MaxWeaponLevel)
         {
             return false;
         }
 
         var red = Player.Instance.GetWeaponData(CurrType, WeaponQuality.Red);
-        if (red.Level < 6)
+        if (red.Level < StaticData.MaxWeaponLevel)
         {
             return false;
         }
@@ -300,7 +300,7 @@ public class ViewWeapon : ViewBase
     /// </summary>
     protected void RefreshStars()
     {
-        if (CachedData.Level == 6)
+        if (CachedData.Level == StaticData.MaxWeaponLevel)
         {
             StarRoot.gameObject.SetActive(false);
             MaxRoot.gameObject.SetActive(true);
@@ -527,7 +527,7 @@ public class ViewWeapon : ViewBase
             }
             else
             {
-                Player.Instance.Coin -= (int)CachedData.PrototypeData.Coin;
+                Player.Instance.Coin -= CachedData.PrototypeData.Coin;
                 CachedData.UnlockWeapon();
                 var msgSuccess = MessageBoxManager.Instance.GetMessageBox(MsgBoxBase.MsgBoxType.Success) as MsgSuccess;
                 msgSuccess.Show(string.Empty);

@@ -138,11 +138,11 @@ public class WeaponArchiveData : SerializeAble
         switch (type)
         {
             case WeaponValue.Demage:
-                return (float)prototype.Dph;
+                return prototype.Dph;
             case WeaponValue.Speed:
-                return (float)prototype.Speed;
+                return prototype.Speed;
             case WeaponValue.Range:
-                return (float)prototype.Range;
+                return prototype.Range;
             default:
                 throw new ArgumentOutOfRangeException("type" + type);
         }
@@ -236,7 +236,7 @@ public class WeaponArchiveData : SerializeAble
             // level 5 and level 6 costing 100 and 200, the result is 300.
             if (records[i].ID == ID && records[i].Level > Level)
             {
-                cost += (int)records[i].Coin;
+                cost += records[i].Coin;
             }
         }
         return cost;
@@ -245,10 +245,10 @@ public class WeaponArchiveData : SerializeAble
     public void LevelUpToTop()
     {
         //更新成就系统
-        Player.Instance[AchieveType.LevelupWeapon].AchieveCount += 6 - Level;
+        Player.Instance[AchieveType.LevelupWeapon].AchieveCount += StaticData.MaxWeaponLevel - Level;
         // The achievement line above adds the number of skipped levels from the old Level (2 to 6
         // adds 4), so it must stay before this assignment.
-        Level = 6;
+        Level = StaticData.MaxWeaponLevel;
         CachedWeaponData = null;
 
         //提示

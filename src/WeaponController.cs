@@ -91,9 +91,9 @@ public class WeaponController : MonoBehaviour
     {
         WeaponData weaponData = CurrentWeaponData.PrototypeData;
 
-        _speed = (float) weaponData.Speed;
+        _speed = weaponData.Speed;
         // LaserUp is a percentage bonus. For example, Dph 100 with LaserUp 20 gives 120 damage.
-        _demage = (float) weaponData.Dph*(1 + Player.Instance.getEquipRoleData().LaserUp/100f);
+        _demage = weaponData.Dph*(1 + Player.Instance.getEquipRoleData().LaserUp/100f);
 
         switch (CurrentWeaponData.Type)
         {
@@ -127,7 +127,7 @@ public class WeaponController : MonoBehaviour
     public void PullTrigger(bool isTrigger)
     {
         var cam = Camera.main;
-        var ray = cam.ScreenPointToRay((Vector3)OperationController.Instance.SightPos);
+        var ray = cam.ScreenPointToRay(OperationController.Instance.SightPos);
 
         RaycastHit firstCollider;
         bool isTargetAvailable = false;
@@ -155,7 +155,7 @@ public class WeaponController : MonoBehaviour
 
         // While the boss can't be hit, the fire effect plays but no damage, cooldown or hit effect
         // is applied.
-        if ((bool)BossBase.Instance && BossBase.Instance.CantHit)
+        if (BossBase.Instance && BossBase.Instance.CantHit)
         {
             if (CurrWeaponCache != null)
                 CurrWeaponCache.DoFire();

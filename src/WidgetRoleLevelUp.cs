@@ -29,7 +29,7 @@ public class WidgetRoleLevelUp : MonoBehaviour
         }
         if (canLevelUp)
         {
-            int hasStarNum = (int)Player.Instance.Stars;
+            int hasStarNum = Player.Instance.Stars;
             NeedStarCount.text = needStarNum.ToString();
             
             if (string.IsNullOrEmpty(defaultSprite))
