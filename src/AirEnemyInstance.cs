@@ -88,8 +88,7 @@ public class AirEnemyInstance : EnemyBase
                 {
                     bStartAttack = true;
                     // The upper bound is exclusive for int Range, so only 0 or 1 comes out.
-                    int a = UnityEngine.Random.Range(0, 2);
-                    switch (a)
+                    switch (UnityEngine.Random.Range(0, 2))
                     {
                         case 0:
                             AudioManager.Instance.PlayClip("gun_rifle_03", AudioManager.AudioType.sfx, true, 0.5f, false);

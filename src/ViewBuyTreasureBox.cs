@@ -240,9 +240,6 @@ public class ViewBuyTreasureBox : ViewBase
         widget.FillData(treasureType, treasureCount);
         ModelList.Add(paire);
 
-
-        var anim = paire.GameObj.GetComponent<TreasureWidget>();
-
         // Widgets appear 1.5 s after opening, staggered 0.3 s apart: the fifth at 2.7 s.
         widget.AnimDelay.SetDelay(1.5f + idx * 0.3f, true);
 

@@ -159,7 +159,6 @@ public class ViewTreasureBoxBattle : ViewBase
 
         ModelList.Add(pair);
 
-        var comp = pair.GameObj.GetComponent<TreasureWidget>();
         widget.AnimDelay.SetDelay(1.5f + idx * 0.3f, false);
 
         var tweenP = UITweener.Begin<TweenPosition>(widget.gameObject, 0.5f);

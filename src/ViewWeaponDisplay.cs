@@ -79,10 +79,9 @@ public class ViewWeaponDisplay : ViewBase {
                     var dx = touch.deltaPosition.x * dt;
 
                     //屏幕移动的像素距离 => 物品的偏移。 这个是操作系数，固定不变。
-                    float fPixel2Mm = OperationController.Convert(dx, OperationController.DistanceUnit.Pixels,
-                        OperationController.DistanceUnit.Centimeters) * Sensitivity;
                     // Negated so the model turns against the finger's horizontal direction.
-                    float targetAngle = -fPixel2Mm;
+                    float targetAngle = -OperationController.Convert(dx, OperationController.DistanceUnit.Pixels,
+                        OperationController.DistanceUnit.Centimeters) * Sensitivity;
                     var euler = RotateTrans.eulerAngles;
                     // Both Lerp ends are the same value, so this yields the normalized angle
                     // whatever the factor is.

@@ -161,9 +161,8 @@ public class WeaponArchiveData : SerializeAble
         Player.Instance[AchieveType.LevelupWeapon].AchieveCount += 1;
 
         //提示
-        MsgBoxBase messageBox = MessageBoxManager.Instance.GetMessageBox(MsgBoxBase.MsgBoxType.Success);
         // If the box returned is not a MsgSuccess, the as-cast gives null and Show throws.
-        MsgSuccess msgSuccess = messageBox as MsgSuccess;
+        MsgSuccess msgSuccess = MessageBoxManager.Instance.GetMessageBox(MsgBoxBase.MsgBoxType.Success) as MsgSuccess;
         msgSuccess.Show(string.Empty);
 
         //存档
@@ -252,8 +251,7 @@ public class WeaponArchiveData : SerializeAble
         CachedWeaponData = null;
 
         //提示
-        MsgBoxBase messageBox = MessageBoxManager.Instance.GetMessageBox(MsgBoxBase.MsgBoxType.Success);
-        MsgSuccess msgSuccess = messageBox as MsgSuccess;
+        MsgSuccess msgSuccess = MessageBoxManager.Instance.GetMessageBox(MsgBoxBase.MsgBoxType.Success) as MsgSuccess;
         msgSuccess.Show(string.Empty);
 
         //存档
