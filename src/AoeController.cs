@@ -63,11 +63,11 @@ public class AoeController : MonoBehaviour
 		keys.Sort();
 		for(int i = 0; i < keys.Count; i++) {
 			AoeGroup[keys[i]].ForEach(
-				delegate(AoeExplorePoint temp) {
+				delegate(AoeExplorePoint point) {
 					// Each point is tagged with the strike Id, which then advances so the next
 					// strike gets a new one.
-					temp.Reset(Id);
-					temp.DelayTime = i * IntervalTime + DelayTime;
+					point.Reset(Id);
+					point.DelayTime = i * IntervalTime + DelayTime;
 				});
 		}
 		++Id;

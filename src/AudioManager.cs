@@ -56,10 +56,10 @@ public class AudioManager : MonoBehaviour {
 	void LoadAudioSource() {                                                                          
 		// Template object that every source is cloned from; it is destroyed once the clones exist.
 		GameObject ResTmp = new GameObject("audioSource");                                         
-		AudioSource clipTmp = ResTmp.AddComponent<AudioSource>();
+		AudioSource sourceTmp = ResTmp.AddComponent<AudioSource>();
 		// Set on the template so every clone inherits it and none starts playing when
 		// instantiated.
-		clipTmp.playOnAwake = false;
+		sourceTmp.playOnAwake = false;
 		SfxSources = new AudioSource[SourceNumber];                                                     
 		SfxVolumes = new float[SourceNumber];
 		isPause = new bool[SourceNumber];
@@ -81,9 +81,9 @@ public class AudioManager : MonoBehaviour {
 			SfxSourcesImportant [i] = NewGameObject.GetComponent<AudioSource> ();
 		}
 		// 生成配音
-		GameObject insBg = (GameObject)Instantiate (ResTmp);
-		insBg.name += "_vfx";
-		VfxSource = insBg.GetComponent<AudioSource> ();
+		GameObject insVfx = (GameObject)Instantiate (ResTmp);
+		insVfx.name += "_vfx";
+		VfxSource = insVfx.GetComponent<AudioSource> ();
 		// 背景音
 		GameObject insMusic = (GameObject)Instantiate (ResTmp);
 		insMusic.name += "_bg";

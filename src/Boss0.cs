@@ -168,10 +168,10 @@ public class Boss0 : BossBase
             isCamMove = true;
 
             OriginQuat = camObj.rotation;
-            cube.transform.position = camObj.position;
-            cube.transform.rotation = camObj.rotation;
-            cube.transform.LookAt(ObjLookAt); //先看boss
-            DestQuat = cube.transform.rotation;
+            lookHelper.transform.position = camObj.position;
+            lookHelper.transform.rotation = camObj.rotation;
+            lookHelper.transform.LookAt(ObjLookAt); //先看boss
+            DestQuat = lookHelper.transform.rotation;
             tmpTime = 0f;
             wholeTime = 2f;
             isLookAt = false;
@@ -598,10 +598,10 @@ public class Boss0 : BossBase
         root.position = JumpPath.transform.Find("7").transform.position;
         isHint = true;
         OriginQuat = camObj.transform.rotation;
-        cube.transform.position = camObj.position;
-        cube.transform.rotation = camObj.rotation;
-        cube.transform.LookAt(ObjLookAt); //先看boss
-        DestQuat = cube.transform.rotation;
+        lookHelper.transform.position = camObj.position;
+        lookHelper.transform.rotation = camObj.rotation;
+        lookHelper.transform.LookAt(ObjLookAt); //先看boss
+        DestQuat = lookHelper.transform.rotation;
         tmpTime = 0f;
         hintTime = 1f;
         isHp2 = false;

@@ -44,7 +44,7 @@ public class BossBase:WaitTimeBase
 	protected float pauseTime = 3f;
 
 	protected float tmpTime;
-	protected GameObject cube;
+	protected GameObject lookHelper;
 
 	protected Animation anim;
 	
@@ -123,7 +123,7 @@ public class BossBase:WaitTimeBase
 		BossDataBase = new GameObject("__BossDataBase");
 		sBossData = BossDataBase.AddComponent<BossData>();
 
-		cube = new GameObject("__tmpEmpty");
+		lookHelper = new GameObject("__tmpEmpty");
 
 		cam = Camera.main.transform; 
 
@@ -200,13 +200,13 @@ public class BossBase:WaitTimeBase
 		isHint = true;
 
 		OriginQuat = camObj.transform.rotation;
-		cube.transform.position = camObj.position;
-		cube.transform.rotation = camObj.rotation;
+		lookHelper.transform.position = camObj.position;
+		lookHelper.transform.rotation = camObj.rotation;
 		// hintPos is indexed with targetIndex-1, so targetIndex is 1-based and must be at least 1
 		// before calling this.
-		cube.transform.LookAt(BossData.hintPos[which,targetIndex-1]);
+		lookHelper.transform.LookAt(BossData.hintPos[which,targetIndex-1]);
 		
-		DestQuat = cube.transform.rotation;
+		DestQuat = lookHelper.transform.rotation;
 		tmpTime = 0;
 
 		
@@ -387,7 +387,7 @@ public class OutlineTrans : MonoBehaviour
 	public float wholeTime = 1.0f;
 	public float wholeValue = 2.0f;
 	private bool isPingPong;
-	private float floatParam;
+	private float rimPower;
 	private float tmpTime;
 	private float Speed;
 	private int Dir;
@@ -403,7 +403,7 @@ public class OutlineTrans : MonoBehaviour
 			// With the defaults, 2 / 1 s = 2 per second. The direction flips every wholeTime, so
 			// _RimPower swings between its start value and start + wholeValue.
 			Speed = wholeValue / wholeTime;
-			floatParam = renderer.material.GetFloat("_RimPower");
+			rimPower = renderer.material.GetFloat("_RimPower");
 		}
 	}
 
@@ -413,9 +413,9 @@ public class OutlineTrans : MonoBehaviour
 			return;
 		if (isPingPong)
 		{
-			floatParam += Speed * Dir * Time.deltaTime;
+			rimPower += Speed * Dir * Time.deltaTime;
 			tmpTime += Time.deltaTime;
-			renderer.material.SetFloat("_RimPower", floatParam);
+			renderer.material.SetFloat("_RimPower", rimPower);
 			if (tmpTime > wholeTime)
 			{
 				tmpTime = 0;
@@ -502,18 +502,17 @@ public class StarMove : WaitTimeBase
 
 	void Update()
 	{
-		Vector3 from = MoveTrans.localPosition;
+		Vector3 current = MoveTrans.localPosition;
 
 		// A squared distance under 0.5 means within about 0.71 units, at which point the object
-		// snaps back to the start and the loop repeats. The local 'from' is the current position,
-		// and this.from is the start point.
-		if(Vector3.SqrMagnitude(from - to) < 0.5f)  
+		// snaps back to the start and the loop repeats.
+		if(Vector3.SqrMagnitude(current - to) < 0.5f)  
 		{
-			MoveTrans.localPosition = this.from;
+			MoveTrans.localPosition = from;
 		}
 		else 
 		{
-			MoveTrans.localPosition = Vector3.MoveTowards(from, to, Time.deltaTime * speed);
+			MoveTrans.localPosition = Vector3.MoveTowards(current, to, Time.deltaTime * speed);
 		}
 	}
 }

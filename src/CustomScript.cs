@@ -70,7 +70,7 @@ public class WeaponInstance : MonoBehaviour {
 
 	private int timesInDoFire = 1;
 
-	public WeaponType GetType()
+	public WeaponType GetWeaponType()
 	{
 		return Type;
 	}
@@ -325,10 +325,10 @@ public class WeaponInstance : MonoBehaviour {
 		for (int i = 0; i < RenderList.Length; i++)
 		{
 			Material[] mat = RenderList[i].materials;
-			ShaderOffSet ShaderOffSet = RenderList[i].GetComponent<ShaderOffSet>();
-			if (ShaderOffSet)
+			ShaderOffSet shaderOffSet = RenderList[i].GetComponent<ShaderOffSet>();
+			if (shaderOffSet)
 			{
-				ShaderOffSet.enabled = true;
+				shaderOffSet.enabled = true;
 			}
 			for (int j = 0; j < mat.Length; j++)
 			{
@@ -361,10 +361,10 @@ public class WeaponInstance : MonoBehaviour {
 				}
 				RenderList[i].materials = mat;
 
-				ShaderOffSet ShaderOffSet = RenderList[i].GetComponent<ShaderOffSet>();
-				if (ShaderOffSet)
+				ShaderOffSet shaderOffSet = RenderList[i].GetComponent<ShaderOffSet>();
+				if (shaderOffSet)
 				{
-					ShaderOffSet.enabled = false;
+					shaderOffSet.enabled = false;
 				}
 			}
 		}
@@ -604,18 +604,18 @@ public class ResourceRecycler : MonoBehaviour
 		res = null;
 	}
 	/************************************************private functions********************************************************/
-	private static void RecycleAlgorithm(List<ResourcePaire> root, ResourcePaire target, int queueLenght)
+	private static void RecycleAlgorithm(List<ResourcePaire> recycleBin, ResourcePaire target, int queueLenght)
 	{
 		target.GameObj.gameObject.SetActive(false);
 		target.GameObj.transform.parent = null;
 		// The newest entry goes to the front and the oldest is destroyed once the limit is passed.
 		// With the effect limit of 5, recycling a sixth effect destroys the oldest.
-		root.Insert(0, target);
-		if (queueLenght < root.Count)
+		recycleBin.Insert(0, target);
+		if (queueLenght < recycleBin.Count)
 		{
-			ResourcePaire OldestFriend = root[root.Count - 1];
-			root.RemoveAt(root.Count - 1);
-			UnityEngine.Object.Destroy(OldestFriend.GameObj);
+			ResourcePaire oldest = recycleBin[recycleBin.Count - 1];
+			recycleBin.RemoveAt(recycleBin.Count - 1);
+			UnityEngine.Object.Destroy(oldest.GameObj);
 		}
 	}
 	static private ResourcePaire GenerateAlgorithm(List<ResourcePaire> recycleBin, string key, string prefabRootPath, Vector3 localPos, Quaternion localRot, Vector3 localScale, bool show, Transform parent)

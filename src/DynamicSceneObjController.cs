@@ -59,8 +59,8 @@ public class DynamicSceneObjController : MonoBehaviour {
 		// Expects a comma-separated list of integers; empty entries are skipped, a non-numeric one
 		// makes ToInt32 throw.
 		string[] SceneArray= sceneCfgDataRecord.DynamicObj.Split(new char[]{','}, System.StringSplitOptions.RemoveEmptyEntries);
-		foreach(string i in SceneArray){
-			 DynamicMask.Add(System.Convert.ToInt32(i));
+		foreach(string entry in SceneArray){
+			 DynamicMask.Add(System.Convert.ToInt32(entry));
 		}
 		
 		// Only objects already registered are filtered; an object added later stays visible.

@@ -103,9 +103,9 @@ public class EnemyController : MonoBehaviour
         Algorithm.SetStartTimer(GameTimer.Instance.TimeFromStart);
 
         // The buff and air-strike planes cross the sky in front of the player.
-        Vector3 player = OperationController.Instance.RotateTrans.position;
-        BuffController.Instance.SetFlyInfo(player + new Vector3(-60f, 25f, 30f), player + new Vector3(60f, 25f, 30f));
-        AoeController.Instance.SetAoeFlyInfo(player + new Vector3(-60f, 30f, 20f), player + new Vector3(60f, 30f, 20f));
+        Vector3 playerPos = OperationController.Instance.RotateTrans.position;
+        BuffController.Instance.SetFlyInfo(playerPos + new Vector3(-60f, 25f, 30f), playerPos + new Vector3(60f, 25f, 30f));
+        AoeController.Instance.SetAoeFlyInfo(playerPos + new Vector3(-60f, 30f, 20f), playerPos + new Vector3(60f, 30f, 20f));
 
         if (IsBossLevel)
         {

@@ -54,12 +54,12 @@ public class EnemySpawnAlgorithm
             string[] infos = tempReady.Split(',');
             
             int count = Convert.ToInt32(infos[1]);
-            AutoGenerator.SoldierID employeeType = (AutoGenerator.SoldierID)Enum.Parse(typeof(AutoGenerator.SoldierID), infos[0]);
+            AutoGenerator.SoldierID soldierType = (AutoGenerator.SoldierID)Enum.Parse(typeof(AutoGenerator.SoldierID), infos[0]);
             
             //add to a list
             for(int i = 0; i < count; ++ i)
             {
-                CommonEnemiesDatas.Add(employeeType);
+                CommonEnemiesDatas.Add(soldierType);
             }
         }
         
@@ -77,13 +77,13 @@ public class EnemySpawnAlgorithm
         foreach (string single in commonEnemyrders)
         {
             string tempReady = single.TrimStart(Convert.ToChar("(")).TrimEnd(Convert.ToChar(")"));
-            string[] temp = tempReady.Split(',');
+            string[] infos = tempReady.Split(',');
             
-            CommonOrder CommonOrder = new CommonOrder();
-            CommonOrder.StartWait = Convert.ToSingle(temp[0]);
-            CommonOrder.Interval = Convert.ToSingle(temp[1]);
-            CommonOrder.SoldierCount = Convert.ToInt32(temp[2]);
-            CommonOrders.Add(CommonOrder);
+            CommonOrder commonOrder = new CommonOrder();
+            commonOrder.StartWait = Convert.ToSingle(infos[0]);
+            commonOrder.Interval = Convert.ToSingle(infos[1]);
+            commonOrder.SoldierCount = Convert.ToInt32(infos[2]);
+            CommonOrders.Add(commonOrder);
         }
 
         if (!string.IsNullOrEmpty(config.SpecialEnemy))
@@ -133,12 +133,12 @@ public class EnemySpawnAlgorithm
             {
                 // Air entry format is "(Type,count,interval,beginTime)".
                 string tempReady = single.TrimStart(Convert.ToChar("(")).TrimEnd(Convert.ToChar(")"));
-                string[] temp = tempReady.Split(',');
+                string[] infos = tempReady.Split(',');
 
-                AutoGenerator.AirForceType airEnemyType = (AutoGenerator.AirForceType)Enum.Parse(typeof(AutoGenerator.AirForceType), temp[0]);
-                int count = Convert.ToInt32(temp[1]);
-                float interval = Convert.ToSingle(temp[2]);
-                float beginTime = Convert.ToSingle(temp[3]);
+                AutoGenerator.AirForceType airEnemyType = (AutoGenerator.AirForceType)Enum.Parse(typeof(AutoGenerator.AirForceType), infos[0]);
+                int count = Convert.ToInt32(infos[1]);
+                float interval = Convert.ToSingle(infos[2]);
+                float beginTime = Convert.ToSingle(infos[3]);
 
                 AirEnemyDatas.Add(new SceneAirEnemyData()
                 {
@@ -158,7 +158,7 @@ public class EnemySpawnAlgorithm
 
     /// <summary>
     /// This is a Fisher-Yates shuffle from the end. Each step picks from the slots not yet fixed,
-    /// [0, count-temp), and swaps that item into the last unfixed slot.
+    /// [0, count-i), and swaps that item into the last unfixed slot.
     /// </summary>
     private static void RandomSortList<T>(List<T> list)
     {
@@ -169,12 +169,12 @@ public class EnemySpawnAlgorithm
             return;
         }
 
-        for (int temp = 0; temp < count; temp++)
+        for (int i = 0; i < count; i++)
         {
-            int random = UnityEngine.Random.Range(0, count - temp);
-            T temp2 = list[count - 1 - temp];
-            list[count - temp - 1] = list[random];
-            list[random] = temp2;
+            int random = UnityEngine.Random.Range(0, count - i);
+            T last = list[count - 1 - i];
+            list[count - i - 1] = list[random];
+            list[random] = last;
         }
     }
 

@@ -177,8 +177,8 @@ public class PoliceDogAI : MonoBehaviour
             // that is 3 in 15 (20%); picking it rearms the count to 2.
             if (idelReadyCount == 0)
             {
-                int tempLevel = UnityEngine.Random.Range(0, 15);
-                if (tempLevel > 11)
+                int roll = UnityEngine.Random.Range(0, 15);
+                if (roll > 11)
                 {
                     idelIndex = 1;
                 }
@@ -301,19 +301,19 @@ public class PoliceDogAI : MonoBehaviour
 
     public virtual void OnPause()
     {
-        foreach (AnimationState state in DogAnimation)
+        foreach (AnimationState animState in DogAnimation)
         {
             // Animation speeds are set to zero instead of stopping the animation, so OnResume can
             // continue from the same frame using the speed of the current state.
-            state.speed = 0f;
+            animState.speed = 0f;
         }
     }
 
     public virtual void OnResume()
     {
-        foreach (AnimationState state in DogAnimation)
+        foreach (AnimationState animState in DogAnimation)
         {
-            state.speed = currentAnimSpeed;
+            animState.speed = currentAnimSpeed;
         }
     }
 

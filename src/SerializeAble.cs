@@ -49,9 +49,9 @@ public abstract class SerializeAble
     {
         string result = string.Empty;
         result += Serialize("ArrayLength", array.Length);
-        foreach (var availibilityData in array)
+        foreach (var item in array)
         {
-            result += availibilityData.Serialize();
+            result += item.Serialize();
         }
         return result;
     }

@@ -125,22 +125,22 @@ public class UIBattleManager : UIManagerBase
 	/// </summary>
     protected void Start()
     {
-		var changeTarget = new TutorialTarget(TutorialBlackSprite, AoeButton, AoeAnimationGameObject, AoeWidgets, TutorialHideGameObjects);
+		var target = new TutorialTarget(TutorialBlackSprite, AoeButton, AoeAnimationGameObject, AoeWidgets, TutorialHideGameObjects);
 
 		// Overwrite or add, so a battle screen created later replaces the tutorial target left by
 		// an earlier one instead of throwing on a duplicate key.
 		if (ViewTutorialRoot.Instance.TargetDictionary.ContainsKey (AutoGenerator.NodeCheckTarget.AoeButton)) {
-			ViewTutorialRoot.Instance.TargetDictionary [AutoGenerator.NodeCheckTarget.AoeButton] = changeTarget;
+			ViewTutorialRoot.Instance.TargetDictionary [AutoGenerator.NodeCheckTarget.AoeButton] = target;
 		} else {
-			ViewTutorialRoot.Instance.TargetDictionary.Add (AutoGenerator.NodeCheckTarget.AoeButton, changeTarget);
+			ViewTutorialRoot.Instance.TargetDictionary.Add (AutoGenerator.NodeCheckTarget.AoeButton, target);
 		}
 
-		changeTarget = new TutorialTarget(TutorialBlackSprite, ChangeButton, ChangeAnimationGameObject, ChangeWidgets, TutorialHideGameObjects );
+		target = new TutorialTarget(TutorialBlackSprite, ChangeButton, ChangeAnimationGameObject, ChangeWidgets, TutorialHideGameObjects );
 
 		if (ViewTutorialRoot.Instance.TargetDictionary.ContainsKey (AutoGenerator.NodeCheckTarget.ChangeGunButton)) {
-			ViewTutorialRoot.Instance.TargetDictionary [AutoGenerator.NodeCheckTarget.ChangeGunButton] = changeTarget;
+			ViewTutorialRoot.Instance.TargetDictionary [AutoGenerator.NodeCheckTarget.ChangeGunButton] = target;
 		} else {
-			ViewTutorialRoot.Instance.TargetDictionary.Add (AutoGenerator.NodeCheckTarget.ChangeGunButton, changeTarget);
+			ViewTutorialRoot.Instance.TargetDictionary.Add (AutoGenerator.NodeCheckTarget.ChangeGunButton, target);
 		}
 
         BossHpRoot.gameObject.SetActive(EnemyController.GetBossId(SceneLoader.Instance.CurrentChaper ,SceneLoader.Instance.CurrentLevel )> 0);

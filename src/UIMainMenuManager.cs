@@ -103,11 +103,11 @@ public class UIMainMenuManager : UIManagerBase
             // The level list is reopened only while no chapter is unlocked beyond the first.
             if (Player.Instance.UnlockChapter <= 0)
             {
-                var view1 = GetView(ViewType.LevelSelect) as ViewLevelSelect;
-                view1.Show(false, SceneLoader.Instance.CurrentChaper, SceneLoader.Instance.CurrentLevel);
+                var viewLevelSelect = GetView(ViewType.LevelSelect) as ViewLevelSelect;
+                viewLevelSelect.Show(false, SceneLoader.Instance.CurrentChaper, SceneLoader.Instance.CurrentLevel);
             }
-            var view2 = GetView(ViewType.BackUI) as ViewBackUI;
-            view2.Show(false);
+            var viewBackUI = GetView(ViewType.BackUI) as ViewBackUI;
+            viewBackUI.Show(false);
 
         }
         else

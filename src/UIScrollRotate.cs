@@ -315,9 +315,9 @@ public class UIScrollRotate : MonoBehaviour
 			}
 			else
 			{
-				var  localRotation = GetRestrictRotationOffset();
+				var  restrictOffset = GetRestrictRotationOffset();
 
-				if (localRotation.magnitude > 1f)
+				if (restrictOffset.magnitude > 1f)
 				{
 					RotateRelative(totalDelta * 0.1f);
 					mMomentum *= 0.1f;
@@ -338,9 +338,9 @@ public class UIScrollRotate : MonoBehaviour
 		Vector2 constraint = Vector2.zero;
 
 
-			Vector2 currentConstraint = LocalEulerAngles;
+			Vector2 currentAngles = LocalEulerAngles;
 
-			float diff = currentConstraint.x - MaxYawAngle;
+			float diff = currentAngles.x - MaxYawAngle;
 
 			if (diff > 0f)
 			{
@@ -348,7 +348,7 @@ public class UIScrollRotate : MonoBehaviour
 			}
 			else
 			{
-				diff = currentConstraint.x - MinYawAngle;
+				diff = currentAngles.x - MinYawAngle;
 
 				if (diff < 0f)
 				{
@@ -357,7 +357,7 @@ public class UIScrollRotate : MonoBehaviour
 			}
 
 
-			diff = currentConstraint.y - MaxRollAngle;
+			diff = currentAngles.y - MaxRollAngle;
 
 			if (diff > 0f)
 			{
@@ -365,7 +365,7 @@ public class UIScrollRotate : MonoBehaviour
 			}
 			else
 			{
-				diff = currentConstraint.y - MinRollAngle;
+				diff = currentAngles.y - MinRollAngle;
 
 				if (diff < 0f)
 				{

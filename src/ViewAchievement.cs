@@ -61,10 +61,10 @@ public class ViewAchievement : ViewBase
         // On open with unclaimed rewards, the list scrolls to the middle of its range.
         if (isOpen && Player.Instance.GetUnclamAchieveCount() > 0)
         {
-            var UIScrollView = GridRoot.transform.parent.GetComponent<UIScrollView>();
-            if (UIScrollView)
+            var scrollView = GridRoot.transform.parent.GetComponent<UIScrollView>();
+            if (scrollView)
             {
-                UIScrollView.SetDragAmount(0.5f, 0, false);
+                scrollView.SetDragAmount(0.5f, 0, false);
             }
         }
     }

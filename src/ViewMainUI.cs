@@ -123,16 +123,16 @@ public class ViewMainUI : ViewBase
     /// </summary>
     void changeWeaponIcon()
     {
-        var weaponMgr = Player.Instance;
-        WeaponArchiveData a = weaponMgr.GetEquipedWeapon(WeaponType.Rifle);
-        RifleSprite.spriteName = a.PrototypeData.Model;
+        var player = Player.Instance;
+        WeaponArchiveData weapon = player.GetEquipedWeapon(WeaponType.Rifle);
+        RifleSprite.spriteName = weapon.PrototypeData.Model;
 
-        a = weaponMgr.GetEquipedWeapon(WeaponType.Cannon);
-        CannoSprite.spriteName = a.PrototypeData.Model;
+        weapon = player.GetEquipedWeapon(WeaponType.Cannon);
+        CannoSprite.spriteName = weapon.PrototypeData.Model;
         CannonGameObject.SetActive(true);
 
-        a = weaponMgr.GetEquipedWeapon(WeaponType.LaserGun);
-        LaserSprite.spriteName = a.PrototypeData.Model;
+        weapon = player.GetEquipedWeapon(WeaponType.LaserGun);
+        LaserSprite.spriteName = weapon.PrototypeData.Model;
         LaserGameObject.SetActive(true);
     }
 

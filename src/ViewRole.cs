@@ -179,8 +179,8 @@ public class ViewRole : ViewBase
     private void OnGotoBattleClicked()
     {
         base.CloseView();
-        ViewBackUI mainView = UIMainMenuManager.Instance.GetView(ViewType.BackUI) as ViewBackUI;
-        mainView.Show(false);
+        ViewBackUI viewBackUI = UIMainMenuManager.Instance.GetView(ViewType.BackUI) as ViewBackUI;
+        viewBackUI.Show(false);
 
         // 开放已解锁关卡当中最大的一关
         int maxChapter = Player.Instance.GetMaxChapterUnlock();

@@ -122,9 +122,9 @@ public class ViewTutorialManager : MonoBehaviour
                 DogTutorialGameObject.SetActive(true);
                 // Game time is paused until waitPoliceDogTutorialEnd resumes it.
                 GameTimer.Instance.OnPause();
-                GameObject radJon = Resources.Load<GameObject>("DynamicResource/Effect/radius");
+                GameObject radiusPrefab = Resources.Load<GameObject>("DynamicResource/Effect/radius");
 
-                policeDogTutorial = GameObject.Instantiate(radJon) as GameObject;
+                policeDogTutorial = GameObject.Instantiate(radiusPrefab) as GameObject;
                 policeDogTutorial.transform.parent = RouteWayPoint.Instance.DogTutorailPt;
                 policeDogTutorial.transform.localPosition = Vector3.zero;
                 policeDogTutorial.transform.localRotation = Quaternion.Euler(0, 0, 0);

@@ -312,9 +312,9 @@ public class WeaponController : MonoBehaviour
         // hitObj is recorded so the splash pass below does not damage the same HitAble a second
         // time.
         DoDemage(firstCollider.transform.gameObject, true, out hitObj, null);
-        var direction = ray.origin;
-        direction.y = explosion.y;
-        explosion = Vector3.MoveTowards(explosion, direction, ExplosionRadius);
+        var cameraPoint = ray.origin;
+        cameraPoint.y = explosion.y;
+        explosion = Vector3.MoveTowards(explosion, cameraPoint, ExplosionRadius);
 
         //爆炸
         BulletExplort(explosion, ray.direction, firstCollider.transform.gameObject, hitObj);
@@ -355,15 +355,15 @@ public class WeaponController : MonoBehaviour
     /// Resolves the nearest HitAble parent. When counted is null, as for a direct hit, no duplicate
     /// check is made.
     /// </summary>
-    void DoDemage(GameObject hitInfo, bool isDirect, out HitAble hitTarget, List<HitAble> counted)
+    void DoDemage(GameObject hitObject, bool isDirect, out HitAble hitTarget, List<HitAble> counted)
     {
-        var ht = NGUITools.FindInParents<HitAble>(hitInfo);
+        var ht = NGUITools.FindInParents<HitAble>(hitObject);
         hitTarget = ht;
         if (counted == null || !counted.Contains(hitTarget))
         {
             if (ht is EnemyBase)
             {
-                if (hitInfo.tag == "CommonHead")
+                if (hitObject.tag == "CommonHead")
                 {
                     EnemyController.Instance.AddHeadHit();
                     // A head hit deals a fixed 100000, which works as an instant kill.
